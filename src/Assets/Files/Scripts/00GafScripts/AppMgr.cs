@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class AppMgr : MonoSingleton<AppMgr>
+{
+
+    public bool DebugEnable = false;
+    public Transform GMTrans;
+
+    // Use this for initialization
+    public void Awake()
+    {
+        base.Awake();
+        MonoSingleton<TJSDK>.Instance.Setup();
+        MonoSingleton<KBEMgr>.Instance.Setup();
+        Singleton<LoadingResources>.Instance.Setup();
+    }
+
+
+    void Update()
+    {
+		if (UnityEngine.Input.GetKeyDown(KeyCode.G))
+        {
+			if (GMTrans == null)
+			{
+				return;
+			}
+			Instantiate(GMTrans);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+[Serializable]
+public class RoleDataInfo : ScriptableObject
+{
+    public List<RoleData> roleData;
+}

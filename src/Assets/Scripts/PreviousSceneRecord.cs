@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PreviousSceneRecord : MonoBehaviour {
+	public int PreviousSceneNum;
+	public bool HasBackButton;
+}

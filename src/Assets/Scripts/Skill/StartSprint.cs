@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StartSprint : MonoBehaviour {
+
+
+    public StartSprint()
+    {
+
+    }
+}
