@@ -358,6 +358,12 @@ public class CharacterAttribute_UI : MonoBehaviour
 		}
 	}
 
+	// 供 CharacterShowEvent(int) 订阅
+	public void FreshAttributeData(int Index)
+	{
+		FreshAttributeData(Index, true);
+	}
+
 	public void FreshAttributeData(int Index, bool isGradeUp = true)
 	{
 		CurShowEleNum = Index;

@@ -455,7 +455,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
 	{
 		if(GlobalData.loadMode == LoginMode.Qudao)
 		{
-			MonoSingleton<LORVOTEC>.Instance.YiJieSDK.Logout();
+			MonoSingleton<TJSDK>.Instance.YiJieSDK.Logout();
 		}
 	}
 	
@@ -480,7 +480,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
 			Player.reqUpdateCharacterInfo (id, info);
 		}
 		if (attribute != null) {
-			MonoSingleton<LORVOTEC>.Instance.Collector.OnCharacterInfo(attribute.baseCharacterID.ToString(),
+			MonoSingleton<TJSDK>.Instance.Collector.OnCharacterInfo(attribute.baseCharacterID.ToString(),
 				attribute.level.ToString(),
 				MiniJSON.Json.Serialize(attribute.level_skill));
 		}
@@ -493,7 +493,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
 		}
 
 		if (mountData != null) {
-			MonoSingleton<LORVOTEC>.Instance.Collector.OnMountInfo(mountData.mountId.ToString(),
+			MonoSingleton<TJSDK>.Instance.Collector.OnMountInfo(mountData.mountId.ToString(),
 				mountData.level.ToString(),
 				mountData.skillLevel.ToString());
 		}

@@ -70,7 +70,7 @@ public class UICameraShowInfo : MonoBehaviour {
 			Characters[i] = CharacterMessage.intance.character[i];
 
 			characterAttribute = Characters[i].GetComponent<CharacterAttribute>();
-			if(characterAttribute.roleID != RoleID.None)
+			if(characterAttribute.roleID != BaseCharacterID.Null)
 				RoleIDs[i] = characterAttribute.roleID.ToString();
 			else 
 				RoleIDs[i] = characterAttribute.npc.ToString();

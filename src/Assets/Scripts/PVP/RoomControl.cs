@@ -161,7 +161,7 @@ public class RoomControl : MonoBehaviour {
 
 	public void ExitRoom(){
 		RoomState = ROOMSTATE.empty;
-		KBEMgr.Instance.reqEnterScene(0);	
+		KBEMgr.Instance.reqEnterScene(0, -1);	
 	}
 
 	void CompleteMatch(){

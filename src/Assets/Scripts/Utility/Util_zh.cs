@@ -102,7 +102,7 @@ public static class Util_zh
 	}
 	
 	//Alpha Creator
-	public static void AlphaTo(GameObject obj, float fromA, float toB, float time) {
+	public static void AlphaTo(this GameObject obj, float fromA, float toB, float time) {
 		ObjAlphaTo iMyTo = obj.AddComponent<ObjAlphaTo>();
 		iMyTo.changeAlpha(fromA, toB, time);
 	}

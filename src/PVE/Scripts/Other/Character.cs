@@ -289,8 +289,8 @@ public class Character : BaseGameEntity
     {
         GameObject obj = new GameObject();
 
-        if (characterAttribute.roleID != RoleID.Null) obj = Resources.Load("Ragdoll/Body/" + characterAttribute.roleID) as GameObject;
-        else if (characterAttribute.npc != Npc.Null) obj = Resources.Load("Ragdoll/Body/" + characterAttribute.npc) as GameObject;
+        if (characterAttribute.roleID != BaseCharacterID.Null) obj = Resources.Load("Ragdoll/Body/" + characterAttribute.roleID) as GameObject;
+        else if (characterAttribute.npc != NPCID.Null) obj = Resources.Load("Ragdoll/Body/" + characterAttribute.npc) as GameObject;
 
         characterRagdoll = obj.GetComponent<CharacterRagdoll>();
         characterRagdoll.CreatePool();
@@ -2233,12 +2233,12 @@ public class Character : BaseGameEntity
                 if (GetComponent<CharacterSpriteAnimationHelperLWF>().GetSkillEnable() || isMount)
                 {
                     Debug.Log("SkillRelease10");
-                    if (characterAttribute.roleID != RoleID.Null)
+                    if (characterAttribute.roleID != BaseCharacterID.Null)
                     {
                         Debug.Log("SkillRelease11");
                         CharacterMessage.intance.SkillManager(characterAttribute.roleID, skillID, CacheTransform);
                     }
-                    if (characterAttribute.npc != Npc.Null)
+                    if (characterAttribute.npc != NPCID.Null)
                     {
                         Debug.Log("SkillRelease12");
                         CharacterMessage.intance.SkillManager(characterAttribute.npc, skillID, CacheTransform);

@@ -10,7 +10,7 @@ public class CharacterAnim
     }
 
     //设置角色为run动画
-    public virtual void SetToRunAnimation(GameObject value, bool isStarRun, bool isSoftfall)
+    public virtual void SetToRunAnimation(GameObject value, bool isStarRun = false, bool isSoftfall = false)
     {
     }
 

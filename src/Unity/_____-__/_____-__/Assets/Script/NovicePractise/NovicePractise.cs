@@ -885,7 +885,7 @@ public class NovicePractise : MonoBehaviour
     public void GetEndEvent(int nextState)
     {
         Debug.Log("GetEndEvent");
-        AccountInformation.GetInstance()._isNewPlayer_practise = AccountInformation.News_Player.False;
+        AccountInformation.GetInstance()._isNewPlayer_practise = 0;
         AccountInformation.GetInstance().SomeDataDeal();
     }
 

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// 音效播放：每个音效一个带 AudioSource 的对象，播完即销毁（循环的由调用者处理）
+/// </summary>
+public class SoundManager : MonoBehaviour
+{
+    private static SoundManager instance;
+
+    public static SoundManager intance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new GameObject("SoundManager").AddComponent<SoundManager>();
+            }
+            return instance;
+        }
+    }
+
+    public AudioSource Play3DAudioClip(AudioClip clip, Vector3 position, float volume = 1f, bool loop = false)
+    {
+        GameObject go = new GameObject("Audio_" + (clip == null ? "" : clip.name));
+        go.transform.position = position;
+        AudioSource source = go.AddComponent<AudioSource>();
+        source.clip = clip;
+        source.volume = volume;
+        source.loop = loop;
+        source.Play();
+        if (!loop)
+        {
+            Destroy(go, clip == null ? 0f : clip.length);
+        }
+        return source;
+    }
+
+    public AudioSource Play2DAudioClip(AudioClip clip, float volume, bool loop)
+    {
+        return Play3DAudioClip(clip, transform.position, volume, loop);
+    }
+}
