@@ -1,7 +1,98 @@
-// The start: does the Unity player's part (see README.md).
+// The start: does the Unity player's part (see README.md): loads LoginScene, starts the KBEngine client,
+// runs frames and reads the player's typed lines (click NAME, key CODE, wait SECONDS, show, quit).
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
 public static class Player
 {
     public static void Main(string[] args)
     {
+        Console.OutputEncoding = Encoding.UTF8;
+        Boot();
+        string line;
+        while (!Engine.Quit && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit")
+            {
+                break;
+            }
+            Console.Write(Execute(line));
+        }
+    }
+
+    /// <summary>Starts the game afresh: the scene set-ups, then LoginScene.</summary>
+    public static void Boot()
+    {
+        Engine.Reset();
+        SceneSetups.Register();
+        Application.LoadLevel("LoginScene");
+        Engine.RunFrame();
+        Engine.RunFrame();
+    }
+
+    /// <summary>One typed line; returns what it prints.</summary>
+    public static string Execute(string line)
+    {
+        string[] p = line.Trim().Split(new[] { ' ' }, 2);
+        string arg = p.Length > 1 ? p[1].Trim() : "";
+        switch (p[0])
+        {
+            case "click":
+                tk2dUIItem item = Find(arg);
+                if (item == null || !item.SimulateClick())
+                {
+                    return "no active button " + arg + "\n";
+                }
+                Engine.RunFrame();
+                return "";
+            case "key":
+                Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+                Engine.RunFrame();
+                Engine.RunFrame();
+                return "";
+            case "wait":
+                Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                return "";
+            case "show":
+                return Show();
+            case "":
+                return "";
+        }
+        return "unknown command " + p[0] + "\n";
+    }
+
+    /// <summary>The scene name and every active text as "path: text".</summary>
+    public static string Show()
+    {
+        StringBuilder sb = new StringBuilder("scene: " + Application.loadedLevelName + "\n");
+        foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
+        {
+            sb.Append(PathOf(t.transform) + ": " + t.text + "\n");
+        }
+        foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(tk2dTextMesh)))
+        {
+            sb.Append(PathOf(t.transform) + ": " + t.text + "\n");
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>The active tk2dUIItem named NAME, or at the path a/b/c.</summary>
+    public static tk2dUIItem Find(string name)
+    {
+        foreach (tk2dUIItem item in UnityEngine.Object.FindObjectsOfType(typeof(tk2dUIItem)))
+        {
+            if (item.name == name || ("/" + PathOf(item.transform)).EndsWith("/" + name))
+            {
+                return item;
+            }
+        }
+        return null;
+    }
+
+    public static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 }

@@ -36,7 +36,7 @@ public class GenericMountScript : MonoBehaviour
 
     public GameObject hitPSPrefab;              // the particle system to play when character gets hit
 
-    public MountID mountID;                     // the id of this mount
+    public MOUNTID mountID;                     // the id of this mount
     protected int parameter1;					// passed from the uLink instantiate
     protected int parameter2;					// passed from the uLink instantiate
     protected int parameter3;					// passed from the uLink instantiate

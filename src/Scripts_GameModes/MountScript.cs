@@ -5,7 +5,7 @@ public class MountScript : MonoBehaviour {
 	//anchor for character positioning
 	public Transform saddlePosition;
 
-    public MountID mountID;
+    public MOUNTID mountID;
 	
 	//bounds for movement
 	public float maxRunHeight

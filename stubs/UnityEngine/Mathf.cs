@@ -34,7 +34,7 @@ namespace UnityEngine
             float c = cur - target, tmp = (vel + o * c) * dt;
             vel = (vel - o * tmp) * e;
             float r = target + (c + tmp) * e;
-            if (target - cur > 0f == r > target) { r = target; vel = (r - target) / dt; }
+            if (dt > 0f && target - cur > 0f == r > target) { r = target; vel = (r - target) / dt; }
             return r;
         }
     }

@@ -463,7 +463,7 @@ public class CharacterAnimationOP : MonoBehaviour {
 		SetCharacterInvisible();
 	}
 
-	public void LoadCharacterLook (BaseCharacterID baseCharacterID, ClothID clothID, HeadAccessoryID headAccessoryID, FaceAccessoryID faceAccessoryId, MountID mountID) {
+	public void LoadCharacterLook (BaseCharacterID baseCharacterID, ClothID clothID, HeadAccessoryID headAccessoryID, FaceAccessoryID faceAccessoryId, MOUNTID mountID) {
 	}
 
 	public void MountStartAttackAnimation () {

@@ -5,5 +5,5 @@ using System;
 [Serializable]
 public class RoleDataInfo : ScriptableObject
 {
-    public List<RoleData> roleData;
+    public List<RoleDataManager> roleData;
 }

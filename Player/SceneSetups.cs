@@ -1,0 +1,34 @@
+// The start: for each scene the scripts load, the smallest set-up of its root objects and their references.
+using UnityEngine;
+using B = SceneBuilder;
+
+public static class SceneSetups
+{
+    public static void Register()
+    {
+        Engine.Scenes["LoginScene"] = LoginScene;
+    }
+
+    static void LoginScene()
+    {
+        B.Begin();
+        B.Script<AppMgr>(null, "AppMgr");
+        B.Script<LoginSystem>(null, "LoginSystem");
+        B.Script<GameSystem>(null, "GameSystem");
+        UILogin login = B.Add<UILogin>(null, "UILogin");
+        login.btnContent = B.Child(login.transform, "btnContent");
+        login.Btn_other = B.Add<tk2dUIItem>(login.btnContent.transform, "Btn_other");
+        login.Btn_qudao = B.Add<tk2dUIItem>(login.btnContent.transform, "Btn_qudao");
+        B.Array(login, "btns", 9);
+        foreach (tk2dUIItem btn in login.btns)
+        {
+            btn.transform.parent = login.btnContent.transform;
+            B.Kids(btn, "Text:TextMesh");
+        }
+        B.Fill(login, 0);
+        if (Object.FindObjectOfType(typeof(ClientMain)) == null)
+        {
+            B.Add<ClientMain>(null, "ClientMain").Init();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+public enum CharacterState
+{
+    waitingToRace,
+    racing,
+    respawning,
+    mountedRacing,
+    mountedRespawning,
+    finishedRace
+}

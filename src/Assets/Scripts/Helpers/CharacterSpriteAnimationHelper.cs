@@ -1,0 +1,71 @@
+using UnityEngine;
+
+//角色逐帧动画的基类：各动画的切换与身体/头/配件精灵的加载，由具体的动画实现（如 LWF）完成
+public abstract class CharacterSpriteAnimationHelper : MonoBehaviour
+{
+    public System.Action animationCompleteDelegate;
+
+    public abstract Vector3 GetHeldItemLocalPosition();
+    public abstract GameObject LoadCharacterBodySprite(BaseCharacterID baseCharacterID, ClothID clothID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterBodySprite(GameObject animationSpritePrefab, BaseCharacterID baseCharacterID, ClothID clothID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterBodySpritePrefab(BaseCharacterID baseCharacterID);
+    public abstract void InitializeCharacterBodySprite(GameObject newCharacterSprite);
+    public abstract GameObject LoadCharacterHeadSprite(BaseCharacterID baseCharacterID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterHeadSprite(GameObject animationSpritePrefab, BaseCharacterID baseCharacterID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterHeadSpritePrefab(BaseCharacterID baseCharacterID);
+    public abstract void InitializeCharacterHeadSprite(GameObject newCharacterSprite);
+    public abstract GameObject LoadCharacterHeadAccessorySprite(HeadAccessoryID headAccessoryID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterHeadAccessorySprite(GameObject animationSpritePrefab, HeadAccessoryID headAccessoryID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterHeadAccessorySpritePrefab(HeadAccessoryID headAccessoryID);
+    public abstract void InitializeCharacterHeadAccessorySprite(GameObject newCharacterSprite);
+    public abstract GameObject LoadCharacterFaceAccessorySprite(FaceAccessoryID faceAccessoryID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterFaceAccessorySprite(GameObject animationSpritePrefab, FaceAccessoryID faceAccessoryID, Vector3 instantiationPosition, Quaternion instantiationRotation);
+    public abstract GameObject LoadCharacterFaceAccessorySpritePrefab(FaceAccessoryID faceAccessoryID);
+    public abstract void InitializeCharacterFaceAccessorySprite(GameObject newCharacterSprite);
+    public abstract bool IsLoaded();
+    public abstract float UpdateRunSpeed(float currentSpeed, float topSpeed, float minimumRunPercentage);
+    public abstract void SetAnimationToRun();
+    public abstract void SetAnimationToRun(int iRunType);
+    public abstract void SetAnimationToSuperDash();
+    public abstract void SetAnimationToStartJump();
+    public abstract void SetAnimationToCrestJump();
+    public abstract void SetAnimationToFallJump();
+    public abstract void SetAnimationToFartAttack();
+    public abstract void SetAnimationToEndJump();
+    public abstract void SetAnimationToSoftEndJump();
+    public abstract void SetAnimationToMounted();
+    public abstract void SetAnimationToStartDoubleJump();
+    public abstract void SetAnimationToIdle();
+    public abstract void SetAnimationToFirstPlaceLoop();
+    public abstract void SetAnimationToSecondPlaceLoop();
+    public abstract void SetAnimationToThirdPlaceLoop();
+    public abstract void SetAnimationToFourthPlaceLoop();
+    public abstract void SetAnimationToItemRun();
+    public abstract void SetAnimationToItemCrestJump();
+    public abstract void SetAnimationToCast();
+    public abstract void SetAnimationToStanding();
+    public abstract void SetAnimationToExpressionDeath();
+    public abstract void SetAnimationToExpressionItem();
+    public abstract void SetAnimationToExpressionMount();
+    public abstract void SetAnimationToExpressionNormal();
+    public abstract void SetAnimationToHoverBoard();
+    public abstract void SetAniamtionToTiedRun();
+    public abstract void SetAnimationToTiedJump();
+    public abstract void SetAnimationToSlitherRun();
+    public abstract void SetAnimationToSlitherJump();
+    public abstract void SetAniamtionToDogRun();
+    public abstract void SetAnimationToDogJump();
+    public abstract void SetAnimationToGooWalk();
+    public abstract void SetAnimationToGooWalkDiagonal();
+    public abstract void SetAnimationToCrushed();
+    public abstract void SetAnimationToHeadTap(int iType);
+    public abstract void SetAnimationToHeadTapAnim(int iType);
+    public abstract void SetAnimationToBodyTap(int iType);
+    public abstract void SetAnimationToBodyTapAnim(int iType);
+    public abstract void SetAnimationToElectrocuted();
+    public abstract void SetAnimationToOuchFoot();
+    public abstract void SetAnimationToTripForward();
+    public abstract void SetAnimationToTripBackward();
+    public abstract void SetAnimationToScreenCrash();
+    public abstract void SetAnimationToLaunchBack();
+}

@@ -1,0 +1,7 @@
+public enum mITweenType
+{
+    MoveTo,
+    MoveAdd,
+    RotateTo,
+    ScaleTo
+}

@@ -1,0 +1,5 @@
+public class Award
+{
+    public AwardType awardType;
+    public int awardNum;
+}

@@ -1,0 +1,5 @@
+public enum ChatPanelState
+{
+    WorldChat,
+    RoomChat
+}

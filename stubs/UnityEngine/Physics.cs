@@ -1,0 +1,82 @@
+// Stand-in for Unity's physics (colliders, character controller, rigidbody, joints, ray casts): keeps state, simulates nothing.
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Acceleration = 5 }
+
+    public struct LayerMask
+    {
+        public int value;
+        public static implicit operator LayerMask(int mask) { LayerMask m; m.value = mask; return m; }
+        public static implicit operator int(LayerMask mask) { return mask.value; }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public float distance;
+        public Vector3 normal, point;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+    }
+
+    public static class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask = -5)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+        public static Collider[] OverlapSphere(Vector3 position, float radius) { return new Collider[0]; }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true, isTrigger;
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+    }
+
+    public class CharacterController : Collider
+    {
+        public Vector3 center;
+        public float height = 2f, radius = 0.5f;
+        public bool isGrounded;
+        public Vector3 velocity { get; private set; }
+
+        public void Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public bool useGravity = true;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += force * Time.deltaTime; }
+        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) { angularVelocity += new Vector3(x, y, z) * Time.deltaTime; }
+    }
+
+    public class HingeJoint : Component
+    {
+        public Vector3 anchor, axis = Vector3.right, connectedAnchor;
+        public Rigidbody connectedBody;
+        public bool useLimits, autoConfigureConnectedAnchor = true;
+    }
+}

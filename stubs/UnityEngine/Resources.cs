@@ -1,0 +1,78 @@
+// Stand-in for UnityEngine.Resources, TextAsset and ScriptableObject: assets read from the Resources folder beside the build.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly string[] texts = { ".txt", ".csv", ".json", ".bytes" };
+
+        public static Object Load(string path) { return Load(path, null); }
+
+        public static Object Load(string path, Type type)
+        {
+            string key = path + "|" + type;
+            Object o;
+            if (cache.TryGetValue(key, out o) && o) return o;
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path), name = Path.GetFileName(path);
+            string text = Array.Find(texts, e => File.Exists(file + e));
+            if (text != null && (type == null || type == typeof(TextAsset)))
+                o = new TextAsset { name = name, bytes = File.ReadAllBytes(file + text) };
+            else if (type == typeof(TextAsset))
+                return null;
+            else if (type == null || type == typeof(GameObject) || type == typeof(Object))
+                o = Prefab(name, file + ".prefab");
+            else
+            {
+                if (type.IsAbstract) type = Array.Find(type.Assembly.GetTypes(), t => type.IsAssignableFrom(t) && !t.IsAbstract);
+                o = (Object)Activator.CreateInstance(type);
+                o.name = name;
+            }
+            return cache[key] = o;
+        }
+
+        static GameObject Prefab(string name, string file)
+        {
+            GameObject g = new GameObject(name, true);
+            if (File.Exists(file))
+                foreach (string line in File.ReadAllLines(file))
+                {
+                    if (line.Trim().Length == 0) continue;
+                    Type t = FindType(line.Trim());
+                    if (t == null) Debug.LogError("Prefab " + file + ": no type " + line);
+                    else g.AddComponent(t);
+                }
+            return g;
+        }
+
+        static Type FindType(string name)
+        {
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = a.GetType(name);
+                if (t != null) return t;
+            }
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] all;
+                try { all = a.GetTypes(); }
+                catch (System.Reflection.ReflectionTypeLoadException e) { all = e.Types; }
+                foreach (Type t in all)
+                    if (t != null && t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
+            }
+            return null;
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public byte[] bytes { get; internal set; }
+        public string text { get { return new UTF8Encoding(false).GetString(bytes).TrimStart('\uFEFF'); } }
+    }
+
+    public class ScriptableObject : Object { }
+}
