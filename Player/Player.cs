@@ -59,6 +59,10 @@ public static class Player
                 return Show();
             case "":
                 return "";
+            case "load":
+                Application.LoadLevel(arg);
+                Engine.RunFrame();
+                return "";
         }
         return "unknown command " + p[0] + "\n";
     }

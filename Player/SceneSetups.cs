@@ -2,11 +2,15 @@
 using UnityEngine;
 using B = SceneBuilder;
 
-public static class SceneSetups
+public static partial class SceneSetups
 {
     public static void Register()
     {
         Engine.Scenes["LoginScene"] = LoginScene;
+        Engine.Scenes["PVELoadingScene"] = () => B.Script<PVELoading_zh>(null, "PVELoading");
+        Engine.Scenes["UIScene"] = UIScene;
+        Engine.Scenes["GameScene"] = GameScene;
+        Engine.Scenes["PVPLoadingScene"] = PVPLoadingScene;
     }
 
     static void LoginScene()
@@ -30,5 +34,29 @@ public static class SceneSetups
         {
             B.Add<ClientMain>(null, "ClientMain").Init();
         }
+    }
+
+    static void UIScene()
+    {
+        B.Begin();
+        UISceneManager ui = B.Add<UISceneManager>(null, "UIScene");
+        ui.gameObject.AddComponent<AudioSource>();
+        B.Kids(ui, "Mask");
+        B.Array(ui, "Sences", 10);
+        foreach (Transform screen in ui.Sences)
+        {
+            screen.gameObject.AddComponent<SenceModuleMove>();
+            screen.gameObject.AddComponent<PreviousSceneRecord>();
+        }
+        B.Fill(ui, 0);
+        Transform t = ui.transform;
+        B.Script<UpBarManager>(t, "UpBar");
+        B.Script<GetPlayerName>(t, "GetPlayerName");
+        B.Script<MainSenceManager>(ui.Sences[0], "Main");
+
+        CharacterScreen(ui);
+
+        OtherScreens(ui);
+        SocialScreens(ui);
     }
 }

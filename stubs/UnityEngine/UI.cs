@@ -16,13 +16,10 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public abstract class UnityEvent<T0>
     {
-        UnityAction<T0> calls;
-        public void AddListener(UnityAction<T0> call) { calls += call; }
-        public void Invoke(T0 arg0) { if (calls != null) calls(arg0); }
+        // its listeners are set in Unity's inspector, of which there is none here
+        public void Invoke(T0 arg0) { }
     }
 }
 

@@ -78,7 +78,7 @@ public class LoadingResources : Singleton<LoadingResources>
     //文本资源的各行；文件不存在时为 null
     static string[] Lines(string path)
     {
-        TextAsset asset = Resources.Load(path) as TextAsset;
+        TextAsset asset = Resources.Load(path, typeof(TextAsset)) as TextAsset;
         if (asset == null)
         {
             return null;
