@@ -7,6 +7,71 @@ public static partial class SceneSetups
     static void GameScene()
     {
         B.Begin();
+        GameObject map = B.Add<StageLoader>(null, "Map").gameObject;
+        B.Child(map.transform, "stage");
+        B.Fill(map.AddComponent<CheckPointManager>(), 0);
+        Camera cam = B.Add<Camera>(null, "Main Camera");
+        cam.gameObject.tag = "MainCamera";
+        B.Fill(cam.gameObject.AddComponent<CameraMove_zh>(), 0);
+        B.Kids(B.Add<Camera>(null, "MinCamera"), "CameraBG:MeshRenderer", "CameraFrame:MeshRenderer");
+        B.Script<MinCamera_zh>(null, "MinCamera");
+        B.Script<GameManager>(null, "GameManager");
+        B.Script<TestTool_zh>(null, "TestTool");
+        Transform ui = B.Child(null, "UI").transform;
+        StatResultManager stat = B.Script<StatResultManager>(ui, "StatResult");
+        B.Array(stat.countDownPre, "Nums", 3);
+        foreach (tk2dTextMesh num in stat.countDownPre.Nums)
+        {
+            num.gameObject.AddComponent<tk2dTextMesh>();
+        }
+        // the racer prefab, a template beside the others
+        CharacterAttribute racer = B.Add<CharacterAttribute>(stat.countDownPre.transform.parent, "gamePlayer");
+        CharacterSpriteAnimationHelperLWF lwf = racer.gameObject.AddComponent<CharacterSpriteAnimationHelperLWF>();
+        Comps(racer.gameObject, typeof(Character), typeof(CharacterController), typeof(CharacterAnimation));
+        B.Kids(racer, "People/DisplayName:TextMesh", "People/Body:LWFPlayerAnimatedSprite:MeshRenderer", "People/Head:LWFPlayerAnimatedSprite:MeshRenderer", "RunSmoke", "RunFast:ParticleSystem");
+        lwf.lwfSprite = racer.transform.Find("People/Body").GetComponent<LWFPlayerAnimatedSprite>();
+        lwf.lwfSpriteHead = racer.transform.Find("People/Head").GetComponent<LWFPlayerAnimatedSprite>();
+        GameEnterInitialize init = B.Add<GameEnterInitialize>(null, "GameEnter");
+        init.gameObject.AddComponent<CharacterAttributeOfMainPlayer>();
+        init.gameObject.AddComponent<CharacterMessage>();
+        init.positionInitial = new Vector3[4];
+        init.gamePlayer = racer;
+        B.Fill(init, 0);
+        B.Script<CharacterMainPlayrtInputAndOutput>(ui, "Input");
+        UIPetEnergyProgress pet = B.Script<UIPetEnergyProgress>(ui, "PetEnergy");
+        pet.petLightAni.gameObject.AddComponent<tk2dSprite>();
+        B.Script<TaskShowManager>(ui, "Task");
+        LevelEndStat level = B.Add<LevelEndStat>(ui, "LevelEnd");
+        B.Kids(level, "Panel/BG:tk2dSlicedSprite");
+        B.Array(level, "resultBtn", 2);
+        B.Array(level, "StarSprite", 3);
+        B.Array(level, "StarSpriteTrans", 3);
+        B.Fill(level, 0);
+        level.resultBtn[0].transform.parent = level.btnPanel;
+        level.resultBtn[1].transform.parent = level.FailedBtnPanel;
+        level.transform.Find("Panel").gameObject.SetActive(false);
+        B.Script<PVPEndStat>(ui, "PVPEnd");
+        UICameraShowInfo info = B.Script<UICameraShowInfo>(ui, "ShowInfo");
+        B.Kids(info.CharacterKillInfoPre, "KillerSprite/BG:tk2dSprite", "DeatherSprite:tk2dSprite", "KillerNameText:TextMesh", "DeatherNameText:TextMesh", "KillSprite:tk2dSprite", "PlayerArrow:tk2dSprite", "LightClip_0:tk2dClippedSprite", "LightClip_1:tk2dClippedSprite");
+        B.Kids(info.CharacterKillInfoPre, "KillerSprite:tk2dSprite");
+        ShowRoleRankInGame rank = B.Add<ShowRoleRankInGame>(ui, "Rank");
+        B.Array(rank, "roleNameTextPos", 4);
+        B.Array(rank, "roleNameTexts", 4);
+        foreach (Transform pos in rank.roleNameTextPos)
+        {
+            B.Kids(pos, "Star");
+        }
+        B.Script<UIAddStarEffect>(ui, "AddStar").StarPre.gameObject.AddComponent<TrailRenderer>();
+        B.Script<GameStartEffect>(ui, "StartEffect");
+    }
+
+    /// <summary>Components on one object, as a prefab or scene object carries them.</summary>
+    static void Comps(GameObject go, params System.Type[] types)
+    {
+        foreach (System.Type t in types)
+        {
+            go.AddComponent(t);
+        }
     }
 
     static void PVPLoadingScene()

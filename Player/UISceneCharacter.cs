@@ -1,4 +1,4 @@
-// The start: UIScene's character screen (1) with its panels: character, attributes, clothes, pets, eggs and the references their scripts dereference.
+// The start: UIScene's lobby figure (screen 0) and character screen (1) with its panels: character, attributes, clothes, pets, eggs and the references their scripts dereference.
 using UnityEngine;
 using B = SceneBuilder;
 
@@ -6,26 +6,149 @@ public static partial class SceneSetups
 {
     static void CharacterScreen(UISceneManager ui)
     {
-        CharacterSenceManager character = B.Add<CharacterSenceManager>(ui.Sences[1], "Character");
+        MainScreen(ui);
+        // the lobby's buttons find the manager on the screen itself; panels: 0 character show, 1 attributes, 2 clothes, 3 pets, 4 eggs
+        CharacterSenceManager character = ui.Sences[1].gameObject.AddComponent<CharacterSenceManager>();
         B.Array(character, "CharacterPanels", 5);
-        foreach (Transform panel in character.CharacterPanels)
+        Transform[] p = character.CharacterPanels;
+        foreach (Transform panel in p)
         {
             panel.gameObject.AddComponent<SenceModuleMove>();
         }
         B.Fill(character, 0);
-        B.Script<CharacterShow>(character.CharacterPanels[0], "CharacterShow");
-        B.Script<ScrollViewSlide_zh>(character.CharacterPanels[0], "ScrollView");
-        B.Script<CharacterAttribute_UI>(character.CharacterPanels[1], "Attribute");
-        B.Script<ClothesSceneManager>(character.CharacterPanels[2], "Clothes");
-        B.Script<ClothesManager>(character.CharacterPanels[2], "Clothes/Cloth");
-        B.Script<HatsManager>(character.CharacterPanels[2], "Clothes/Hat");
-        B.Script<FacesManager>(character.CharacterPanels[2], "Clothes/Face");
-        B.Script<EffectsManager>(character.CharacterPanels[2], "Clothes/Effect");
-        B.Script<PetManager>(character.CharacterPanels[3], "Pet");
-        B.Script<PetAttribute>(character.CharacterPanels[3], "PetAttribute");
-        B.Script<PetAnimationControl>(character.CharacterPanels[3], "PetAnimation");
-        B.Script<EggManager>(character.CharacterPanels[4], "Egg");
-        B.Script<EggInfoManager>(character.CharacterPanels[4], "EggInfo");
 
+        // CharacterShow and ScrollViewSlide_zh share the panel (GetComponent<ScrollViewSlide_zh>, GetComponent<SenceModuleMove>); the figures sit in Content
+        CharacterShow show = p[0].gameObject.AddComponent<CharacterShow>();
+        ScrollViewSlide_zh scroll = p[0].gameObject.AddComponent<ScrollViewSlide_zh>();
+        B.Fill(show, 0);
+        scroll.Content = show.CharacterTrans;
+        B.Fill(scroll, 0);
+        B.Kids(show, "CharacterSelect", "InfoBar", "SelectHead");
+        Figure(show.CharacterPrefab);
+        B.Kids(show.UnlockPanel, "HeadSprite:tk2dSprite", "NameSprite:tk2dSprite");
+        B.Kids(scroll.HeadBtnPre, "Level:tk2dSprite");
+        Renderers(scroll.hasPitchOnTrans, scroll.clickPitchOnTrans, scroll.ClickArea);
+        scroll.HeadBtnPre.gameObject.AddComponent<tk2dSprite>();
+
+        CharacterAttribute_UI attr = On<CharacterAttribute_UI>(p[1]);
+        Renderers(attr.CharacterLevelText);
+        for (int i = 0; i < 4; i++)
+        {
+            B.Kids(attr, "Attribute/Bars/Attribute_" + i + "/NumText:TextMesh", "Attribute/Bars/Attribute_" + i + "/NextNumText:TextMesh",
+                "Attribute/Bars/Attribute_" + i + "/AttributeName:TextMesh", "Attribute/Bars/Attribute_" + i + "/Arrow:tk2dSprite", "Attribute/Bars/Attribute_" + i + "/MaxSprite:tk2dSprite");
+        }
+        for (int i = 0; i < 6; i++)
+        {
+            string s = "SixSkills/Scroll/Content/Skill_" + i;
+            B.Kids(attr, s + ":tk2dUIItem", s + "/SkillSprite:tk2dSprite", s + "/SkillLevelText:tk2dTextMesh", s + "/SkillName:TextMesh", s + "/Introduce:TextMesh",
+                s + "/UpgradeBtn:tk2dUIItem", s + "/UpgradeBtn/BtnSprite:tk2dSprite", s + "/UpgradeBtn/PriceUnit:tk2dSprite", s + "/UpgradeBtn/PriceUnit/Num:tk2dTextMesh", s + "/SkillMaxText", s + "/SkillMaxSprite");
+        }
+        B.Kids(attr, "SixSkills/Scroll/Content/SkillInfo/Info:TextMesh");
+        Price(attr.BuyCharacterBtn);
+        Price(attr.AttributeUpgradeBtn);
+
+        // clothes: the four lists are ClothesPanelObjs[0..3] (GetComponent<ClothesManager>()…), each with its default item _0
+        ClothesSceneManager clothes = B.Add<ClothesSceneManager>(p[2], "Clothes");
+        B.Array(clothes, "ClothesPanelObjs", 4);
+        B.Array(clothes, "SwitchButton", 4);
+        B.Array(clothes, "btnBG", 4);
+        foreach (tk2dUIItem b in clothes.SwitchButton)
+        {
+            b.gameObject.AddComponent<tk2dSprite>();
+        }
+        B.Fill(clothes, 0);
+        GameObject[] lists = clothes.ClothesPanelObjs;
+        ClothesManager cloth = On<ClothesManager>(lists[0].transform);
+        cloth.ClothesPrefab.img.name = "Img";
+        B.Script<ClothItem>(cloth.transform, "Clothes_0").img.name = "Img";
+        Cell(On<HatsManager>(lists[1].transform).HatPrefab, B.Add<tk2dUIItem>(lists[1].transform, "Hat_0"));
+        Cell(On<FacesManager>(lists[2].transform).FacePrefab, B.Add<tk2dUIItem>(lists[2].transform, "Face_0"));
+        Cell(On<EffectsManager>(lists[3].transform).EffectPrefab, B.Add<tk2dUIItem>(lists[3].transform, "Effect_0"));
+
+        // pets: PetManager drives this panel's PetAnimationControl; petAniPres[type] are the mounts (type = MOUNTID - 1) with the LWF sprite on themselves
+        PetAnimationControl petAni = B.Add<PetAnimationControl>(p[3], "PetAnimation");
+        Transform prefabs = show.CharacterPrefab.transform.parent;
+        for (int i = 0; i < 8; i++)
+        {
+            MountScriptLWF m = B.Add<MountScriptLWF>(prefabs, "petAniPres_" + i);
+            m.mountID = (MOUNTID)(i + 1);
+            m.lwfSprite = m.gameObject.AddComponent<LWFPlayerAnimatedSprite>();
+            B.Kids(m, "Shadow:MeshRenderer", "Boom:ParticleSystem", "Fire:ParticleSystem");
+        }
+        B.Array(petAni, "petAniPres", 8);
+        B.Fill(petAni, 0);
+        PetAttribute petAttr = On<PetAttribute>(B.Child(p[3], "PetAttribute").transform);
+        B.Array(petAttr, "SkillMaxSprites", 2);
+        Renderers(petAttr.PetNameText);
+        for (int i = 0; i < 4; i++)
+        {
+            B.Kids(petAttr, "Attribute/Attribute_" + i + "/NameText:TextMesh", "Attribute/Attribute_" + i + "/NumText:TextMesh", "Attribute/Attribute_" + i + "/NextNumText:TextMesh",
+                "Attribute/Attribute_" + i + "/Arrow:tk2dSprite", "Attribute/Attribute_" + i + "/MaxSprite:tk2dSprite");
+        }
+        B.Kids(petAttr, "Skill/SkillInfo/SkillName:TextMesh", "Skill/SkillInfo/Introduce:TextMesh");
+        B.Kids(petAttr.PetMainSkillSprite, "SkillLevelText:tk2dTextMesh");
+        Price(petAttr.AttriUpGradeBtn);
+        Price(petAttr.SkillUpGradeBtn);
+        PetManager pets = B.Add<PetManager>(p[3], "Pet");
+        pets.petAni = petAni;
+        B.Fill(pets, 0);
+        Renderers(pets.selectPetFrame, pets.pitchOnPetFrame, pets.pitchOnTextSprite, pets.clickPitchOnTrans);
+
+        // eggs: an egg counts its hatch time on itself (GetComponent<EggHatchTimer>)
+        EggManager eggs = B.Script<EggManager>(p[4], "Egg");
+        B.Fill(eggs.eggItemPre.gameObject.AddComponent<EggHatchTimer>(), 0);
+        EggInfoManager eggInfo = B.Add<EggInfoManager>(p[4], "EggInfo");
+        B.Array(eggInfo, "BuyEggBtns", 3);
+        B.Array(eggInfo, "eggPriceSprites", 3);
+        B.Array(eggInfo, "eggPriceTexts", 3);
+        B.Fill(eggInfo, 0);
+        B.Array(eggInfo.eggBreakAniPre, "lights", 5);
+    }
+
+    /// <summary>The lobby (screen 0): its figure and the level hint panel.</summary>
+    static void MainScreen(UISceneManager ui)
+    {
+        MainSenceManager main = ui.Sences[0].GetComponentInChildren<MainSenceManager>();
+        Figure(main.CharacterPre);
+        B.Kids(main.LevelHintPanel, "MaskBG:tk2dSprite", "Panel");
+    }
+
+    /// <summary>The script on an existing object (a panel, a list), its references filled.</summary>
+    static T On<T>(Transform t) where T : MonoBehaviour
+    {
+        T mb = t.gameObject.AddComponent<T>();
+        B.Fill(mb, 0);
+        return mb;
+    }
+
+    /// <summary>A shown character: shadow and the LWF sprites of body, head, face and hat.</summary>
+    static void Figure(CharacterAnimationControl c)
+    {
+        const string lwf = ":MeshRenderer:LWFPlayerAnimatedSprite:";
+        B.Kids(c, "Shadow:MeshRenderer", "BodyAnimatedLWFSprite" + lwf + "CharacterBodySprite", "HeadAnimatedLWFSprite" + lwf + "CharacterHeadSprite",
+            "FaceAnimatedLWFSprite" + lwf + "CharacterFaceSprite", "HatAnimatedLwfSprite" + lwf + "CharacterHatSprite");
+    }
+
+    /// <summary>Costume list cells (template and default): picture, name, lock.</summary>
+    static void Cell(params tk2dUIItem[] items)
+    {
+        foreach (tk2dUIItem item in items)
+        {
+            B.Kids(item, "Img:tk2dSprite", "Name:TextMesh", "Lock:tk2dSprite");
+        }
+    }
+
+    /// <summary>A buy/upgrade button: its button sprite and price.</summary>
+    static void Price(tk2dUIItem btn)
+    {
+        B.Kids(btn, "BtnSprite/Sprite:tk2dSprite", "PriceUnit:tk2dSprite", "PriceUnit/Num:tk2dTextMesh");
+    }
+
+    static void Renderers(params Component[] cs)
+    {
+        foreach (Component c in cs)
+        {
+            c.gameObject.AddComponent<MeshRenderer>();
+        }
     }
 }

@@ -30,6 +30,7 @@ namespace KBEServer
             {
                 Dbg.ERROR_MSG("server: " + method + " failed: " + e);
             }
+            Save();
         }
 
         static void handle(ServerAccount me, string method, object[] a)

@@ -72,6 +72,7 @@ namespace KBEServer
             nextEid = 1;
             nextUuid = 1;
             rng = new Random(1);
+            System.IO.File.Delete(StoreFile);
         }
 
         public static RecordingSession Login(string accountName, string password)
@@ -103,6 +104,7 @@ namespace KBEServer
             ServerAccount a = Find(dbid);
             a.payState = state;
             Call(a, "onUpdatePayState", state);
+            Save();
         }
 
         internal static bool listens(string ip, int port)
@@ -119,6 +121,7 @@ namespace KBEServer
                 code = 7;
             else
                 accounts[name] = new ServerAccount(name, password ?? "", nextDbid++);
+            Save();
             s.Send("account", 0, null, new object[] { code, new byte[0] });
         }
 
@@ -172,6 +175,7 @@ namespace KBEServer
             Call(a, "onUpdatePayState", a.payState);
             foreach (long d in a.friends)
                 Call(Find(d), "onFriendStatus", a.dbid, 1);
+            Save();
         }
 
         // the client closed its connection

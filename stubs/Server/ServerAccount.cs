@@ -36,7 +36,9 @@ namespace KBEServer
         public Dictionary<long, object[]> activityData = new Dictionary<long, object[]>();
         public List<Dictionary<string, object>> mails = new List<Dictionary<string, object>>();
 
+        [System.Text.Json.Serialization.JsonIgnore]
         public Session session;
+        [System.Text.Json.Serialization.JsonIgnore]
         public int eid;
         internal Room room;
         internal List<long> roomKnown = new List<long>();

@@ -8,13 +8,7 @@ public class UIScrollableArea_zh : MonoBehaviour
     public float VisibleAreaLength = 1f;
     private float contentLength;
     private float value;
-    private Vector3 basePos;
-
-    void Awake()
-    {
-        if (contentContainer != null)
-            basePos = contentContainer.localPosition;
-    }
+    private float appliedOffset;
 
     public float ContentLength
     {
@@ -41,6 +35,7 @@ public class UIScrollableArea_zh : MonoBehaviour
         if (contentContainer == null)
             return;
         float offset = value * Mathf.Max(0f, contentLength - VisibleAreaLength);
-        contentContainer.localPosition = basePos + (isHorizontal ? Vector3.left : Vector3.up) * offset;
+        contentContainer.localPosition += (isHorizontal ? Vector3.left : Vector3.up) * (offset - appliedOffset);
+        appliedOffset = offset;
     }
 }
