@@ -13,8 +13,9 @@ public static partial class SceneSetups
         Camera cam = B.Add<Camera>(null, "Main Camera");
         cam.gameObject.tag = "MainCamera";
         B.Fill(cam.gameObject.AddComponent<CameraMove_zh>(), 0);
-        B.Kids(B.Add<Camera>(null, "MinCamera"), "CameraBG:MeshRenderer", "CameraFrame:MeshRenderer");
-        B.Script<MinCamera_zh>(null, "MinCamera");
+        Camera min = B.Add<Camera>(null, "MinCamera");
+        B.Kids(min, "CameraBG:MeshRenderer", "CameraFrame:MeshRenderer");
+        B.Fill(min.gameObject.AddComponent<MinCamera_zh>(), 0);
         B.Script<GameManager>(null, "GameManager");
         B.Script<TestTool_zh>(null, "TestTool");
         Transform ui = B.Child(null, "UI").transform;
@@ -27,7 +28,7 @@ public static partial class SceneSetups
         // the racer prefab, a template beside the others
         CharacterAttribute racer = B.Add<CharacterAttribute>(stat.countDownPre.transform.parent, "gamePlayer");
         CharacterSpriteAnimationHelperLWF lwf = racer.gameObject.AddComponent<CharacterSpriteAnimationHelperLWF>();
-        Comps(racer.gameObject, typeof(Character), typeof(CharacterController), typeof(CharacterAnimation));
+        Comps(racer.gameObject, typeof(CharacterAnimation), typeof(Character), typeof(CharacterController));
         B.Kids(racer, "People/DisplayName:TextMesh", "People/Body:LWFPlayerAnimatedSprite:MeshRenderer", "People/Head:LWFPlayerAnimatedSprite:MeshRenderer", "RunSmoke", "RunFast:ParticleSystem");
         lwf.lwfSprite = racer.transform.Find("People/Body").GetComponent<LWFPlayerAnimatedSprite>();
         lwf.lwfSpriteHead = racer.transform.Find("People/Head").GetComponent<LWFPlayerAnimatedSprite>();
@@ -37,10 +38,26 @@ public static partial class SceneSetups
         init.positionInitial = new Vector3[4];
         init.gamePlayer = racer;
         B.Fill(init, 0);
-        B.Script<CharacterMainPlayrtInputAndOutput>(ui, "Input");
         UIPetEnergyProgress pet = B.Script<UIPetEnergyProgress>(ui, "PetEnergy");
         pet.petLightAni.gameObject.AddComponent<tk2dSprite>();
-        B.Script<TaskShowManager>(ui, "Task");
+        CharacterMainPlayrtInputAndOutput input = B.Add<CharacterMainPlayrtInputAndOutput>(ui, "Input");
+        input.PetBtn = pet.petBtn.gameObject;
+        input.JumpBtn = B.Add<tk2dUIItem>(input.transform, "MiddleCenter/JumpBtn");
+        B.Fill(input, 0);
+        TaskShowManager task = B.Add<TaskShowManager>(ui, "Task");
+        B.Array(task, "TaskProgressTexts", 3);
+        B.Array(task, "TaskDots", 3);
+        B.Array(task, "mainTaskStarSprites", 3);
+        for (int i = 0; i < 3; i++)
+        {
+            tk2dSprite bar = B.Add<tk2dSprite>(task.transform, "TaskProgress_" + i);
+            B.Kids(bar, "True", "False");
+            bar.transform.Find("True").gameObject.SetActive(false);
+            bar.transform.Find("False").gameObject.SetActive(false);
+            task.TaskProgressTexts[i].transform.parent = bar.transform;
+        }
+        B.Fill(task, 0);
+        B.Kids(task.AnyClickToStart, "ClickText:TextMesh");
         LevelEndStat level = B.Add<LevelEndStat>(ui, "LevelEnd");
         B.Kids(level, "Panel/BG:tk2dSlicedSprite");
         B.Array(level, "resultBtn", 2);

@@ -41,9 +41,16 @@ public static class Player
         {
             case "click":
                 tk2dUIItem item = Find(arg);
-                if (item == null || !item.SimulateClick())
+                try
                 {
-                    return "no active button " + arg + "\n";
+                    if (item == null || !item.SimulateClick())
+                    {
+                        return "no active button " + arg + "\n";
+                    }
+                }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
                 }
                 Engine.RunFrame();
                 return "";

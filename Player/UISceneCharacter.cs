@@ -65,7 +65,8 @@ public static partial class SceneSetups
         Cell(On<FacesManager>(lists[2].transform).FacePrefab, B.Add<tk2dUIItem>(lists[2].transform, "Face_0"));
         Cell(On<EffectsManager>(lists[3].transform).EffectPrefab, B.Add<tk2dUIItem>(lists[3].transform, "Effect_0"));
 
-        // pets: PetManager drives this panel's PetAnimationControl; petAniPres[type] are the mounts (type = MOUNTID - 1) with the LWF sprite on themselves
+        // pets and eggs keep their data through MountSystemManager; PetManager drives this panel's PetAnimationControl; petAniPres[type] are the mounts (type = MOUNTID - 1) with the LWF sprite on themselves
+        B.Add<MountSystemManager>(ui.Sences[1], "MountSystem");
         PetAnimationControl petAni = B.Add<PetAnimationControl>(p[3], "PetAnimation");
         Transform prefabs = show.CharacterPrefab.transform.parent;
         for (int i = 0; i < 8; i++)

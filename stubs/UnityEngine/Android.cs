@@ -6,7 +6,8 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public IntPtr GetRawObject() { return IntPtr.Zero; }
+        internal IntPtr raw;
+        public IntPtr GetRawObject() { return raw; }
         public void Dispose() { }
     }
 

@@ -329,6 +329,28 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A new script's serialized fields hold what Unity's serializer gives them: "" and empty arrays, lists and [Serializable] objects.</summary>
+        internal static void Serialized(object o, int depth)
+        {
+            for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly && depth < 5; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    Type ft = f.FieldType;
+                    if (f.GetValue(o) != null || f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !Attribute.IsDefined(f, typeof(SerializeField)))) continue;
+                    object v = null;
+                    if (ft == typeof(string)) v = "";
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+                    else if (Attribute.IsDefined(ft, typeof(SerializableAttribute), false) && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft)
+                        && !(ft.Namespace ?? "").StartsWith("System") && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        v = Activator.CreateInstance(ft);
+                        Serialized(v, depth + 1);
+                    }
+                    if (v != null) f.SetValue(o, v);
+                }
+        }
+
         static bool Value(object v, Dictionary<object, object> map, int depth, out object r)
         {
             r = v;

@@ -63,7 +63,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             comps.Add(c);
-            if (c is MonoBehaviour) Engine.mbs.Add((MonoBehaviour)c);
+            if (c is MonoBehaviour) { Engine.mbs.Add((MonoBehaviour)c); Engine.Serialized(c, 0); }
             return c;
         }
 

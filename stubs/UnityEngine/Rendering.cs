@@ -164,6 +164,7 @@ namespace UnityEngine
         }
     }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
     {
         public string text = "";

@@ -3,14 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 
-//活动面板：左侧每个进行中的活动一个按钮，右侧显示对应活动（prmPres 按活动种类）
+//活动面板：左侧每个进行中的活动一个按钮，右侧显示对应活动（场景里的 prmPanels，按活动种类排列）
 public class PromotionManager : MonoBehaviour
 {
     public Transform BtnContent;
-    public Transform panelContent;
     public UIScrollableArea_zh BtnScroll;
     private float BtnOffsetY = 0.9f;
-    public Promotion[] prmPres;
+    public Promotion[] prmPanels;
     public tk2dUIItem prmBtnPre;
     private List<Promotion> prmObjList;
     private List<tk2dUIItem> prmBtnList = new List<tk2dUIItem>();
@@ -51,6 +50,10 @@ public class PromotionManager : MonoBehaviour
     {
         List<int> typeList = PrmDataSystem.GetPrmTypeList();
         prmObjList = new List<Promotion>();
+        foreach (Promotion p in prmPanels)
+        {
+            p.transform.localPosition = Vector3.forward;
+        }
         for (int i = 0; i < typeList.Count; i++)
         {
             tk2dUIItem btn = prmBtnPre.Spawn();
@@ -61,9 +64,7 @@ public class PromotionManager : MonoBehaviour
             btn.OnClickUIItem += PrmBtnClick;
             prmBtnList.Add(btn);
 
-            Promotion prmObj = prmPres[typeList[i]].Spawn();
-            prmObj.transform.SetParent(panelContent);
-            prmObj.transform.localPosition = Vector3.forward;
+            Promotion prmObj = prmPanels[typeList[i]];
             prmObj.PrmIndex = i;
             prmObjList.Add(prmObj);
             prmObj.AnalysisData(PrmDataSystem.prmInfoList[i], PrmDataSystem.userDataList[i]);
