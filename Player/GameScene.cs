@@ -29,6 +29,7 @@ public static partial class SceneSetups
         CharacterAttribute racer = B.Add<CharacterAttribute>(stat.countDownPre.transform.parent, "gamePlayer");
         CharacterSpriteAnimationHelperLWF lwf = racer.gameObject.AddComponent<CharacterSpriteAnimationHelperLWF>();
         Comps(racer.gameObject, typeof(CharacterAnimation), typeof(Character), typeof(CharacterController));
+        racer.GetComponent<Character>().enabled = false;
         B.Kids(racer, "People/DisplayName:TextMesh", "People/Body:LWFPlayerAnimatedSprite:MeshRenderer", "People/Head:LWFPlayerAnimatedSprite:MeshRenderer", "RunSmoke", "RunFast:ParticleSystem");
         lwf.lwfSprite = racer.transform.Find("People/Body").GetComponent<LWFPlayerAnimatedSprite>();
         lwf.lwfSpriteHead = racer.transform.Find("People/Head").GetComponent<LWFPlayerAnimatedSprite>();
@@ -94,5 +95,18 @@ public static partial class SceneSetups
     static void PVPLoadingScene()
     {
         B.Begin();
+        PVPLoadCreateCharacter create = B.Add<PVPLoadCreateCharacter>(null, "PVPLoading");
+        B.Array(create, "roomPlayerPos", 4);
+        Transform seats = B.Child(create.transform, "Players").transform;
+        foreach (Transform seat in create.roomPlayerPos)
+        {
+            seat.parent = seats;
+            B.Kids(seat, "BG:tk2dSprite");
+        }
+        B.Fill(create, 0);
+        const string lwf = ":LWFPlayerAnimatedSprite:MeshRenderer:";
+        B.Kids(create.roomPlayerPrefab.roleObj, "Shadow:MeshRenderer", "BodyAnimatedLWFSprite" + lwf + "CharacterBodySprite", "HeadAnimatedLWFSprite" + lwf + "CharacterHeadSprite",
+            "FaceAnimatedLWFSprite" + lwf + "CharacterFaceSprite", "HatAnimatedLwfSprite" + lwf + "CharacterHatSprite");
+        create.gameObject.AddComponent<PVPLoading_zh>();
     }
 }

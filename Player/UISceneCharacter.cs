@@ -78,6 +78,8 @@ public static partial class SceneSetups
         }
         B.Array(petAni, "petAniPres", 8);
         B.Fill(petAni, 0);
+        petAni.carSheelPre.gameObject.AddComponent<LWFPlayerAnimatedSprite>();
+        petAni.tankShellEffectPre.gameObject.AddComponent<MeshRenderer>();
         PetAttribute petAttr = On<PetAttribute>(B.Child(p[3], "PetAttribute").transform);
         B.Array(petAttr, "SkillMaxSprites", 2);
         Renderers(petAttr.PetNameText);
