@@ -25,11 +25,12 @@ public static partial class SceneSetups
         {
             num.gameObject.AddComponent<tk2dTextMesh>();
         }
-        // the racer prefab, a template beside the others
+        // the racer prefab (a template beside the others): the lookups of CharacterAttribute, Character and the LWF helper
         CharacterAttribute racer = B.Add<CharacterAttribute>(stat.countDownPre.transform.parent, "gamePlayer");
         CharacterSpriteAnimationHelperLWF lwf = racer.gameObject.AddComponent<CharacterSpriteAnimationHelperLWF>();
-        Comps(racer.gameObject, typeof(CharacterAnimation), typeof(Character), typeof(CharacterController));
-        racer.GetComponent<Character>().enabled = false;
+        racer.gameObject.AddComponent<CharacterAnimation>();
+        racer.gameObject.AddComponent<Character>().enabled = false;
+        racer.gameObject.AddComponent<CharacterController>();
         B.Kids(racer, "People/DisplayName:TextMesh", "People/Body:LWFPlayerAnimatedSprite:MeshRenderer", "People/Head:LWFPlayerAnimatedSprite:MeshRenderer", "RunSmoke", "RunFast:ParticleSystem");
         lwf.lwfSprite = racer.transform.Find("People/Body").GetComponent<LWFPlayerAnimatedSprite>();
         lwf.lwfSpriteHead = racer.transform.Find("People/Head").GetComponent<LWFPlayerAnimatedSprite>();
@@ -45,6 +46,7 @@ public static partial class SceneSetups
         input.PetBtn = pet.petBtn.gameObject;
         input.JumpBtn = B.Add<tk2dUIItem>(input.transform, "MiddleCenter/JumpBtn");
         B.Fill(input, 0);
+        input.skillBtn.gameObject.AddComponent<BoxCollider>();
         TaskShowManager task = B.Add<TaskShowManager>(ui, "Task");
         B.Array(task, "TaskProgressTexts", 3);
         B.Array(task, "TaskDots", 3);
@@ -70,8 +72,8 @@ public static partial class SceneSetups
         level.transform.Find("Panel").gameObject.SetActive(false);
         B.Script<PVPEndStat>(ui, "PVPEnd");
         UICameraShowInfo info = B.Script<UICameraShowInfo>(ui, "ShowInfo");
-        B.Kids(info.CharacterKillInfoPre, "KillerSprite/BG:tk2dSprite", "DeatherSprite:tk2dSprite", "KillerNameText:TextMesh", "DeatherNameText:TextMesh", "KillSprite:tk2dSprite", "PlayerArrow:tk2dSprite", "LightClip_0:tk2dClippedSprite", "LightClip_1:tk2dClippedSprite");
-        B.Kids(info.CharacterKillInfoPre, "KillerSprite:tk2dSprite");
+        B.Kids(info.CharacterKillInfoPre, "KillerSprite:tk2dSprite", "KillerSprite/BG:tk2dSprite", "DeatherSprite:tk2dSprite", "KillerNameText:TextMesh", "DeatherNameText:TextMesh",
+            "KillSprite:tk2dSprite", "PlayerArrow:tk2dSprite", "LightClip_0:tk2dClippedSprite", "LightClip_1:tk2dClippedSprite");
         ShowRoleRankInGame rank = B.Add<ShowRoleRankInGame>(ui, "Rank");
         B.Array(rank, "roleNameTextPos", 4);
         B.Array(rank, "roleNameTexts", 4);
@@ -81,15 +83,6 @@ public static partial class SceneSetups
         }
         B.Script<UIAddStarEffect>(ui, "AddStar").StarPre.gameObject.AddComponent<TrailRenderer>();
         B.Script<GameStartEffect>(ui, "StartEffect");
-    }
-
-    /// <summary>Components on one object, as a prefab or scene object carries them.</summary>
-    static void Comps(GameObject go, params System.Type[] types)
-    {
-        foreach (System.Type t in types)
-        {
-            go.AddComponent(t);
-        }
     }
 
     static void PVPLoadingScene()

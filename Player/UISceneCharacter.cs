@@ -34,14 +34,12 @@ public static partial class SceneSetups
         Renderers(attr.CharacterLevelText);
         for (int i = 0; i < 4; i++)
         {
-            B.Kids(attr, "Attribute/Bars/Attribute_" + i + "/NumText:TextMesh", "Attribute/Bars/Attribute_" + i + "/NextNumText:TextMesh",
-                "Attribute/Bars/Attribute_" + i + "/AttributeName:TextMesh", "Attribute/Bars/Attribute_" + i + "/Arrow:tk2dSprite", "Attribute/Bars/Attribute_" + i + "/MaxSprite:tk2dSprite");
+            Under(attr, "Attribute/Bars/Attribute_" + i, "NumText:TextMesh", "NextNumText:TextMesh", "AttributeName:TextMesh", "Arrow:tk2dSprite", "MaxSprite:tk2dSprite");
         }
         for (int i = 0; i < 6; i++)
         {
-            string s = "SixSkills/Scroll/Content/Skill_" + i;
-            B.Kids(attr, s + ":tk2dUIItem", s + "/SkillSprite:tk2dSprite", s + "/SkillLevelText:tk2dTextMesh", s + "/SkillName:TextMesh", s + "/Introduce:TextMesh",
-                s + "/UpgradeBtn:tk2dUIItem", s + "/UpgradeBtn/BtnSprite:tk2dSprite", s + "/UpgradeBtn/PriceUnit:tk2dSprite", s + "/UpgradeBtn/PriceUnit/Num:tk2dTextMesh", s + "/SkillMaxText", s + "/SkillMaxSprite");
+            Under(attr, "SixSkills/Scroll/Content/Skill_" + i, ":tk2dUIItem", "SkillSprite:tk2dSprite", "SkillLevelText:tk2dTextMesh", "SkillName:TextMesh", "Introduce:TextMesh",
+                "UpgradeBtn:tk2dUIItem", "UpgradeBtn/BtnSprite:tk2dSprite", "UpgradeBtn/PriceUnit:tk2dSprite", "UpgradeBtn/PriceUnit/Num:tk2dTextMesh", "SkillMaxText", "SkillMaxSprite");
         }
         B.Kids(attr, "SixSkills/Scroll/Content/SkillInfo/Info:TextMesh");
         Price(attr.BuyCharacterBtn);
@@ -85,8 +83,7 @@ public static partial class SceneSetups
         Renderers(petAttr.PetNameText);
         for (int i = 0; i < 4; i++)
         {
-            B.Kids(petAttr, "Attribute/Attribute_" + i + "/NameText:TextMesh", "Attribute/Attribute_" + i + "/NumText:TextMesh", "Attribute/Attribute_" + i + "/NextNumText:TextMesh",
-                "Attribute/Attribute_" + i + "/Arrow:tk2dSprite", "Attribute/Attribute_" + i + "/MaxSprite:tk2dSprite");
+            Under(petAttr, "Attribute/Attribute_" + i, "NameText:TextMesh", "NumText:TextMesh", "NextNumText:TextMesh", "Arrow:tk2dSprite", "MaxSprite:tk2dSprite");
         }
         B.Kids(petAttr, "Skill/SkillInfo/SkillName:TextMesh", "Skill/SkillInfo/Introduce:TextMesh");
         B.Kids(petAttr.PetMainSkillSprite, "SkillLevelText:tk2dTextMesh");
@@ -145,6 +142,15 @@ public static partial class SceneSetups
     static void Price(tk2dUIItem btn)
     {
         B.Kids(btn, "BtnSprite/Sprite:tk2dSprite", "PriceUnit:tk2dSprite", "PriceUnit/Num:tk2dTextMesh");
+    }
+
+    /// <summary>B.Kids under the path dir (":Type" puts the component on dir itself).</summary>
+    static void Under(Component c, string dir, params string[] kids)
+    {
+        foreach (string k in kids)
+        {
+            B.Kids(c, dir + (k[0] == ':' ? "" : "/") + k);
+        }
     }
 
     static void Renderers(params Component[] cs)

@@ -28,6 +28,7 @@ public static partial class SceneSetups
         RoomPlayerObj player = players.roomPlayerPrefab;
         player.kickFriendBtn.gameObject.AddComponent<BoxCollider>();
         B.Kids(player.kickFriendBtn, "Sprite:tk2dSprite");
+        player.roleObj.gameObject.AddComponent<tk2dUIItem>(); // a tap on a room player plays an animation for the whole room
         B.Kids(player.roleObj, "Shadow:MeshRenderer", "BodyAnimatedLWFSprite:LWFPlayerAnimatedSprite:CharacterBodySprite:MeshRenderer",
             "HeadAnimatedLWFSprite:LWFPlayerAnimatedSprite:CharacterHeadSprite:MeshRenderer", "FaceAnimatedLWFSprite:LWFPlayerAnimatedSprite:CharacterFaceSprite:MeshRenderer",
             "HatAnimatedLwfSprite:LWFPlayerAnimatedSprite:CharacterHatSprite:MeshRenderer");
@@ -39,13 +40,13 @@ public static partial class SceneSetups
         rank.rankPanels = new RankScollBase[4];
         for (int i = 0; i < 4; i++)
         {
-            rank.rankPanels[i] = SocialRankList<GradeRankScroll, GradeRankBar>(rank, pre, "rankPanels_" + i, 0);
+            rank.rankPanels[i] = SocialRankList<GradeRankScroll, GradeRankBar>(rank, pre, "rankPanels_" + i, 0, i == 0);
         }
         rank.windowPanels = new RankScollBase[] {
-            SocialRankList<WindowRankScroll, GradeRankBar>(rank, pre, "windowPanels_0", RankType.lastWeekPlayerLadder),
-            SocialRankList<WindowRankScroll, GradeRankBar>(rank, pre, "windowPanels_1", RankType.lastWeekPlayerWeekly),
-            SocialRankList<WindowRankScroll, RankAwardBar>(rank, pre, "windowPanels_2", RankType.PlayerLadderAward),
-            SocialRankList<WindowRankScroll, RankAwardBar>(rank, pre, "windowPanels_3", RankType.PlayerWeeklyAward) };
+            SocialRankList<WindowRankScroll, GradeRankBar>(rank, pre, "windowPanels_0", RankType.lastWeekPlayerLadder, false),
+            SocialRankList<WindowRankScroll, GradeRankBar>(rank, pre, "windowPanels_1", RankType.lastWeekPlayerWeekly, false),
+            SocialRankList<WindowRankScroll, RankAwardBar>(rank, pre, "windowPanels_2", RankType.PlayerLadderAward, false),
+            SocialRankList<WindowRankScroll, RankAwardBar>(rank, pre, "windowPanels_3", RankType.PlayerWeeklyAward, false) };
         B.Fill(rank, 0);
         RankBtnControl rankBtns = B.Add<RankBtnControl>(ui.Sences[8], "RankBtns");
         B.Array(rankBtns, "playerRankBtns", 2);
@@ -128,6 +129,7 @@ public static partial class SceneSetups
         AnnouncementScrollView annoScroll = B.Add<AnnouncementScrollView>(anno.transform, "ScrollView");
         annoScroll.Content = anno.Content;
         B.Fill(annoScroll, 0);
+        B.Kids(annoScroll, "ClickArea:BoxCollider");
         LuckyDrawManager lucky = B.Script<LuckyDrawManager>(t, "LuckyDraw");
         B.Kids(lucky.itemPre, "Sprite:tk2dSprite", "Value:tk2dTextMesh");
         B.Kids(lucky.awardPanel, "HigherAwardPanel", "NormalAwardPanel");
@@ -147,14 +149,21 @@ public static partial class SceneSetups
         B.Script<ReqHintManager>(t, "ReqHint");
     }
 
-    /// <summary>A rank list of type TS showing bars of type TB.</summary>
-    static RankScollBase SocialRankList<TS, TB>(RankManager rank, Transform pre, string name, RankType type) where TS : RankScollBase where TB : RankBar
+    /// <summary>A rank list of type TS showing bars of type TB in its scroll area, which is shown while the list is chosen.</summary>
+    static RankScollBase SocialRankList<TS, TB>(RankManager rank, Transform pre, string name, RankType type, bool shown) where TS : RankScollBase where TB : RankBar
     {
         TS list = B.Add<TS>(rank.transform, name);
         list.rankType = type;
+        list.scoll = B.Script<UIScrollableArea_zh>(list.transform, "scoll");
+        list.barContent = list.scoll.contentContainer;
+        if (list is WindowRankScroll)
+        {
+            (list as WindowRankScroll).closeBtn = B.Add<tk2dUIItem>(list.scoll.transform, "closeBtn");
+        }
         list.rankBarPre = B.Script<TB>(pre, name + "_Bar");
         B.Kids(list.rankBarPre, "BG:tk2dSprite");
         B.Fill(list, 0);
+        list.scoll.gameObject.SetActive(shown);
         return list;
     }
 }

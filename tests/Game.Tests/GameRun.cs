@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.Json.Nodes;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,6 +40,37 @@ public class GameRun : IDisposable
             Assert.True(p.WaitForExit(120000), "the game did not end");
             return output;
         }
+    }
+
+    /// <summary>The server's stored accounts, as the server stand-in keeps them in the run's folder.</summary>
+    public JsonArray Accounts
+    {
+        get { return (JsonArray)JsonNode.Parse(File.ReadAllText(StoreFile))["Item1"]; }
+    }
+
+    string StoreFile
+    {
+        get { return Path.Combine(Dir, "PersistentData", "KBEServer.json"); }
+    }
+
+    /// <summary>
+    /// Marks the stored accounts' tutorial run (and, if asked, the lobby guide) as done, as AccountInformation.SomeDataDeal
+    /// stores it: the tutorial race cannot reach its end on the engine stand-in, which simulates no physics.
+    /// </summary>
+    public void FinishTutorial(bool guideToo)
+    {
+        JsonNode root = JsonNode.Parse(File.ReadAllText(StoreFile));
+        foreach (JsonNode account in (JsonArray)root["Item1"])
+        {
+            string[] special = ((string)account["specialData"]).Split(',');
+            special[0] = "0";
+            if (guideToo)
+            {
+                special[1] = "0";
+            }
+            account["specialData"] = string.Join(",", special);
+        }
+        File.WriteAllText(StoreFile, root.ToJsonString());
     }
 
     public void Dispose()
