@@ -22,9 +22,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key) && !down.Contains(key); }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { return new Touch(); }
@@ -33,7 +33,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Space = 32, Escape = 27,
+        None = 0, Space = 32, Escape = 27, Mouse0 = 323, Mouse1, Mouse2,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, D = 100, F = 102, G = 103, H = 104, Q = 113, S = 115, W = 119, X = 120,
         Home = 278, F1 = 282, F2 = 283

@@ -41,11 +41,32 @@ namespace UnityEngine
             if (File.Exists(file))
                 foreach (string line in File.ReadAllLines(file))
                 {
-                    if (line.Trim().Length == 0) continue;
-                    Type t = FindType(line.Trim());
-                    if (t == null) Debug.LogError("Prefab " + file + ": no type " + line);
-                    else g.AddComponent(t);
+                    string[] s = line.Trim().Split(':');
+                    GameObject o = g;
+                    if (s.Length > 1)
+                        foreach (string part in s[0].Split('/'))
+                        {
+                            Transform k = o.tf.Find(part);
+                            if (k == null) { k = new GameObject(part, true).tf; k.p = o.tf; o.tf.kids.Add(k); }
+                            o = k.go;
+                        }
+                    for (int i = s.Length > 1 ? 1 : 0; i < s.Length; i++)
+                    {
+                        if (s[i].Trim().Length == 0) continue;
+                        Type t = FindType(s[i].Trim());
+                        if (t == null) Debug.LogError("Prefab " + file + ": no type " + s[i]);
+                        else o.AddComponent(t);
+                    }
                 }
+            foreach (Component c in g.GetComponentsInChildren<Component>(true))
+                for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                    foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    {
+                        Transform k = (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.GetValue(c) == null ? c.transform.Find(f.Name) : null;
+                        if (k == null) continue;
+                        if (f.FieldType == typeof(GameObject)) f.SetValue(c, k.gameObject);
+                        else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, k.GetComponent(f.FieldType));
+                    }
             return g;
         }
 

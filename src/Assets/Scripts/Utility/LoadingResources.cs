@@ -73,6 +73,10 @@ public class LoadingResources : Singleton<LoadingResources>
         {
             growthTaskKindsData[i] = new GrowthTaskKindsData(lines);
         }
+
+        //角色与坐骑的 LWF 动画帧表
+        CharacterSpriteAnimationHelperLWF.LoadAllAnimationInfo();
+        MountScriptLWF.LoadAllAnimationInfos();
     }
 
     //文本资源的各行；文件不存在时为 null
