@@ -46,7 +46,7 @@ public static partial class SceneSetups
         foreach (Transform screen in ui.Sences)
         {
             screen.gameObject.AddComponent<SenceModuleMove>();
-            screen.gameObject.AddComponent<PreviousSceneRecord>();
+            screen.gameObject.AddComponent<PreviousSceneRecord>().HasBackButton = screen != ui.Sences[0];
         }
         B.Fill(ui, 0);
         Transform t = ui.transform;

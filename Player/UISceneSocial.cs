@@ -10,8 +10,6 @@ public static partial class SceneSetups
         UpBarManager upBar = ui.GetComponentInChildren<UpBarManager>();
         B.Script<ManualManager>(upBar.currencyBar, "Manual");
         B.Script<NetworkConnection>(t, "NetworkConnection").HintObj.SetActive(false); // the waiting hint of the rank and ladder requests
-        ui.Sences[7].GetComponent<PreviousSceneRecord>().HasBackButton = true;
-        ui.Sences[8].GetComponent<PreviousSceneRecord>().HasBackButton = true;
 
         // room (7): the four seats, the 3-D camera, the room players (a character with its LWF parts)
         RoomControl room = B.Script<RoomControl>(ui.Sences[7], "Room");
