@@ -56,9 +56,16 @@ public static partial class SceneSetups
         }
         B.Fill(clothes, 0);
         GameObject[] lists = clothes.ClothesPanelObjs;
-        ClothesManager cloth = On<ClothesManager>(lists[0].transform);
-        cloth.ClothesPrefab.img.name = "Img";
-        B.Script<ClothItem>(cloth.transform, "Clothes_0").img.name = "Img";
+        // a cloth item is its own button
+        ClothesManager cloth = lists[0].AddComponent<ClothesManager>();
+        cloth.ClothesPrefab = B.Add<ClothItem>(show.CharacterPrefab.transform.parent, "ClothesPrefab");
+        foreach (ClothItem c in new[] { cloth.ClothesPrefab, B.Add<ClothItem>(cloth.transform, "Clothes_0") })
+        {
+            c.itemBtn = c.gameObject.AddComponent<tk2dUIItem>();
+            B.Fill(c, 0);
+            c.img.name = "Img";
+        }
+        B.Fill(cloth, 0);
         Cell(On<HatsManager>(lists[1].transform).HatPrefab, B.Add<tk2dUIItem>(lists[1].transform, "Hat_0"));
         Cell(On<FacesManager>(lists[2].transform).FacePrefab, B.Add<tk2dUIItem>(lists[2].transform, "Face_0"));
         Cell(On<EffectsManager>(lists[3].transform).EffectPrefab, B.Add<tk2dUIItem>(lists[3].transform, "Effect_0"));
@@ -111,6 +118,16 @@ public static partial class SceneSetups
         MainSenceManager main = ui.Sences[0].GetComponentInChildren<MainSenceManager>();
         Figure(main.CharacterPre);
         B.Kids(main.LevelHintPanel, "MaskBG:tk2dSprite", "Panel");
+        // the buy windows: 1 confirm (btn_1 buy, btn_2 cancel), 2 "too little" (btn_3 to the shop), 3 bought (btn_4 close); hidden until used
+        ConfirmManager_ZalviLio confirm = B.Script<ConfirmManager_ZalviLio>(ui.transform, "Confirm");
+        B.Kids(confirm.windows_2.transform, "InfoText:TextMesh");
+        GameObject[] w = { confirm.windows_1, confirm.windows_1, confirm.windows_2, confirm.windows_3 };
+        tk2dUIItem[] btns = { confirm.btn_1, confirm.btn_2, confirm.btn_3, confirm.btn_4 };
+        for (int i = 0; i < 4; i++)
+        {
+            btns[i].transform.parent = w[i].transform;
+            w[i].SetActive(false);
+        }
     }
 
     /// <summary>The script on an existing object (a panel, a list), its references filled.</summary>

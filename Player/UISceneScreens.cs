@@ -24,6 +24,8 @@ public static partial class SceneSetups
         {
             s.barUIItem = B.Add<tk2dUIItem>(s.transform, "Bar");
             s.thumbBtn = B.Add<tk2dUIItem>(s.transform, "Thumb");
+            s.SendMessageTarget = setting.gameObject; // the inspector's "on scroll" message
+            s.SendMessageOnScrollMethodName = "SetSliderVolume";
         }
         B.Kids(setting.MusicCheckBtn, "Check:tk2dSprite");
         B.Kids(setting.SoundCheckBtn, "Check:tk2dSprite");
@@ -70,5 +72,6 @@ public static partial class SceneSetups
         B.Fill(ready, 0);
         B.Array(ready, "taskTexts", 3);
         B.Array(ready, "LevelRecordStars", 3);
+        B.Kids(ui.GetComponentInChildren<UpBarManager>().BuyManualBtn, "Sprite"); // the effect flies from the buy-energy button's sprite to StartBtn
     }
 }

@@ -66,12 +66,14 @@ public static partial class SceneSetups
         }
         B.Kids(option.enterBtn, "BG:tk2dSprite", "PriceSprite:tk2dSprite", "NameSprite:tk2dSprite", "Shuxian:tk2dSprite", "PriceText:tk2dTextMesh");
 
-        // friends: the list (with invites) and the applications, one panel each
+        // friends: the list (with invites), the applications and the search (its add button shown with a result), one panel each
         FriendPanelControl friend = B.Add<FriendPanelControl>(t, "Friend");
         FriendManager friends = B.Script<FriendManager>(friend.transform, "List");
         FriendApplyManager apply = B.Script<FriendApplyManager>(friend.transform, "Apply");
-        friend.panels = new Transform[] { friends.transform, apply.transform };
-        B.Array(friend, "panelSwitchBtns", 2);
+        FriendAddManager add = B.Script<FriendAddManager>(friend.transform, "Add");
+        add.addBtn.gameObject.SetActive(false);
+        friend.panels = new Transform[] { friends.transform, apply.transform, add.transform };
+        B.Array(friend, "panelSwitchBtns", 3);
         foreach (tk2dUIItem btn in friend.panelSwitchBtns)
         {
             B.Kids(btn, "BG:tk2dSprite", "Sprite:tk2dSprite");

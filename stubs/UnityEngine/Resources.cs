@@ -72,12 +72,12 @@ namespace UnityEngine
 
         static Type FindType(string name)
         {
-            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (System.Reflection.Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Resources).Assembly).Assemblies)
             {
                 Type t = a.GetType(name);
                 if (t != null) return t;
             }
-            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (System.Reflection.Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Resources).Assembly).Assemblies)
             {
                 Type[] all;
                 try { all = a.GetTypes(); }

@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -20,6 +22,14 @@ public class AccountJobTests
         return JsonDocument.Parse(json).RootElement.GetProperty("Item1").EnumerateArray().ToArray();
     }
 
+    // A guest whose tutorial and guide are done (the race cannot end on the stand-in), then these lines in the lobby.
+    static string InLobby(GameRun game, params string[] lines)
+    {
+        game.Play("click Btn_other", "wait 2");
+        game.FinishTutorial(true);
+        return game.Play(new[] { "click Btn_other", "wait 3" }.Concat(lines).ToArray());
+    }
+
     [Fact]
     public void GuestLoginCreatesTheAccountOnceAndStartsANewPlayersTutorial()
     {
@@ -37,6 +47,118 @@ public class AccountJobTests
             Assert.Contains("UILogin/stateText: 登录成功", again);
             Assert.DoesNotContain("OnCharacterInfo", again);
             Assert.Equal(account.GetProperty("dbid").GetInt64(), Assert.Single(StoredAccounts(game)).GetProperty("dbid").GetInt64());
+        }
+    }
+
+    [Fact]
+    public void TestAccountLoginUsesThatNameAndFindsTheSameAccountAgain()
+    {
+        using (GameRun game = new GameRun())
+        {
+            string output = game.Play("click btns_2", "wait 0.5", "show");
+            Assert.Contains("UILogin/stateText: 登录成功", output);
+            JsonNode account = Assert.Single(game.Accounts);
+            Assert.Equal("March", (string)account["accountName"]);
+            Assert.Equal("March", (string)account["password"]);
+
+            string again = game.Play("click btns_2", "wait 0.5", "show");
+            Assert.Contains("UILogin/stateText: 登录成功", again);
+            Assert.DoesNotContain("OnCharacterInfo", again);
+            Assert.Equal((long)account["dbid"], (long)Assert.Single(game.Accounts)["dbid"]);
+        }
+    }
+
+    [Fact]
+    public void ChannelLoginSignsInThroughTheSdkAsItsUser()
+    {
+        using (GameRun game = new GameRun())
+        {
+            string output = game.Play("click Btn_qudao", "wait 0.5", "show", "wait 3", "show");
+            Assert.Contains("UILogin/stateText: 登录成功", output);
+            Assert.Equal("GameScene", LastScene(output));
+            Assert.StartsWith(Environment.UserName + "@", (string)Assert.Single(game.Accounts)["accountName"]);
+        }
+    }
+
+    [Fact]
+    public void AGuestsFirstLobbyVisitNamesThePlayer()
+    {
+        using (GameRun game = new GameRun())
+        {
+            string output = InLobby(game, "show");
+            JsonNode account = Assert.Single(game.Accounts);
+            string name = "游客" + SymmetricMethod.EncryptID((long)account["dbid"]);
+            Assert.Contains("UIScene/UpBar/PlayerNameText: " + name, output);
+            Assert.Equal(name, (string)account["props"]["name"]);
+            Assert.Equal("未知", (string)account["city"]);
+        }
+    }
+
+    // The server closes the logged-out session: the client's onDisableConnect drops KBEMgr's player, so the next
+    // login in the same run talks to the server as the new entity (the lobby's rank list is the server's answer).
+    [Fact]
+    public void LogOutReturnsToTheLoginScreenAndTheNextLoginIsANewSession()
+    {
+        using (GameRun game = new GameRun())
+        {
+            string output = InLobby(game, "click SettingBtn", "wait 1", "click LogOutBtn", "wait 1", "show", "click Btn_other", "wait 3", "show");
+            Assert.Equal(new[] { "LoginScene", "UIScene" }, Regex.Matches(output, "scene: (.*)").Select(m => m.Groups[1].Value));
+            Assert.Contains("UILogin/btnContent/btns_0/Text: January", output);
+            Assert.DoesNotContain("server: refused", output);
+            Assert.Matches("RankBar_0/nameText: 游客", output);
+        }
+    }
+
+    [Fact]
+    public void DeleteDataClearsTheAccountAndQuitsAndTheNextLoginSeedsANewPlayer()
+    {
+        using (GameRun game = new GameRun())
+        {
+            string output = InLobby(game, "click SettingBtn", "wait 1", "click DeleteDataBtn", "wait 1", "show");
+            Assert.DoesNotContain("scene:", output);
+            JsonNode account = Assert.Single(game.Accounts);
+            Assert.Empty(account["characters"].AsObject());
+            Assert.Equal("", (string)account["props"]["name"]);
+
+            string again = game.Play("click Btn_other", "wait 3", "show");
+            Assert.Contains("OnCharacterInfo", again);
+            Assert.Equal("GameScene", LastScene(again));
+            Assert.Equal((long)account["dbid"], (long)Assert.Single(game.Accounts)["dbid"]);
+        }
+    }
+
+    [Fact]
+    public void EscQuitsFromTheLoginScreenAndFromTheLobby()
+    {
+        using (GameRun game = new GameRun())
+        {
+            string output = game.Play("key Escape", "show", "click Btn_other");
+            Assert.Contains("OnApplicationQuit", output);
+            Assert.DoesNotContain("scene:", output);
+            Assert.False(File.Exists(Path.Combine(game.Dir, "PersistentData", "KBEServer.json")));
+
+            string lobby = InLobby(game, "show", "key Escape", "show");
+            Assert.Equal("UIScene", Assert.Single(Regex.Matches(lobby, "scene: (.*)")).Groups[1].Value);
+            Assert.Contains("OnApplicationQuit", lobby);
+        }
+    }
+
+    // The server refuses a login whose password does not match the stored account's (here changed at the server).
+    [Fact]
+    public void ARefusedLoginShowsTheFailureAndBringsTheButtonsBack()
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.Play("click btns_0", "wait 0.5");
+            string store = Path.Combine(game.Dir, "PersistentData", "KBEServer.json");
+            JsonNode root = JsonNode.Parse(File.ReadAllText(store));
+            root["Item1"][0]["password"] = "changed";
+            File.WriteAllText(store, root.ToJsonString());
+
+            string output = game.Play("click btns_0", "wait 1", "show");
+            Assert.Contains("UILogin/stateText: 登录失败", output);
+            Assert.Contains("UILogin/btnContent/btns_0/Text: January", output);
+            Assert.Equal("LoginScene", LastScene(output));
         }
     }
 }

@@ -73,6 +73,28 @@ public class GameRun : IDisposable
         File.WriteAllText(StoreFile, root.ToJsonString());
     }
 
+    /// <summary>Sets an int property (gold, diamond…) of the stored accounts, tagged as the server stand-in stores it.</summary>
+    public void SetProp(string name, int value)
+    {
+        JsonNode root = JsonNode.Parse(File.ReadAllText(StoreFile));
+        foreach (JsonNode account in (JsonArray)root["Item1"])
+        {
+            account["props"][name] = new JsonArray(9, value.ToString());
+        }
+        File.WriteAllText(StoreFile, root.ToJsonString());
+    }
+
+    /// <summary>Changes each stored account between runs (its characters, costumes…), as the server stand-in keeps them.</summary>
+    public void EditAccounts(Action<JsonNode> edit)
+    {
+        JsonNode root = JsonNode.Parse(File.ReadAllText(StoreFile));
+        foreach (JsonNode account in (JsonArray)root["Item1"])
+        {
+            edit(account);
+        }
+        File.WriteAllText(StoreFile, root.ToJsonString());
+    }
+
     public void Dispose()
     {
         Directory.Delete(Dir, true);

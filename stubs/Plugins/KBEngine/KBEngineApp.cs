@@ -207,7 +207,7 @@ namespace KBEngine
         void create(int eid, string className, Dictionary<string, object> props)
         {
             Type t = null;
-            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (System.Reflection.Assembly a in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(typeof(Entity).Assembly).Assemblies)
                 if ((t = a.GetType("KBEngine." + className)) != null)
                     break;
             if (t == null)

@@ -84,8 +84,20 @@ public class tk2dUIScrollbar : MonoBehaviour
 {
     float value;
     public tk2dUIItem barUIItem, thumbBtn;
+    public GameObject SendMessageTarget;
+    public string SendMessageOnScrollMethodName = "";
 
-    public float Value { get { return value; } set { this.value = Mathf.Clamp01(value); } }
+    public float Value
+    {
+        get { return value; }
+        set
+        {
+            float v = Mathf.Clamp01(value);
+            if (v == this.value) return;
+            this.value = v;
+            if (SendMessageTarget != null && SendMessageOnScrollMethodName.Length > 0) SendMessageTarget.SendMessage(SendMessageOnScrollMethodName, this, SendMessageOptions.DontRequireReceiver);
+        }
+    }
 }
 
 public class tk2dUILayout : MonoBehaviour

@@ -50,9 +50,10 @@ public class PromotionManager : MonoBehaviour
     {
         List<int> typeList = PrmDataSystem.GetPrmTypeList();
         prmObjList = new List<Promotion>();
-        foreach (Promotion p in prmPanels)
+        for (int t = 0; t < prmPanels.Length; t++)
         {
-            p.transform.localPosition = Vector3.forward;
+            prmPanels[t].transform.localPosition = Vector3.forward;
+            prmPanels[t].gameObject.SetActive(typeList.Contains(t));
         }
         for (int i = 0; i < typeList.Count; i++)
         {

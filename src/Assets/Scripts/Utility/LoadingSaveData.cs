@@ -441,6 +441,8 @@ public class LoadingSaveData : ISerializable
 
     public void LoadingMount()
     {
+        mountData.Add(new MountData { mountId = MOUNTID.LadyBug, level = 1 });
+        MountDeal(0);
     }
 
     public void LoadingEgg()

@@ -46,6 +46,7 @@ public class MountSystemManager : MonoBehaviour
         if (i < LoadingSaveData.GetInstance().eggData.Count)
         {
             LoadingSaveData.GetInstance().eggData.RemoveAt(i);
+            LoadingSaveData.GetInstance().NestDeal();
         }
 
         return LoadingSaveData.GetInstance().eggData;

@@ -351,6 +351,7 @@ public class ChapterLevelManager : MonoBehaviour
 
         GlobalData.competitionModeType = levelMode;
 
+        LevelReadyManager.instance.FreshData();
         UISceneManager.Instance.SwitchSence(SenceType.Competition);
     }
 

@@ -244,7 +244,7 @@ public class ClothesManager : MonoBehaviour
     }
     LoadingSaveData.GetInstance().CostumeDeal(2, (int)dataID);
 
-    MonoSingleton<TJSDK>.Instance.Collector.OnPurchase(lastID.ToString(),1,costumeBodyData[lastID].currencyNumber); 
+    MonoSingleton<TJSDK>.Instance.Collector.OnPurchase(lastID.ToString(),1,costumeBodyData[dataID].currencyNumber); 
 
     ChangeCloth((int)lastID);
     ClothesArr[index].isLock = false;

@@ -1,7 +1,7 @@
-//好友状态，与服务器 state 一致：0 离线，1 在线，2 游戏中
+//好友栏状态，按此排序（在线在前）；FriendManager 以 2 为离线。服务器 state 0 离线，1 在线，2 游戏中，由 FriendBar.SetState 换算
 public enum FriendState
 {
-    Offline,
     Online,
-    InGame
+    InGame,
+    Offline
 }
