@@ -44,6 +44,7 @@ public static partial class SceneSetups
         pet.petLightAni.gameObject.AddComponent<tk2dSprite>();
         CharacterMainPlayrtInputAndOutput input = B.Add<CharacterMainPlayrtInputAndOutput>(ui, "Input");
         input.PetBtn = pet.petBtn.gameObject;
+        input.PetBtn.AddComponent<BoxCollider>();
         input.JumpBtn = B.Add<tk2dUIItem>(input.transform, "MiddleCenter/JumpBtn");
         B.Fill(input, 0);
         input.skillBtn.gameObject.AddComponent<BoxCollider>();
@@ -61,6 +62,7 @@ public static partial class SceneSetups
         }
         B.Fill(task, 0);
         B.Kids(task.AnyClickToStart, "ClickText:TextMesh");
+        task.AnyClickToStart.gameObject.SetActive(false); // shown by TaskShowManager.ClickStart, hidden by its tap
         LevelEndStat level = B.Add<LevelEndStat>(ui, "LevelEnd");
         B.Kids(level, "Panel/BG:tk2dSlicedSprite");
         B.Array(level, "resultBtn", 2);
@@ -70,7 +72,11 @@ public static partial class SceneSetups
         level.resultBtn[0].transform.parent = level.btnPanel;
         level.resultBtn[1].transform.parent = level.FailedBtnPanel;
         level.transform.Find("Panel").gameObject.SetActive(false);
-        B.Script<PVPEndStat>(ui, "PVPEnd");
+        PVPEndStat end = B.Script<PVPEndStat>(ui, "PVPEnd");
+        B.Kids(end, "Panel/MainInfo", "Panel/Title/AddGrade:TextMesh");
+        B.Kids(end.midUpInfo, "Level:TextMesh");
+        B.Array(end.pvpPlayerResultBarPre, "awardSprite", 3);
+        B.Array(end.pvpPlayerResultBarPre, "awardNumText", 3);
         UICameraShowInfo info = B.Script<UICameraShowInfo>(ui, "ShowInfo");
         B.Kids(info.CharacterKillInfoPre, "KillerSprite:tk2dSprite", "KillerSprite/BG:tk2dSprite", "DeatherSprite:tk2dSprite", "KillerNameText:TextMesh", "DeatherNameText:TextMesh",
             "KillSprite:tk2dSprite", "PlayerArrow:tk2dSprite", "LightClip_0:tk2dClippedSprite", "LightClip_1:tk2dClippedSprite");

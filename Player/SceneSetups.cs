@@ -52,9 +52,8 @@ public static partial class SceneSetups
         Transform t = ui.transform;
         B.Script<UpBarManager>(t, "UpBar");
         B.Script<GetPlayerName>(t, "GetPlayerName");
-        B.Script<MainSenceManager>(ui.Sences[0], "Main");
-
         CharacterScreen(ui);
+        MainScreen(ui);
 
         OtherScreens(ui);
         SocialScreens(ui);

@@ -6,7 +6,6 @@ public static partial class SceneSetups
 {
     static void CharacterScreen(UISceneManager ui)
     {
-        MainScreen(ui);
         // the lobby's buttons find the manager on the screen itself; panels: 0 character show, 1 attributes, 2 clothes, 3 pets, 4 eggs
         CharacterSenceManager character = ui.Sences[1].gameObject.AddComponent<CharacterSenceManager>();
         B.Array(character, "CharacterPanels", 5);
@@ -112,10 +111,10 @@ public static partial class SceneSetups
         B.Array(eggInfo.eggBreakAniPre, "lights", 5);
     }
 
-    /// <summary>The lobby (screen 0): its figure and the level hint panel.</summary>
+    /// <summary>The lobby (screen 0): its figure and the level hint panel; it starts after the pet list, whose first pet is shown in the lobby before the lobby shows its level.</summary>
     static void MainScreen(UISceneManager ui)
     {
-        MainSenceManager main = ui.Sences[0].GetComponentInChildren<MainSenceManager>();
+        MainSenceManager main = B.Script<MainSenceManager>(ui.Sences[0], "Main");
         Figure(main.CharacterPre);
         B.Kids(main.LevelHintPanel, "MaskBG:tk2dSprite", "Panel");
         // the buy windows: 1 confirm (btn_1 buy, btn_2 cancel), 2 "too little" (btn_3 to the shop), 3 bought (btn_4 close); hidden until used

@@ -93,6 +93,8 @@ public static partial class SceneSetups
         PrmSignIn signIn = B.Script<PrmSignIn>(panel, "SignIn");
         B.Kids(signIn, "selectCircle:tk2dSprite", "reSignPanel/Info/PayTypeSprite:tk2dSprite", "reSignPanel/Info/PayTypeSprite/PayValueText:TextMesh",
             "reSignPanel/Info/ReSignTextSprite/ReSignText:TextMesh");
+        signIn.reSignPanelConfirmBtn.transform.parent = signIn.reSignPanelCancelBtn.transform.parent = signIn.reSignPanel;
+        signIn.reSignPanel.gameObject.SetActive(false); // opened by reSignInBtn
         foreach (tk2dUIItem btn in new[] { signIn.getSignInAwardBtn, signIn.reSignInBtn })
         {
             B.Kids(btn, "TextSprite:tk2dSprite");
@@ -133,6 +135,7 @@ public static partial class SceneSetups
         LuckyDrawManager lucky = B.Script<LuckyDrawManager>(t, "LuckyDraw");
         B.Kids(lucky.itemPre, "Sprite:tk2dSprite", "Value:tk2dTextMesh");
         B.Kids(lucky.awardPanel, "HigherAwardPanel", "NormalAwardPanel");
+        lucky.awardPanel.gameObject.SetActive(false); // opened by AwardListBtn
 
         // the first-visit guide: its panel "Guide" (with the mask) is shown while the guide runs
         UIGuideControl guide = B.Add<UIGuideControl>(t, "Guide");

@@ -10,7 +10,7 @@ namespace KBEServer
         public int gameID;
         public int state;
         public int teamState;
-        public float matchTime;
+        public float matchTime, finishTime;
         public bool loaded;
         public List<ServerAccount> members = new List<ServerAccount>();
         public List<long> invited = new List<long>();
@@ -27,6 +27,8 @@ namespace KBEServer
     public static partial class Server
     {
         const int Idle = 0, Matching = 1, Playing = 2;
+        // seconds from the first finish of a PVP race to its end (the client counts 9..0 down)
+        const float FinishWait = 10f;
         static List<Room> rooms = new List<Room>();
 
         static Dictionary<string, object> Info(ServerAccount a)
@@ -192,6 +194,8 @@ namespace KBEServer
             {
                 if (!r.finished.Contains(d))
                     r.finished.Add(d);
+                if (r.finished.Count == 1)
+                    r.finishTime = UnityEngine.Time.time;
                 int rank = r.finished.IndexOf(d) + 1;
                 ServerAccount w = Find(d);
                 if (w != null && rank == 1)
@@ -210,14 +214,29 @@ namespace KBEServer
                 r.loaded = true;
                 Cast(r, "onRoomCallBack", 10, "");
             }
-            if (r.finished.Count > 0 && all.All(r.finished.Contains))
+            // the end: all finished, or the finish countdown after the first one ran out (the rest ranked after, in seat order)
+            if (r.finished.Count > 0 && (all.All(r.finished.Contains) || UnityEngine.Time.time - r.finishTime >= FinishWait))
             {
                 Dictionary<string, object> g = PvpGames.FirstOrDefault(x => Convert.ToInt32(x["nGameID"]) == r.gameID);
                 string[] awards = g != null ? g["sAwardValues"].ToString().Split(';') : new string[0];
-                List<long> order = r.finished.Where(all.Contains).ToList();
-                Cast(r, "onRoomCallBack", 14, string.Join(",", order) + string.Concat(order.Select((x, i) => ";" + (i < awards.Length ? awards[i] : ""))));
+                List<long> order = r.finished.Where(all.Contains).Concat(all.Where(x => !r.finished.Contains(x))).ToList();
+                Cast(r, "onRoomCallBack", 14, string.Join(",", order) + string.Concat(order.Select((x, i) => ";" + Reward(r, x, i, order.Count, i < awards.Length ? awards[i] : ""))));
                 r.state = Idle;
             }
+        }
+
+        // a place's reward in the result bar's keys (7 exp, 4 coin, 5 diamond, 6 energy from the game's AwardType award);
+        // a ladder game also moves the pvp credit by 10 per place won or lost: "&old,change"
+        static string Reward(Room r, long dbid, int i, int n, string award)
+        {
+            string s = "7:" + 10 * (n - i) + string.Concat(award.Split(',').Select(a => a.Split(':')).Where(a => a.Length == 2 && a[0].Length == 1 && a[0][0] < '3').Select(a => "," + "645"[a[0][0] - '0'] + ":" + a[1]));
+            ServerAccount w = Find(dbid);
+            if (r.gameID == 0)
+                return s;
+            int old = w != null ? Convert.ToInt32(w.props["pvpCredit"]) : 0, change = Math.Max(-old, 10 * (n - 1 - 2 * i));
+            if (w != null)
+                SetProp(w, "pvpCredit", old + change);
+            return s + "&" + old + "," + change;
         }
 
         // the matcher: after MatchWait seconds of game time, matching teams of one game are merged (up to 4 players) and the game starts
@@ -225,6 +244,8 @@ namespace KBEServer
         {
             foreach (Room r in rooms.ToList())
             {
+                if (r.state == Playing)
+                    CheckGame(r);
                 if (r.state != Matching || UnityEngine.Time.time - r.matchTime < MatchWait || !rooms.Contains(r))
                     continue;
                 foreach (Room o in rooms.ToList())

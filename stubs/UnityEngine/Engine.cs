@@ -62,6 +62,7 @@ namespace UnityEngine
             {
                 quitDone = true;
                 foreach (MonoBehaviour b in mbs.ToArray()) if (b.live) Call(b, "OnApplicationQuit");
+                foreach (GameObject g in objects.ToArray()) if (g.tf.p == null) Kill(g); // the player's exit destroys every object
             }
         }
 

@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
 using System.Text;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -93,6 +97,38 @@ public class GameRun : IDisposable
             edit(account);
         }
         File.WriteAllText(StoreFile, root.ToJsonString());
+    }
+
+    /// <summary>
+    /// The next run in this folder, in this process: the static method `body` of class T, with the game, engine, plug-ins,
+    /// server stand-in and tests loaded anew, so the server's test API (KBEServer.Server) reaches the game and no static state
+    /// carries over from another test.
+    /// </summary>
+    public void InProcess<T>(string body)
+    {
+        string cwd = Directory.GetCurrentDirectory();
+        Directory.SetCurrentDirectory(Dir);
+        try
+        {
+            new Fresh().LoadFromAssemblyPath(typeof(T).Assembly.Location).GetType(typeof(T).FullName)
+                .GetMethod(body, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(cwd);
+        }
+    }
+
+    class Fresh : AssemblyLoadContext
+    {
+        protected override Assembly Load(AssemblyName name)
+        {
+            return new[] { "Game", "Plugins", "UnityEngine", "Game.Tests" }.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+        }
     }
 
     public void Dispose()

@@ -269,7 +269,7 @@ public class ClothesSceneManager : MonoBehaviour {
     {
       //消费金币
       case CurrencyType.Coin:
-        if (AccountInformation.GetInstance().Gold > clothesPrice)
+        if (AccountInformation.GetInstance().Gold >= clothesPrice)
         {
           callBackMethod(clothesIndex);
           ClothesBuyBtn.gameObject.SetActive(false);
@@ -278,7 +278,7 @@ public class ClothesSceneManager : MonoBehaviour {
         break;
       //消费宝石
       case CurrencyType.Diamonds:
-        if (AccountInformation.GetInstance().Diamonds > clothesPrice)
+        if (AccountInformation.GetInstance().Diamonds >= clothesPrice)
         {
           callBackMethod(clothesIndex);
           ClothesBuyBtn.gameObject.SetActive(false);

@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using KBEServer;
+using UnityEngine;
+using Xunit;
+
+// Friends, chat, mail and rank jobs (issue 18), run from the start. The other side of an exchange is a second account
+// logged in by the test's own call to the server stand-in, which reaches the game only inside its process: such a test
+// plays the run after the account's first one in this process (GameRun.InProcess).
+public class SocialJobTests
+{
+    static void InProcess(string body)
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.Play("click Btn_other", "wait 2");
+            game.FinishTutorial(true);
+            game.InProcess<SocialJobTests>(body);
+        }
+    }
+
+    // what the game printed (its log and `show`) for these typed lines
+    static string Play(params string[] lines)
+    {
+        TextWriter was = Console.Out;
+        StringWriter o = new StringWriter();
+        Console.SetOut(o);
+        try
+        {
+            foreach (string line in lines)
+            {
+                o.Write(Player.Execute(line));
+            }
+        }
+        finally
+        {
+            Console.SetOut(was);
+        }
+        return o.ToString();
+    }
+
+    static void Lobby()
+    {
+        Player.Boot();
+        Play("click Btn_other", "wait 3");
+    }
+
+    // the player's account, made by the first run
+    static ServerAccount Me
+    {
+        get { return Server.Accounts.First(a => a.accountName != "Bob" && a.accountName != "Carl"); }
+    }
+
+    static RecordingSession Login(string name)
+    {
+        RecordingSession s = Server.Login(name, name);
+        s.Call("reqUpdatePlayerInfo", name, 1, "", "", "");
+        return s;
+    }
+
+    // Bob, the player's friend before the player logs in: he asked, the player's account accepted
+    static RecordingSession Friend()
+    {
+        RecordingSession bob = Login("Bob");
+        bob.Call("reqFriendAdd", Me.dbid);
+        RecordingSession me = Server.Login(Me.accountName, Me.password);
+        me.Call("reqFriendAccept", bob.account.dbid);
+        me.Logout();
+        return bob;
+    }
+
+    // the player types on the phone keyboard that tapping the input opened
+    static void Type(UITextInput_zh input, string text)
+    {
+        TouchScreenKeyboard keyboard = (TouchScreenKeyboard)typeof(UITextInput_zh).GetField("keyboard", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(input);
+        keyboard.text = text;
+        keyboard.done = true;
+    }
+
+    static List<object[]> Received(RecordingSession s, string method)
+    {
+        return s.Calls.Where(c => c.Key == method).Select(c => c.Value).ToList();
+    }
+
+    [Fact]
+    public void J37_FriendListShowsTheServersFriendsAndTheirOnlineState()
+    {
+        InProcess(nameof(FriendList));
+    }
+
+    static void FriendList()
+    {
+        RecordingSession bob = Friend();
+        Lobby();
+        string output = Play("click FriendBtn", "wait 1", "show");
+        Assert.Contains("UIScene/Friend/List/Content/friendBarPre(Clone)/nameText: Bob", output);
+        Assert.Contains("UIScene/Friend/List/friendOnlineStateText: 1/1", output);
+        bob.Logout();
+        output = Play("wait 1", "show", "click chatBtn");
+        Assert.Contains("UIScene/Friend/List/friendOnlineStateText: 0/1", output);
+        Assert.Contains("MsgText: 您的好友<color=#FF6347>Bob</color>已下线", output);
+        Assert.Contains("no active button chatBtn", output);
+    }
+
+    [Fact]
+    public void J38_SearchingANameAndAddingSendsThatPlayerARequest()
+    {
+        InProcess(nameof(SearchAndAdd));
+    }
+
+    static void SearchAndAdd()
+    {
+        RecordingSession bob = Login("Bob");
+        Lobby();
+        Play("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
+        Type(FriendAddManager.instance.searchInput, "Bob");
+        string output = Play("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn", "wait 0.5", "show");
+        Assert.Contains("UIScene/Friend/Add/resultText: Bob  Lv.1", output);
+        Assert.Contains("UIScene/Hint/hintPrefab(Clone): 好友申请已发送！", output);
+        Assert.Equal(new[] { Me.dbid }, bob.account.friendRequests);
+        Assert.Single(Received(bob, "onFriendRecvBeAddResp"));
+    }
+
+    [Fact]
+    public void J38_SearchingANameNobodyHasShowsNoResult()
+    {
+        InProcess(nameof(SearchNobody));
+    }
+
+    static void SearchNobody()
+    {
+        Login("Bob");
+        Lobby();
+        Play("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
+        Type(FriendAddManager.instance.searchInput, "Nobody");
+        string output = Play("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn");
+        Assert.Contains("UIScene/Friend/Add/resultText: 未找到该玩家", output);
+        Assert.Contains("no active button addBtn", output);
+    }
+
+    [Fact]
+    public void J39_AcceptingARequestMakesBothFriendsRejectingDoesNot()
+    {
+        InProcess(nameof(AcceptAndReject));
+    }
+
+    static void AcceptAndReject()
+    {
+        Lobby();
+        RecordingSession bob = Login("Bob"), carl = Login("Carl");
+        bob.Call("reqFriendAdd", Me.dbid);
+        string output = Play("wait 1", "show", "click acceptBtn", "wait 0.5", "show", "click FriendBtn", "wait 1", "show");
+        Assert.Contains("UIScene/ReqHint/reqPre(Clone)/msgText: <color=#FF6347>Bob</color> 请求添加好友", output);
+        Assert.Contains("MsgText: 您与 <color=#FF6347>Bob</color> 已成为好友", output);
+        Assert.Contains("UIScene/Friend/List/Content/friendBarPre(Clone)/nameText: Bob", output);
+        Assert.Equal(new[] { bob.account.dbid }, Me.friends);
+        Assert.Equal(new[] { Me.dbid }, bob.account.friends);
+        Assert.Single(Received(bob, "onFriendListAddResp"));
+
+        carl.Call("reqFriendAdd", Me.dbid);
+        output = Play("click Friend/closeBtn", "wait 1", "click refuseBtn", "wait 1", "click FriendBtn", "wait 1", "show");
+        Assert.DoesNotContain("nameText: Carl", output);
+        Assert.Equal(new[] { bob.account.dbid }, Me.friends);
+        Assert.Empty(Me.friendRequests);
+        Assert.Empty(carl.account.friends);
+    }
+
+    [Fact]
+    public void J40_GiftThenDeleteAFriend()
+    {
+        InProcess(nameof(GiftAndDelete));
+    }
+
+    static void GiftAndDelete()
+    {
+        RecordingSession bob = Friend();
+        Lobby();
+        string output = Play("click FriendBtn", "wait 1", "click giftBtn", "wait 0.5", "show", "click giftBtn");
+        Assert.Contains("UIScene/Hint/hintPrefab(Clone): 已发送好友礼包！", output);
+        Assert.Contains("no active button giftBtn", output);
+        Assert.Equal(new[] { bob.account.dbid }, Me.giftTimes.Keys);
+        output = Play("click deleteBtn", "wait 1", "show");
+        Assert.Contains("MsgText: 您与 <color=#FF6347>Bob</color> 已解除好友关系", output);
+        Assert.Contains("UIScene/Friend/List/friendOnlineStateText: 0/0", output);
+        Assert.Empty(Me.friends);
+        Assert.Empty(bob.account.friends);
+        Assert.Single(Received(bob, "onFriendListRemoveResp"));
+    }
+
+    [Fact]
+    public void J41_WorldAndFriendMessagesReachTheOtherAccountAndShowInTheChatPanel()
+    {
+        InProcess(nameof(Chat));
+    }
+
+    static void Chat()
+    {
+        RecordingSession bob = Friend();
+        Lobby();
+        Play("click showShowPanelBtn", "wait 1", "click msgInput/selectionBtn");
+        Type(ChatControl.instance.msgInput, "大家好");
+        Play("wait 0.1", "click sendBtn", "wait 0.5");
+        bob.Call("reqSendMessage", 2, 0, "你好");
+        Play("click FriendBtn", "wait 1", "click chatBtn", "wait 1", "click msgInput/selectionBtn");
+        Type(ChatControl.instance.msgInput, "一起玩吧");
+        Play("wait 0.1", "click sendBtn", "wait 0.5");
+        bob.Call("reqFriendSendNote", Me.dbid, "好的");
+        string output = Play("wait 1", "show");
+        string me = Me.name;
+        Assert.Equal(new object[] { 2, me + "," + Me.dbid, "大家好" }, Received(bob, "onShowText")[0]);
+        Assert.Equal("一起玩吧", ((Dictionary<string, object>)Assert.Single(Received(bob, "onFriendRecvNoteResp"))[0])["text"]);
+        Assert.Contains("UIScene/Chat/Control/msgText: " + me + ": 大家好\nBob: 你好\n[好友 Bob] " + me + ": 一起玩吧\n[好友] Bob: 好的\n", output);
+    }
+
+    [Fact]
+    public void J42_MailListANewMailAndReadingItGrantsItsAttachment()
+    {
+        InProcess(nameof(Mail));
+    }
+
+    static void Mail()
+    {
+        RecordingSession bob = Login("Bob");
+        bob.Call("sendMailAll", "欢迎", "系统", "新手礼包", "管理员", "{\"1\":100}");
+        Lobby();
+        bob.Call("sendMailAll", "奖励", "系统", "送你钻石", "管理员", "{\"2\":50}");
+        string output = Play("wait 1", "click MailBtn", "wait 1", "click MailBar_1", "show", "click getBtn", "wait 1", "show");
+        Assert.Contains("UIScene/Mail/Content/MailBar_0/Title: 欢迎", output);
+        Assert.Contains("UIScene/Mail/Content/MailBar_1/Title: 奖励", output);
+        Assert.Contains("UIScene/Mail/contentText: 送你钻石\n", output);
+        Assert.Contains("钻石 x50", output);
+        Assert.Contains("UIScene/Mail/Content/MailBar_1/Title: [已读] 奖励", output);
+        Assert.Contains("UIScene/UpBar/DiamondText: 50", output);
+        Assert.Equal(50, Me.props["diamond"]);
+        Assert.Equal(new object[] { 0, 1 }, Me.mails.Select(m => m["state"]));
+    }
+
+    [Fact]
+    public void J43_RankListsShowTheServersAccountsAndThePlayersOwnRank()
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.Play("click btns_1", "wait 2");
+            game.Play("click Btn_other", "wait 2");
+            game.FinishTutorial(true);
+            game.Play("click btns_1", "wait 3");
+            string output = game.Play("click Btn_other", "wait 3", "click RankBtn", "wait 2", "show",
+                "click lastWeekRankBtn", "click windowPanels_0/scoll/closeBtn", "click friendMainRankBtn", "wait 1", "show");
+            string other = (string)game.Accounts[0]["props"]["name"], me = (string)game.Accounts[1]["props"]["name"];
+            string list = "UIScene/Sences_8/Rank/rankPanels_";
+            Assert.Contains(list + "0/scoll/contentContainer/RankBar_0/nameText: " + other, output);
+            Assert.Contains(list + "0/scoll/contentContainer/RankBar_1/nameText: " + me, output);
+            Assert.Contains("UIScene/Sences_8/Rank/curRankText: 2", output);
+            Assert.Contains("UIScene/Sences_8/Rank/LastWeekRank/lastWeekRankText: 无", output);
+            Assert.DoesNotContain("no active button", output);
+            Assert.Contains(list + "2/scoll/contentContainer/RankBar_0/nameText: " + me, output);
+            Assert.DoesNotContain(list + "2/scoll/contentContainer/RankBar_1/", output);
+        }
+    }
+}
