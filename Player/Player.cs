@@ -12,13 +12,14 @@ public static class Player
         Console.OutputEncoding = Encoding.UTF8;
         Boot();
         string line;
-        while (!Engine.Quit && (line = Console.ReadLine()) != null)
+        while (!Engine.Quit && (line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            if (line.Trim() == "quit")
-            {
-                break;
-            }
             Console.Write(Execute(line));
+        }
+        if (!Engine.Quit)
+        {
+            Application.Quit();
+            Engine.RunFrame();
         }
     }
 
@@ -65,10 +66,6 @@ public static class Player
             case "show":
                 return Show();
             case "":
-                return "";
-            case "load":
-                Application.LoadLevel(arg);
-                Engine.RunFrame();
                 return "";
         }
         return "unknown command " + p[0] + "\n";

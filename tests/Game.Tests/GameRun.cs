@@ -123,6 +123,37 @@ public class GameRun : IDisposable
         }
     }
 
+    /// <summary>A guest's first run (its tutorial marked done), then T's `body` as the next run, in this process.</summary>
+    public static void InLobby<T>(string body)
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.Play("click Btn_other", "wait 2");
+            game.FinishTutorial(true);
+            game.InProcess<T>(body);
+        }
+    }
+
+    /// <summary>In this process: what the game printed (its log and `show`) for these typed lines.</summary>
+    public static string Typed(params string[] lines)
+    {
+        TextWriter was = Console.Out;
+        StringWriter o = new StringWriter();
+        Console.SetOut(o);
+        try
+        {
+            foreach (string line in lines)
+            {
+                o.Write(Player.Execute(line));
+            }
+        }
+        finally
+        {
+            Console.SetOut(was);
+        }
+        return o.ToString();
+    }
+
     class Fresh : AssemblyLoadContext
     {
         protected override Assembly Load(AssemblyName name)

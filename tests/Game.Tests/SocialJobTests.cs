@@ -12,40 +12,10 @@ using Xunit;
 // plays the run after the account's first one in this process (GameRun.InProcess).
 public class SocialJobTests
 {
-    static void InProcess(string body)
-    {
-        using (GameRun game = new GameRun())
-        {
-            game.Play("click Btn_other", "wait 2");
-            game.FinishTutorial(true);
-            game.InProcess<SocialJobTests>(body);
-        }
-    }
-
-    // what the game printed (its log and `show`) for these typed lines
-    static string Play(params string[] lines)
-    {
-        TextWriter was = Console.Out;
-        StringWriter o = new StringWriter();
-        Console.SetOut(o);
-        try
-        {
-            foreach (string line in lines)
-            {
-                o.Write(Player.Execute(line));
-            }
-        }
-        finally
-        {
-            Console.SetOut(was);
-        }
-        return o.ToString();
-    }
-
     static void Lobby()
     {
         Player.Boot();
-        Play("click Btn_other", "wait 3");
+        GameRun.Typed("click Btn_other", "wait 3");
     }
 
     // the player's account, made by the first run
@@ -88,18 +58,18 @@ public class SocialJobTests
     [Fact]
     public void J37_FriendListShowsTheServersFriendsAndTheirOnlineState()
     {
-        InProcess(nameof(FriendList));
+        GameRun.InLobby<SocialJobTests>(nameof(FriendList));
     }
 
     static void FriendList()
     {
         RecordingSession bob = Friend();
         Lobby();
-        string output = Play("click FriendBtn", "wait 1", "show");
+        string output = GameRun.Typed("click FriendBtn", "wait 1", "show");
         Assert.Contains("UIScene/Friend/List/Content/friendBarPre(Clone)/nameText: Bob", output);
         Assert.Contains("UIScene/Friend/List/friendOnlineStateText: 1/1", output);
         bob.Logout();
-        output = Play("wait 1", "show", "click chatBtn");
+        output = GameRun.Typed("wait 1", "show", "click chatBtn");
         Assert.Contains("UIScene/Friend/List/friendOnlineStateText: 0/1", output);
         Assert.Contains("MsgText: 您的好友<color=#FF6347>Bob</color>已下线", output);
         Assert.Contains("no active button chatBtn", output);
@@ -108,16 +78,16 @@ public class SocialJobTests
     [Fact]
     public void J38_SearchingANameAndAddingSendsThatPlayerARequest()
     {
-        InProcess(nameof(SearchAndAdd));
+        GameRun.InLobby<SocialJobTests>(nameof(SearchAndAdd));
     }
 
     static void SearchAndAdd()
     {
         RecordingSession bob = Login("Bob");
         Lobby();
-        Play("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
+        GameRun.Typed("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
         Type(FriendAddManager.instance.searchInput, "Bob");
-        string output = Play("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn", "wait 0.5", "show");
+        string output = GameRun.Typed("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn", "wait 0.5", "show");
         Assert.Contains("UIScene/Friend/Add/resultText: Bob  Lv.1", output);
         Assert.Contains("UIScene/Hint/hintPrefab(Clone): 好友申请已发送！", output);
         Assert.Equal(new[] { Me.dbid }, bob.account.friendRequests);
@@ -127,16 +97,16 @@ public class SocialJobTests
     [Fact]
     public void J38_SearchingANameNobodyHasShowsNoResult()
     {
-        InProcess(nameof(SearchNobody));
+        GameRun.InLobby<SocialJobTests>(nameof(SearchNobody));
     }
 
     static void SearchNobody()
     {
         Login("Bob");
         Lobby();
-        Play("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
+        GameRun.Typed("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
         Type(FriendAddManager.instance.searchInput, "Nobody");
-        string output = Play("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn");
+        string output = GameRun.Typed("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn");
         Assert.Contains("UIScene/Friend/Add/resultText: 未找到该玩家", output);
         Assert.Contains("no active button addBtn", output);
     }
@@ -144,7 +114,7 @@ public class SocialJobTests
     [Fact]
     public void J39_AcceptingARequestMakesBothFriendsRejectingDoesNot()
     {
-        InProcess(nameof(AcceptAndReject));
+        GameRun.InLobby<SocialJobTests>(nameof(AcceptAndReject));
     }
 
     static void AcceptAndReject()
@@ -152,7 +122,7 @@ public class SocialJobTests
         Lobby();
         RecordingSession bob = Login("Bob"), carl = Login("Carl");
         bob.Call("reqFriendAdd", Me.dbid);
-        string output = Play("wait 1", "show", "click acceptBtn", "wait 0.5", "show", "click FriendBtn", "wait 1", "show");
+        string output = GameRun.Typed("wait 1", "show", "click acceptBtn", "wait 0.5", "show", "click FriendBtn", "wait 1", "show");
         Assert.Contains("UIScene/ReqHint/reqPre(Clone)/msgText: <color=#FF6347>Bob</color> 请求添加好友", output);
         Assert.Contains("MsgText: 您与 <color=#FF6347>Bob</color> 已成为好友", output);
         Assert.Contains("UIScene/Friend/List/Content/friendBarPre(Clone)/nameText: Bob", output);
@@ -161,7 +131,7 @@ public class SocialJobTests
         Assert.Single(Received(bob, "onFriendListAddResp"));
 
         carl.Call("reqFriendAdd", Me.dbid);
-        output = Play("click Friend/closeBtn", "wait 1", "click refuseBtn", "wait 1", "click FriendBtn", "wait 1", "show");
+        output = GameRun.Typed("click Friend/closeBtn", "wait 1", "click refuseBtn", "wait 1", "click FriendBtn", "wait 1", "show");
         Assert.DoesNotContain("nameText: Carl", output);
         Assert.Equal(new[] { bob.account.dbid }, Me.friends);
         Assert.Empty(Me.friendRequests);
@@ -171,18 +141,18 @@ public class SocialJobTests
     [Fact]
     public void J40_GiftThenDeleteAFriend()
     {
-        InProcess(nameof(GiftAndDelete));
+        GameRun.InLobby<SocialJobTests>(nameof(GiftAndDelete));
     }
 
     static void GiftAndDelete()
     {
         RecordingSession bob = Friend();
         Lobby();
-        string output = Play("click FriendBtn", "wait 1", "click giftBtn", "wait 0.5", "show", "click giftBtn");
+        string output = GameRun.Typed("click FriendBtn", "wait 1", "click giftBtn", "wait 0.5", "show", "click giftBtn");
         Assert.Contains("UIScene/Hint/hintPrefab(Clone): 已发送好友礼包！", output);
         Assert.Contains("no active button giftBtn", output);
         Assert.Equal(new[] { bob.account.dbid }, Me.giftTimes.Keys);
-        output = Play("click deleteBtn", "wait 1", "show");
+        output = GameRun.Typed("click deleteBtn", "wait 1", "show");
         Assert.Contains("MsgText: 您与 <color=#FF6347>Bob</color> 已解除好友关系", output);
         Assert.Contains("UIScene/Friend/List/friendOnlineStateText: 0/0", output);
         Assert.Empty(Me.friends);
@@ -193,22 +163,22 @@ public class SocialJobTests
     [Fact]
     public void J41_WorldAndFriendMessagesReachTheOtherAccountAndShowInTheChatPanel()
     {
-        InProcess(nameof(Chat));
+        GameRun.InLobby<SocialJobTests>(nameof(Chat));
     }
 
     static void Chat()
     {
         RecordingSession bob = Friend();
         Lobby();
-        Play("click showShowPanelBtn", "wait 1", "click msgInput/selectionBtn");
+        GameRun.Typed("click showShowPanelBtn", "wait 1", "click msgInput/selectionBtn");
         Type(ChatControl.instance.msgInput, "大家好");
-        Play("wait 0.1", "click sendBtn", "wait 0.5");
+        GameRun.Typed("wait 0.1", "click sendBtn", "wait 0.5");
         bob.Call("reqSendMessage", 2, 0, "你好");
-        Play("click FriendBtn", "wait 1", "click chatBtn", "wait 1", "click msgInput/selectionBtn");
+        GameRun.Typed("click FriendBtn", "wait 1", "click chatBtn", "wait 1", "click msgInput/selectionBtn");
         Type(ChatControl.instance.msgInput, "一起玩吧");
-        Play("wait 0.1", "click sendBtn", "wait 0.5");
+        GameRun.Typed("wait 0.1", "click sendBtn", "wait 0.5");
         bob.Call("reqFriendSendNote", Me.dbid, "好的");
-        string output = Play("wait 1", "show");
+        string output = GameRun.Typed("wait 1", "show");
         string me = Me.name;
         Assert.Equal(new object[] { 2, me + "," + Me.dbid, "大家好" }, Received(bob, "onShowText")[0]);
         Assert.Equal("一起玩吧", ((Dictionary<string, object>)Assert.Single(Received(bob, "onFriendRecvNoteResp"))[0])["text"]);
@@ -218,7 +188,7 @@ public class SocialJobTests
     [Fact]
     public void J42_MailListANewMailAndReadingItGrantsItsAttachment()
     {
-        InProcess(nameof(Mail));
+        GameRun.InLobby<SocialJobTests>(nameof(Mail));
     }
 
     static void Mail()
@@ -227,7 +197,7 @@ public class SocialJobTests
         bob.Call("sendMailAll", "欢迎", "系统", "新手礼包", "管理员", "{\"1\":100}");
         Lobby();
         bob.Call("sendMailAll", "奖励", "系统", "送你钻石", "管理员", "{\"2\":50}");
-        string output = Play("wait 1", "click MailBtn", "wait 1", "click MailBar_1", "show", "click getBtn", "wait 1", "show");
+        string output = GameRun.Typed("wait 1", "click MailBtn", "wait 1", "click MailBar_1", "show", "click getBtn", "wait 1", "show");
         Assert.Contains("UIScene/Mail/Content/MailBar_0/Title: 欢迎", output);
         Assert.Contains("UIScene/Mail/Content/MailBar_1/Title: 奖励", output);
         Assert.Contains("UIScene/Mail/contentText: 送你钻石\n", output);
