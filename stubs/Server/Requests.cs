@@ -52,7 +52,6 @@ namespace KBEServer
                     SetProp(me, "name", S(0));
                     break;
                 case "reqUpdatePlayerInfo":
-                    me.gender = I(1);
                     me.city = S(2);
                     SetProp(me, "name", S(0));
                     SetProp(me, "headImg", S(3));

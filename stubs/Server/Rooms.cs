@@ -9,7 +9,6 @@ namespace KBEServer
     {
         public int gameID;
         public int state;
-        public int teamState;
         public float matchTime, finishTime;
         public bool loaded;
         public List<ServerAccount> members = new List<ServerAccount>();
@@ -157,8 +156,7 @@ namespace KBEServer
                     LeaveRoom(me);
                     break;
                 case "reqChangeTeamState":
-                    if (r != null)
-                        r.teamState = I(0);
+                    // kept nowhere: nothing the server answers depends on it
                     break;
                 case "reqMatch":
                     if (r == null || r.master != me || r.state == Playing)

@@ -11,7 +11,7 @@ namespace KBEServer
     {
         public ServerAccount account;
 
-        // kind: created, enter, call, prop, failed, account, kicked, closed
+        // kind: created, enter, call, prop, failed, kicked, closed
         internal abstract void Send(string kind, int eid, string name, object[] args);
     }
 
@@ -55,26 +55,6 @@ namespace KBEServer
         static ulong nextUuid = 1;
         static Random rng = new Random(1);
 
-        public static void Reset()
-        {
-            foreach (ServerAccount a in accounts.Values.ToList())
-                if (a.online)
-                {
-                    Session s = a.session;
-                    goOffline(a);
-                    s.Send("closed", 0, null, null);
-                }
-            accounts.Clear();
-            activities.Clear();
-            rooms.Clear();
-            PvpGames.Clear();
-            nextDbid = nextMail = nextActivity = 1;
-            nextEid = 1;
-            nextUuid = 1;
-            rng = new Random(1);
-            System.IO.File.Delete(StoreFile);
-        }
-
         public static RecordingSession Login(string accountName, string password)
         {
             RecordingSession s = new RecordingSession();
@@ -99,30 +79,9 @@ namespace KBEServer
             return accounts.Values.FirstOrDefault(a => a.dbid == dbid);
         }
 
-        public static void SetPayState(long dbid, int state)
-        {
-            ServerAccount a = Find(dbid);
-            a.payState = state;
-            Call(a, "onUpdatePayState", state);
-            Save();
-        }
-
         internal static bool listens(string ip, int port)
         {
             return (ip == Ip || ip == "localhost") && port == Port;
-        }
-
-        internal static void createAccount(Session s, string name, string password, byte[] datas)
-        {
-            ushort code = 0;
-            if (string.IsNullOrEmpty(name))
-                code = 5;
-            else if (accounts.ContainsKey(name))
-                code = 7;
-            else
-                accounts[name] = new ServerAccount(name, password ?? "", nextDbid++);
-            Save();
-            s.Send("account", 0, null, new object[] { code, new byte[0] });
         }
 
         internal static void login(Session s, string name, string password, byte[] datas)

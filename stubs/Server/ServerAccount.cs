@@ -10,7 +10,6 @@ namespace KBEServer
         public long dbid;
         public bool isNew = true;
         public int payState;
-        public int gender;
         public string city = "";
         // the entity's defined properties, as the client sees them
         public Dictionary<string, object> props = new Dictionary<string, object>();

@@ -15,27 +15,19 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 
         public Renderer renderer { get { return go.renderer; } }
         public Rigidbody rigidbody { get { return go.rigidbody; } }
         public Collider collider { get { return go.collider; } }
         public ParticleSystem particleSystem { get { return go.particleSystem; } }
         public Animation animation { get { return go.animation; } }
-        public AudioSource audio { get { return go.audio; } }
-        public HingeJoint hingeJoint { get { return go.hingeJoint; } }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             go.SendMessage(methodName, value, options);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            go.BroadcastMessage(methodName, value, options);
         }
     }
 
@@ -48,6 +40,5 @@ namespace UnityEngine
             get { return en; }
             set { if (en != value) { en = value; if (this is MonoBehaviour) Engine.Sync((MonoBehaviour)this); } }
         }
-        public bool isActiveAndEnabled { get { return en && go.activeInHierarchy; } }
     }
 }

@@ -160,7 +160,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = b, root = e, method = method };
+            Coroutine c = new Coroutine { owner = b, method = method };
             c.stack.Push(e);
             routines.Add(c);
             Advance(c);

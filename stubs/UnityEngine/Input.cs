@@ -33,18 +33,18 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Space = 32, Escape = 27, Mouse0 = 323, Mouse1, Mouse2,
+        Space = 32, Escape = 27, Mouse0 = 323,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, D = 100, F = 102, G = 103, H = 104, Q = 113, S = 115, W = 119, X = 120,
         Home = 278, F1 = 282, F2 = 283
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Moved = 1, Ended = 3 }
 
     public struct Touch
     {
-        public Vector2 position { get; private set; }
-        public Vector2 deltaPosition { get; private set; }
-        public TouchPhase phase { get; private set; }
+        public Vector2 position { get; }
+        public Vector2 deltaPosition { get; }
+        public TouchPhase phase { get; }
     }
 }

@@ -18,9 +18,7 @@ namespace UnityEngine
             object r = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
             return Engine.StartCo(this, (IEnumerator)r, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCo(this, c => c.root == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCo(this, c => c.method == methodName); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCo(this, c => c == routine); }
         public void StopAllCoroutines() { Engine.StopCo(this, c => true); }
 
         public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
@@ -28,10 +26,7 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Inv { mb = this, name = methodName, at = Time.time + time, rate = repeatRate });
         }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.mb == this); }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.mb == this && i.name == methodName); }
-        public bool IsInvoking() { return Engine.invokes.Exists(i => i.mb == this); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.mb == this && i.name == methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -42,7 +42,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, 's', value); }
         public static bool HasKey(string key) { return All.ContainsKey(key); }
         public static void DeleteKey(string key) { if (All.Remove(key)) Save(); }
-        public static void DeleteAll() { All.Clear(); Save(); }
         public static void Save() { File.WriteAllText(File_, JsonSerializer.Serialize(All)); }
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Deg(ex), Deg(ey), Deg(ez));
             }
-            set { this = Euler(value); }
         }
 
         static float Deg(float r) { return Mathf.Repeat(r * Mathf.Rad2Deg, 360f); }
@@ -90,8 +89,6 @@ namespace UnityEngine
             s = 2f * (float)Math.Sqrt(1f + f.z - r.x - u.y);
             return new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, 0.25f * s, (r.y - u.x) / s);
         }
-
-        public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }

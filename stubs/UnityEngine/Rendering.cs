@@ -8,7 +8,7 @@ using System.Text;
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft = 0, UpperRight = 2, MiddleLeft = 3, MiddleRight = 5, LowerLeft = 6, LowerRight = 8 }
-    public enum FontStyle { Normal }
+    public enum FontStyle { }
     public enum FilterMode { Point }
     public enum TextureFormat { ARGB32 = 5 }
 
@@ -229,14 +229,9 @@ namespace UnityEngine
         public float startLifetime = 5f, startSize = 1f;
         public Color startColor = Color.white;
         public bool enableEmission = true;
-        public bool isPlaying { get; private set; }
 
-        public void Play(bool withChildren = true) { Set(true, withChildren); }
-        public void Stop(bool withChildren = true) { Set(false, withChildren); }
-        void Set(bool on, bool withChildren)
-        {
-            foreach (ParticleSystem p in withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }) p.isPlaying = on;
-        }
+        public void Play(bool withChildren = true) { }
+        public void Stop(bool withChildren = true) { }
     }
 
     public class Animation : Behaviour

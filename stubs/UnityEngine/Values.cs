@@ -23,13 +23,13 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public float x, y;
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; }
     }
 
     public struct Bounds
     {
-        public Vector3 center, size;
+        public Vector3 size;
         public Vector3 extents { get { return size * 0.5f; } }
     }
 
@@ -50,14 +50,12 @@ namespace UnityEngine
     public static class Random
     {
         static uint s0, s1, s2, s3;
-        static int sd;
 
         static Random() { seed = Environment.TickCount; }
 
         public static int seed
         {
-            get { return sd; }
-            set { sd = value; s0 = (uint)value; s1 = s0 * 1812433253u + 1; s2 = s1 * 1812433253u + 1; s3 = s2 * 1812433253u + 1; }
+            set { s0 = (uint)value; s1 = s0 * 1812433253u + 1; s2 = s1 * 1812433253u + 1; s3 = s2 * 1812433253u + 1; }
         }
 
         static uint Next()

@@ -76,7 +76,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void StateMachineChangesRevertsAndDispatchesToCurrentThenGlobal()
+    public void StateMachineChangesStateOnceAndDispatchesToCurrentThenGlobal()
     {
         var log = new System.Collections.Generic.List<string>();
         var machine = new StateMachine<System.Collections.Generic.List<string>>(log);
@@ -86,7 +86,8 @@ public class RuleTests
         machine.ChangeState(run);
         machine.ChangeState(jump);
         Assert.True(machine.HandleMessage(new Telegram()));
-        machine.RevertToPreviousState();
+        machine.ChangeState(run);
+        Assert.Same(jump, machine.PreviousState());
         Assert.True(machine.HandleMessage(new Telegram()));
         Assert.Equal(new[] { "enter global", "enter run", "exit run", "enter jump", "message jump", "exit jump", "enter run", "message run", "message global" }, log);
     }

@@ -12,7 +12,6 @@ public class UIScrollableArea_zh : MonoBehaviour
 
     public float ContentLength
     {
-        get { return contentLength; }
         set
         {
             contentLength = value;

@@ -72,16 +72,12 @@ namespace DG.Tweening
         }
     }
 
-    public class Tweener : Tween
-    {
-    }
-
     public class DOTween
     {
         static readonly List<Tween> tweens = new List<Tween>();
         static GameObject runner;
 
-        internal static Tweener Add(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 to, float duration, bool angles)
+        internal static Tween Add(Transform target, Func<Vector3> getter, Action<Vector3> setter, Vector3 to, float duration, bool angles)
         {
             if (runner == null)
             {
@@ -89,7 +85,7 @@ namespace DG.Tweening
                 runner.AddComponent<DOTweenComponent>();
                 UnityEngine.Object.DontDestroyOnLoad(runner);
             }
-            Tweener t = new Tweener { target = target, getter = getter, setter = setter, to = to, duration = duration, angles = angles };
+            Tween t = new Tween { target = target, getter = getter, setter = setter, to = to, duration = duration, angles = angles };
             tweens.Add(t);
             return t;
         }
@@ -125,27 +121,27 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration)
+        public static Tween DOMove(this Transform t, Vector3 endValue, float duration)
         {
             return DOTween.Add(t, () => t.position, v => t.position = v, endValue, duration, false);
         }
 
-        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
+        public static Tween DOLocalMove(this Transform t, Vector3 endValue, float duration)
         {
             return DOTween.Add(t, () => t.localPosition, v => t.localPosition = v, endValue, duration, false);
         }
 
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tween DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return DOTween.Add(t, () => t.eulerAngles, v => t.eulerAngles = v, endValue, duration, true);
         }
 
-        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tween DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return DOTween.Add(t, () => t.localEulerAngles, v => t.localEulerAngles = v, endValue, duration, true);
         }
 
-        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
+        public static Tween DOScale(this Transform t, Vector3 endValue, float duration)
         {
             return DOTween.Add(t, () => t.localScale, v => t.localScale = v, endValue, duration, false);
         }

@@ -7,7 +7,6 @@ namespace KBEngine
     public class Entity
     {
         public int id = 0;
-        public string className = "";
         public Vector3 position = Vector3.zero;
         public GameObject renderObj = null;
         internal bool inited = false;

@@ -54,7 +54,6 @@ namespace KBEngine
                 app.destroy();
             app = this;
             _args = args;
-            Event.registerIn("createAccount", this, "createAccount");
             Event.registerIn("login", this, "login");
             Event.registerIn("reLoginBaseapp", this, "reLoginBaseapp");
         }
@@ -87,12 +86,6 @@ namespace KBEngine
         public byte[] serverdatas()
         {
             return _serverdatas;
-        }
-
-        public void createAccount(string username, string password, byte[] datas)
-        {
-            if (connect())
-                Server.createAccount(link, username, password, datas);
         }
 
         public void login(string username, string password, byte[] datas)
@@ -190,9 +183,6 @@ namespace KBEngine
                     link = null;
                     Event.fireOut("onLoginFailed", args[0]);
                     break;
-                case "account":
-                    Event.fireOut("onCreateAccountResult", args[0], args[1]);
-                    break;
                 case "kicked":
                     Event.fireOut("onKicked", args[0]);
                     break;
@@ -217,7 +207,6 @@ namespace KBEngine
             }
             Entity e = (Entity)Activator.CreateInstance(t);
             e.id = eid;
-            e.className = className;
             foreach (KeyValuePair<string, object> p in props)
                 e.defpropertys[p.Key] = p.Value;
             entities[eid] = e;

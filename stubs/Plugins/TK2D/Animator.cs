@@ -1,6 +1,5 @@
 // Stand-in for 2D Toolkit's sprite animator: a played clip runs its frames at its fps on game time, then calls AnimationCompleted.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dSpriteAnimationClip
@@ -8,13 +7,11 @@ public class tk2dSpriteAnimationClip
     public string name = "";
     public int frameCount = 8;
     public float fps = 16f;
-    public bool loop;
 }
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    // Clip data where the art gives it; a name without data plays a placeholder clip of the default length.
-    public List<tk2dSpriteAnimationClip> clips = new List<tk2dSpriteAnimationClip>();
+    // No clip data comes with the art here: a name plays a placeholder clip of the default length.
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
     tk2dSpriteAnimationClip clip;
@@ -24,12 +21,12 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public void Play()
     {
-        Play(clip != null ? clip.name : clips.Count > 0 ? clips[0].name : "");
+        Play(clip != null ? clip.name : "");
     }
 
     public void Play(string name)
     {
-        clip = clips.Find(c => c.name == name) ?? new tk2dSpriteAnimationClip { name = name };
+        clip = new tk2dSpriteAnimationClip { name = name };
         playing = true;
         plays++;
         clipTime = 0f;
@@ -53,8 +50,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
         int n = plays;
         clipTime += Time.deltaTime;
         int f = (int)(clipTime * c.fps);
-        if (c.loop) f %= c.frameCount;
-        else if (f >= c.frameCount)
+        if (f >= c.frameCount)
         {
             playing = false;
             if (AnimationCompleted != null) AnimationCompleted(this, c);

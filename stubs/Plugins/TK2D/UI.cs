@@ -4,10 +4,9 @@ using UnityEngine;
 
 public class tk2dUIItem : MonoBehaviour
 {
-    public event Action OnDown, OnUp, OnClick, OnRelease;
-    public event Action<tk2dUIItem> OnDownUIItem, OnUpUIItem, OnClickUIItem, OnReleaseUIItem;
+    public event Action OnDown, OnUp, OnClick;
+    public event Action<tk2dUIItem> OnDownUIItem, OnClickUIItem;
     public GameObject sendMessageTarget;
-    public string SendMessageOnDownMethodName = "", SendMessageOnUpMethodName = "", SendMessageOnClickMethodName = "", SendMessageOnReleaseMethodName = "";
 
     // One press and release on this item, as a touch on it does; false when it cannot be pressed (inactive, disabled, collider off).
     public bool SimulateClick()
@@ -17,19 +16,17 @@ public class tk2dUIItem : MonoBehaviour
         tk2dUIManager m = tk2dUIManager.Instance;
         m.PressedUIItem = this;
         m.RaiseAnyPress();
-        Raise(OnDown, OnDownUIItem, SendMessageOnDownMethodName);
-        Raise(OnUp, OnUpUIItem, SendMessageOnUpMethodName);
-        Raise(OnClick, OnClickUIItem, SendMessageOnClickMethodName);
+        Raise(OnDown, OnDownUIItem);
+        Raise(OnUp, null);
+        Raise(OnClick, OnClickUIItem);
         if (m.PressedUIItem == this) m.PressedUIItem = null;
-        Raise(OnRelease, OnReleaseUIItem, SendMessageOnReleaseMethodName);
         return true;
     }
 
-    void Raise(Action a, Action<tk2dUIItem> b, string method)
+    void Raise(Action a, Action<tk2dUIItem> b)
     {
         if (a != null) a();
         if (b != null) b(this);
-        if (sendMessageTarget != null && method.Length > 0) sendMessageTarget.SendMessage(method, this, SendMessageOptions.DontRequireReceiver);
     }
 }
 

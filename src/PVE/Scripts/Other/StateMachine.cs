@@ -46,14 +46,6 @@ public class StateMachine<T>
         }
     }
 
-    public void RevertToPreviousState()
-    {
-        if (previousState != null)
-        {
-            SetCurrentState(previousState);
-        }
-    }
-
     public void SMUpdate()
     {
         if (globalState != null)

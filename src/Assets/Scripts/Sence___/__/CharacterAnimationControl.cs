@@ -10,11 +10,6 @@ public class CharacterAnimationControl : MonoBehaviour
     }
 
     public CharacterType characterType;
-    public int characterNum = 1;
-    public int clothID;
-    public int hatID;
-    public int faceID;
-    public int effectID;
 
     private CharacterBodySprite body;
     private CharacterHeadSprite head;
@@ -38,9 +33,10 @@ public class CharacterAnimationControl : MonoBehaviour
         }
     }
 
+    //展示第 num 个角色
     public void SetCharacterNum(int num)
     {
-        characterNum = num;
+        ChangeCharacter(num);
     }
 
     public void InitCharacter(int roleID, int cloth, int faceAccessory, int headAccessory, int exhaust)
@@ -54,7 +50,6 @@ public class CharacterAnimationControl : MonoBehaviour
 
     public void ChangeCharacter(int roleID)
     {
-        characterNum = roleID;
         body.baseCharacterID = (BaseCharacterID)roleID;
         head.baseCharacterID = (BaseCharacterID)roleID;
         body.Reload();
@@ -63,21 +58,18 @@ public class CharacterAnimationControl : MonoBehaviour
 
     public void ChangeClothes(int id)
     {
-        clothID = id;
         body.clothID = (ClothID)id;
         body.Reload();
     }
 
     public void ChangeHats(int id)
     {
-        hatID = id;
         hat.headAccessoryID = (HeadAccessoryID)id;
         hat.Reload();
     }
 
     public void ChangeFaces(int id)
     {
-        faceID = id;
         face.faceAccessoryID = (FaceAccessoryID)id;
         face.Reload();
     }
@@ -85,7 +77,6 @@ public class CharacterAnimationControl : MonoBehaviour
     //脚下的拖尾特效，Null 为不带
     public void ChangeEffects(int id)
     {
-        effectID = id;
         if (effect != null)
         {
             Destroy(effect.gameObject);

@@ -60,17 +60,13 @@ public enum ExhaustAccessoryID
 //配件种类，即 reqUpdateCostumeInfo 的 type
 public enum CostumeType
 {
-    Head,
-    Face,
-    Body,
-    Exhaust
+    Head
 }
 
 //配件存档值
 public enum CostumeLockType
 {
-    Lock,
-    Own
+    Own = 1
 }
 
 //加成种类（TemporaryData 用 1~18）：经验、金币、攻击/加速/减速技能机率、减速减免、复活时间、无敌时间
