@@ -39,6 +39,7 @@ public class AccountJobTests
             Assert.Contains("UILogin/stateText: 正在登录中……", output);
             Assert.Contains("UILogin/stateText: 登录成功", output);
             Assert.Equal("GameScene", LastScene(output));
+            Assert.DoesNotContain("Exception", output);
             JsonElement account = Assert.Single(StoredAccounts(game));
             Assert.Equal(2, account.GetProperty("characters").EnumerateObject().Count());
 
