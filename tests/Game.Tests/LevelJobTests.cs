@@ -4,9 +4,9 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// PVE levels, the race and the tutorial (issue 16), run from the start. The race cannot reach its finish on the
-// engine stand-in (no physics: no ground contact, no trigger callbacks), so the results (J26) and the ways back to
-// the lobby that appear only at the end (J27) have no test; see the issue's note.
+// PVE levels, the race and the tutorial (issue 16), run from the start. No racer reaches the finish by running on the
+// engine stand-in (no physics: no ground contact, no trigger callbacks), so the tests of a race's end deliver the finish
+// line's trigger themselves, in the game's process (GameRun.CrossTheFinishLine).
 public class LevelJobTests
 {
     static string LastScene(string output)
@@ -124,6 +124,53 @@ public class LevelJobTests
     }
 
     [Fact]
+    public void J26_J27_AFinishedLevelPaysRecordsItsStarsAndLogsTheRace_ItsButtonReturnsToTheLobby()
+    {
+        using (GameRun game = Lobby())
+        {
+            game.InProcess<LevelJobTests>(nameof(FinishTheForestLevel));
+            JsonNode me = game.Accounts[0];
+            Assert.Equal("380", (string)me["props"]["gold"][1]);
+            Assert.Equal("40", (string)me["props"]["diamond"][1]);
+            Assert.Equal("10150", (string)me["hasProps"]["4"]);
+            // first of four, inside 120 s: two of the level's three tasks, so two stars for level index 1 (not yet unlocked)
+            Assert.Equal("0,2", (string)me["missions"]["1"]);
+            string log = File.ReadAllText(Path.Combine(game.Dir, "PersistentData", "LDKP_Result.txt"));
+            Assert.Contains("比赛模式：关卡模式\n名次：第 1 名\n星星数量：0", log.Replace("\r", ""));
+        }
+    }
+
+    static void FinishTheForestLevel()
+    {
+        Player.Boot();
+        GameRun.Typed("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart", "wait 5");
+        GameRun.CrossTheFinishLine();
+        string end = GameRun.Typed("wait 8", "click resultBtn_0", "wait 3", "show");
+        Assert.Equal("UIScene", LastScene(end));
+        Assert.Contains("UIScene/UpBar/CoinText: 380", end);
+    }
+
+    [Fact]
+    public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.InProcess<LevelJobTests>(nameof(FinishTheTutorial));
+            Assert.StartsWith("0,1,", (string)game.Accounts[0]["specialData"]);
+            Assert.Equal("UIScene", LastScene(game.Play("click Btn_other", "wait 3", "show")));
+        }
+    }
+
+    static void FinishTheTutorial()
+    {
+        Player.Boot();
+        Assert.Contains("scene: GameScene", GameRun.Typed("click Btn_other", "wait 5", "show"));
+        GameRun.CrossTheFinishLine();
+        string end = GameRun.Typed("wait 8", "click backMenuBtn", "wait 3", "show");
+        Assert.Equal("UIScene", LastScene(end));
+    }
+
+    [Fact]
     public void ANewPlayersTutorialStartsAndItsSkipKeyRemovesTheBoard()
     {
         using (GameRun game = new GameRun())
@@ -137,21 +184,30 @@ public class LevelJobTests
         }
     }
 
+    // The guide buys the cheapest egg (1000 gold), hatches it at once (diamonds) and upgrades the pet (150 gold): the
+    // starting purse is the real server's, so the test gives the account one.
     [Fact]
-    public void TheLobbyGuideAdvancesOnItsTargetButtonUpToTheEggANewAccountCannotPay()
+    public void J29_TheLobbyGuideRunsOnItsTargetButtonToTheMatchAndStoresItsEnd()
     {
         using (GameRun game = Lobby(guideDone: false))
         {
+            game.SetProp("gold", 2000);
+            game.SetProp("diamond", 100);
             string output = game.Play("click Btn_other", "wait 3", "show", "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show",
-                "click TargetBtn", "wait 2.5", "show");
+                "click TargetBtn", "wait 2.5", "show", "click TargetBtn", "wait 10", "show", "click DialogBtn", "wait 1", "show",
+                "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show");
             string[] shows = output.Split("scene: ");
-            Assert.Contains("UIScene/Guide/DialogPanel/word: 坐骑是战斗中重要的伙伴", shows[1]);
-            Assert.Contains("UIScene/Guide/DialogPanel/word: 马厩里还没有坐骑", shows[2]);
-            Assert.Contains("UIScene/Guide/DialogPanel/word: 每个坐骑蛋都可能开出不同的坐骑", shows[3]);
-            // the guide buys the 1000-gold egg: a new account has no gold, the code's own refusal shows
-            Assert.Contains("UIScene/Confirm/windows_2/InfoText:  金币不足！", shows[4]);
-            Assert.Contains("UIScene/Guide/DialogPanel/word: 坐骑蛋需要一定时间才能孵化", shows[4]);
-            Assert.Equal("0", (string)game.Accounts[0]["props"]["gold"][1]);
+            string[] words = { "坐骑是战斗中重要的伙伴", "马厩里还没有坐骑", "每个坐骑蛋都可能开出不同的坐骑", "坐骑蛋需要一定时间才能孵化", "哇，这真是一个不错的坐骑",
+                "不过还不够强大", "现在我们回到主界面看看吧", "点击好友赛", "点击对战" };
+            for (int i = 0; i < words.Length; i++)
+            {
+                Assert.Contains("UIScene/Guide/DialogPanel/word: " + words[i], shows[i + 1]);
+            }
+            Assert.Contains("UIScene/UpBar/SceneNameText: 正在匹配玩家……", shows[10]);
+            Assert.DoesNotContain("UIScene/Guide/", shows[10]);
+            JsonNode me = game.Accounts[0];
+            Assert.StartsWith("0,0,", (string)me["specialData"]);
+            Assert.Equal(2, me["mounts"].AsObject().Count);
         }
     }
 }
