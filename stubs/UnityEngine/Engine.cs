@@ -66,6 +66,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The app goes to the background (true) or comes back (false): OnApplicationPause to every live script.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in mbs.ToArray()) if (b.live) Message(b, "OnApplicationPause", paused);
+        }
+
         public static void Reset()
         {
             foreach (GameObject g in objects) { g.dead = true; foreach (Component c in g.comps) c.dead = true; }

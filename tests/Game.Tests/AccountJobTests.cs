@@ -162,4 +162,25 @@ public class AccountJobTests
             Assert.Equal("LoginScene", LastScene(output));
         }
     }
+
+    [Fact]
+    public void J7_ComingBackFromTheBackgroundAfterFiveMinutesLogsOut()
+    {
+        GameRun.InLobby<AccountJobTests>(nameof(AwayFromTheGame));
+    }
+
+    static void AwayFromTheGame()
+    {
+        Player.Boot();
+        GameRun.Typed("click Btn_other", "wait 3");
+        UnityEngine.Engine.Pause(true);
+        UnityEngine.Engine.Pause(false);
+        Assert.Equal("UIScene", LastScene(GameRun.Typed("wait 1", "show")));
+        UnityEngine.Engine.Pause(true);
+        // five minutes in the background: the pause time the game stored, set back by the test
+        UnityEngine.PlayerPrefs.SetInt("applicationPauseTime", UnityEngine.PlayerPrefs.GetInt("applicationPauseTime") - 300);
+        UnityEngine.Engine.Pause(false);
+        Assert.Equal("LoginScene", LastScene(GameRun.Typed("wait 2", "show")));
+        Assert.False(KBEServer.Server.Accounts.Single().online);
+    }
 }
