@@ -35,7 +35,7 @@ public static partial class SceneSetups
         lwf.lwfSprite = racer.transform.Find("People/Body").GetComponent<LWFPlayerAnimatedSprite>();
         lwf.lwfSpriteHead = racer.transform.Find("People/Head").GetComponent<LWFPlayerAnimatedSprite>();
         GameEnterInitialize init = B.Add<GameEnterInitialize>(null, "GameEnter");
-        init.gameObject.AddComponent<CharacterAttributeOfMainPlayer>();
+        init.gameObject.AddComponent<CharacterAttributeOfMainPlayer>().starMountNeed = 45; // stars to a pet, as the tutorial's ring counts them
         init.gameObject.AddComponent<CharacterMessage>();
         init.positionInitial = new Vector3[4];
         init.gamePlayer = racer;
@@ -44,6 +44,8 @@ public static partial class SceneSetups
         pet.petLightAni.gameObject.AddComponent<tk2dSprite>();
         CharacterMainPlayrtInputAndOutput input = B.Add<CharacterMainPlayrtInputAndOutput>(ui, "Input");
         input.PetBtn = pet.petBtn.gameObject;
+        pet.petBtn.sendMessageTarget = input.gameObject; // the inspector's "on click" message
+        pet.petBtn.SendMessageOnClickMethodName = "PetReleaseBtn";
         input.PetBtn.AddComponent<BoxCollider>();
         input.JumpBtn = B.Add<tk2dUIItem>(input.transform, "MiddleCenter/JumpBtn");
         B.Fill(input, 0);

@@ -135,15 +135,16 @@ public class GameRun : IDisposable
     }
 
     /// <summary>
-    /// In this process: what Unity's physics sends when the player's collider enters the finish line's trigger (a collider
-    /// tagged "Finish"), OnTriggerEnter to every script on the player. The engine stand-in simulates no physics, so no racer
-    /// gets there by running; the test plays that part of the engine.
+    /// In this process: what Unity's physics sends when the player's collider enters a trigger tagged `tag` (the finish
+    /// line "Finish", a prop box "propBox", a star "star"), OnTriggerEnter to every script on the player. The engine
+    /// stand-in simulates no physics, so no racer gets there by running; the test plays that part of the engine.
     /// </summary>
-    public static void CrossTheFinishLine()
+    public static void Touch(string tag)
     {
-        UnityEngine.GameObject line = new UnityEngine.GameObject("Finish");
-        line.tag = "Finish";
-        CharacterAttributeOfMainPlayer.instance.mainPlayer.gameObject.SendMessage("OnTriggerEnter", line.AddComponent<UnityEngine.BoxCollider>());
+        UnityEngine.GameObject thing = new UnityEngine.GameObject(tag);
+        thing.tag = tag;
+        thing.AddComponent<tk2dSprite>();
+        CharacterAttributeOfMainPlayer.instance.mainPlayer.gameObject.SendMessage("OnTriggerEnter", thing.AddComponent<UnityEngine.BoxCollider>());
     }
 
     /// <summary>In this process: what the game printed (its log and `show`) for these typed lines.</summary>

@@ -6,7 +6,7 @@ using Xunit;
 
 // PVE levels, the race and the tutorial (issue 16), run from the start. No racer reaches the finish by running on the
 // engine stand-in (no physics: no ground contact, no trigger callbacks), so the tests of a race's end deliver the finish
-// line's trigger themselves, in the game's process (GameRun.CrossTheFinishLine).
+// line's trigger themselves, in the game's process (GameRun.Touch).
 public class LevelJobTests
 {
     static string LastScene(string output)
@@ -144,7 +144,7 @@ public class LevelJobTests
     {
         Player.Boot();
         GameRun.Typed("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart", "wait 5");
-        GameRun.CrossTheFinishLine();
+        GameRun.Touch("Finish");
         string end = GameRun.Typed("wait 8", "click resultBtn_0", "wait 3", "show");
         Assert.Equal("UIScene", LastScene(end));
         Assert.Contains("UIScene/UpBar/CoinText: 380", end);
@@ -165,7 +165,7 @@ public class LevelJobTests
     {
         Player.Boot();
         Assert.Contains("scene: GameScene", GameRun.Typed("click Btn_other", "wait 5", "show"));
-        GameRun.CrossTheFinishLine();
+        GameRun.Touch("Finish");
         string end = GameRun.Typed("wait 8", "click backMenuBtn", "wait 3", "show");
         Assert.Equal("UIScene", LastScene(end));
     }

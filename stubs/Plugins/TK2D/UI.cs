@@ -7,6 +7,7 @@ public class tk2dUIItem : MonoBehaviour
     public event Action OnDown, OnUp, OnClick;
     public event Action<tk2dUIItem> OnDownUIItem, OnClickUIItem;
     public GameObject sendMessageTarget;
+    public string SendMessageOnClickMethodName = "";
 
     // One press and release on this item, as a touch on it does; false when it cannot be pressed (inactive, disabled, collider off).
     public bool SimulateClick()
@@ -19,6 +20,7 @@ public class tk2dUIItem : MonoBehaviour
         Raise(OnDown, OnDownUIItem);
         Raise(OnUp, null);
         Raise(OnClick, OnClickUIItem);
+        if (sendMessageTarget != null && SendMessageOnClickMethodName.Length > 0) sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this);
         if (m.PressedUIItem == this) m.PressedUIItem = null;
         return true;
     }
