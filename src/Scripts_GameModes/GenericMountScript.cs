@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using MountID = MOUNTID;
 
 //
 // This is a generic mount to be inherited for all specific mounts
@@ -36,7 +37,7 @@ public class GenericMountScript : MonoBehaviour
 
     public GameObject hitPSPrefab;              // the particle system to play when character gets hit
 
-    public MOUNTID mountID;                     // the id of this mount
+    public MountID mountID;                     // the id of this mount
     protected int parameter1;					// passed from the uLink instantiate
     protected int parameter2;					// passed from the uLink instantiate
     protected int parameter3;					// passed from the uLink instantiate

@@ -1,11 +1,12 @@
 using UnityEngine;
+using MountID = MOUNTID;
 
 public class MountScript : MonoBehaviour {
 
 	//anchor for character positioning
 	public Transform saddlePosition;
 
-    public MOUNTID mountID;
+    public MountID mountID;
 	
 	//bounds for movement
 	public float maxRunHeight

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using MountID = MOUNTID;
 
 public class CharacterAnimationOP : MonoBehaviour {
 	protected GameObject animationBodySpriteGO;
@@ -463,7 +464,7 @@ public class CharacterAnimationOP : MonoBehaviour {
 		SetCharacterInvisible();
 	}
 
-	public void LoadCharacterLook (BaseCharacterID baseCharacterID, ClothID clothID, HeadAccessoryID headAccessoryID, FaceAccessoryID faceAccessoryId, MOUNTID mountID) {
+	public void LoadCharacterLook (BaseCharacterID baseCharacterID, ClothID clothID, HeadAccessoryID headAccessoryID, FaceAccessoryID faceAccessoryId, MountID mountID) {
 	}
 
 	public void MountStartAttackAnimation () {

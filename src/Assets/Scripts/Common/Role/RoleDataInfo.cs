@@ -1,9 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using RoleData = RoleDataManager;
 
 [Serializable]
 public class RoleDataInfo : ScriptableObject
 {
-    public List<RoleDataManager> roleData;
+    public List<RoleData> roleData;
 }
