@@ -3,6 +3,7 @@ using System.Collections;
 using KBEngine;
 using System;
 using System.Collections.Generic;
+using LORVOTEC = TJSDK;
 public class KBEMgr : MonoSingleton<KBEMgr>
 {
 	private KBEngine.Account mPlayer;
@@ -455,7 +456,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
 	{
 		if(GlobalData.loadMode == LoginMode.Qudao)
 		{
-			MonoSingleton<TJSDK>.Instance.YiJieSDK.Logout();
+			MonoSingleton<LORVOTEC>.Instance.YiJieSDK.Logout();
 		}
 	}
 	
@@ -480,7 +481,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
 			Player.reqUpdateCharacterInfo (id, info);
 		}
 		if (attribute != null) {
-			MonoSingleton<TJSDK>.Instance.Collector.OnCharacterInfo(attribute.baseCharacterID.ToString(),
+			MonoSingleton<LORVOTEC>.Instance.Collector.OnCharacterInfo(attribute.baseCharacterID.ToString(),
 				attribute.level.ToString(),
 				MiniJSON.Json.Serialize(attribute.level_skill));
 		}
@@ -493,7 +494,7 @@ public class KBEMgr : MonoSingleton<KBEMgr>
 		}
 
 		if (mountData != null) {
-			MonoSingleton<TJSDK>.Instance.Collector.OnMountInfo(mountData.mountId.ToString(),
+			MonoSingleton<LORVOTEC>.Instance.Collector.OnMountInfo(mountData.mountId.ToString(),
 				mountData.level.ToString(),
 				mountData.skillLevel.ToString());
 		}
