@@ -34,9 +34,9 @@ public static partial class SceneSetups
         B.Kids(racer, "People/DisplayName:TextMesh", "People/Body:LWFPlayerAnimatedSprite:MeshRenderer", "People/Head:LWFPlayerAnimatedSprite:MeshRenderer", "RunSmoke", "RunFast:ParticleSystem");
         lwf.lwfSprite = racer.transform.Find("People/Body").GetComponent<LWFPlayerAnimatedSprite>();
         lwf.lwfSpriteHead = racer.transform.Find("People/Head").GetComponent<LWFPlayerAnimatedSprite>();
-        GameEnterInitialize init = B.Add<GameEnterInitialize>(null, "GameEnter");
+        // CharacterMessage awakes first: GameEnterInitialize.Awake puts the PVP robots into its table
+        GameEnterInitialize init = B.Add<CharacterMessage>(null, "GameEnter").gameObject.AddComponent<GameEnterInitialize>();
         init.gameObject.AddComponent<CharacterAttributeOfMainPlayer>().starMountNeed = 45; // stars to a pet, as the tutorial's ring counts them
-        init.gameObject.AddComponent<CharacterMessage>();
         init.positionInitial = new Vector3[4];
         init.gamePlayer = racer;
         B.Fill(init, 0);

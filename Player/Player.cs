@@ -1,5 +1,6 @@
 // The start: does the Unity player's part (see README.md): loads LoginScene, starts the KBEngine client,
-// runs frames and reads the player's typed lines (click NAME, key CODE, wait SECONDS, show, quit).
+// runs frames and reads the player's typed lines (click NAME, key CODE, wait SECONDS, show, quit) and the host's
+// (touch TAG [NAME], type TEXT, drag NAME VALUE, pause SECONDS).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -60,6 +61,34 @@ public static class Player
                 Engine.RunFrame();
                 Engine.RunFrame();
                 return "";
+            case "touch":
+                string[] t = arg.Split(new[] { ' ' }, 2);
+                return Touch(t[0], t[t.Length - 1]);
+            case "type":
+                if (!TouchScreenKeyboard.Type(arg))
+                {
+                    return "no keyboard open\n";
+                }
+                Engine.RunFrame();
+                return "";
+            case "drag":
+                string[] d = arg.Split(' ');
+                foreach (tk2dUIScrollbar bar in UnityEngine.Object.FindObjectsOfType(typeof(tk2dUIScrollbar)))
+                {
+                    if (bar.name == d[0] && bar.thumbBtn.enabled)
+                    {
+                        bar.Value = float.Parse(d[1], System.Globalization.CultureInfo.InvariantCulture);
+                        Engine.RunFrame();
+                        return "";
+                    }
+                }
+                return "no active slider " + d[0] + "\n";
+            case "pause":
+                Engine.Pause(true);
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)));
+                Engine.Pause(false);
+                Engine.RunFrame();
+                return "";
             case "wait":
                 Engine.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
                 return "";
@@ -69,6 +98,29 @@ public static class Player
                 return "";
         }
         return "unknown command " + p[0] + "\n";
+    }
+
+    /// <summary>
+    /// What Unity's physics reports when the player's racer enters a trigger collider tagged TAG and named NAME:
+    /// OnTriggerEnter to the scripts on the racer and on its children.
+    /// </summary>
+    static string Touch(string tag, string name)
+    {
+        CharacterAttributeOfMainPlayer race = CharacterAttributeOfMainPlayer.instance;
+        if (race == null || race.mainPlayer == null)
+        {
+            return "no racer\n";
+        }
+        GameObject thing = new GameObject(name);
+        thing.tag = tag;
+        thing.AddComponent<tk2dSprite>();
+        Collider collider = thing.AddComponent<BoxCollider>();
+        foreach (Transform t in race.mainPlayer.GetComponentsInChildren<Transform>())
+        {
+            t.gameObject.SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
+        }
+        Engine.RunFrame();
+        return "";
     }
 
     /// <summary>The scene name and every active text as "path: text".</summary>

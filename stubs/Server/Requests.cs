@@ -74,8 +74,7 @@ namespace KBEServer
                     long mid = nextMail++;
                     foreach (ServerAccount t in accounts.Values)
                     {
-                        Dictionary<string, object> mail = Dict("id", mid, "reason", 0, "title", S(0), "name", S(1), "text", S(2),
-                            "from_name", S(3), "attachment", S(4), "time", Now(), "timeout", 0u, "state", 0);
+                        Dictionary<string, object> mail = Mail(mid, S(0), S(1), S(2), S(3), S(4));
                         t.mails.Add(mail);
                         Call(t, "onReveiveMailResp", mail);
                     }
@@ -202,6 +201,12 @@ namespace KBEServer
                     RoomCall(me, method, a, I, L, S);
                     break;
             }
+        }
+
+        // title, name, text, from_name, attachment
+        static Dictionary<string, object> Mail(long id, params string[] s)
+        {
+            return Dict("id", id, "reason", 0, "title", s[0], "name", s[1], "text", s[2], "from_name", s[3], "attachment", s[4], "time", Now(), "timeout", 0u, "state", 0);
         }
 
         static void ClearData(ServerAccount me)

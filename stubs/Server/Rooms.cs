@@ -266,10 +266,17 @@ namespace KBEServer
             r.progress.Clear();
             r.robots.Clear();
             r.finished.Clear();
-            List<long> ids = r.members.Select(m => m.dbid).ToList();
+            // robots (dbids -1, -2…, from ServerData.json) fill a team still short of players; the master client drives them
+            List<Dictionary<string, object>> bots = data.GetProperty("robots").EnumerateArray().Take(4 - r.members.Count).Select(Plain).Cast<Dictionary<string, object>>().ToList();
+            for (int i = 0; i < bots.Count; i++)
+            {
+                bots[i]["dbid"] = -1L - i;
+                r.robots.Add(-1L - i);
+            }
+            List<long> ids = r.members.Select(m => m.dbid).Concat(r.robots).ToList();
             foreach (ServerAccount m in r.members)
             {
-                List<Dictionary<string, object>> add = r.members.Where(x => !m.roomKnown.Contains(x.dbid)).Select(Info).ToList();
+                List<Dictionary<string, object>> add = r.members.Where(x => !m.roomKnown.Contains(x.dbid)).Select(Info).Concat(bots).ToList();
                 if (add.Count > 0)
                     Call(m, "onUpdateRoomPlayer", 2, r.master.dbid, Values(add));
                 m.roomKnown = new List<long>(ids);

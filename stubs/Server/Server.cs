@@ -42,8 +42,8 @@ namespace KBEServer
         public static int Port = 20013;
         public static string Version = "1.0.0";
         public static string AppDownloadLink = "";
-        // the ladder games offered (PVPParam fields as keys); none unless a test adds them
-        public static List<Dictionary<string, object>> PvpGames = new List<Dictionary<string, object>>();
+        // the ladder games offered (PVPParam fields as keys), from ServerData.json
+        public static List<Dictionary<string, object>> PvpGames;
         // "stage,difficulty,length" of PVP maps; the seed is drawn per game
         public static string PvpMap = "0,0,250";
         public static float MatchWait = 1f;
@@ -94,7 +94,10 @@ namespace KBEServer
                 return;
             }
             if (a == null)
+            {
                 accounts[name] = a = new ServerAccount(name, password ?? "", nextDbid++);
+                Welcome(a);
+            }
             if (a.online)
             {
                 Session old = a.session;

@@ -18,16 +18,45 @@ namespace KBEServer
             get { return Path.Combine(UnityEngine.Application.persistentDataPath, "KBEServer.json"); }
         }
 
+        // the operator's data beside the build (ServerData.json): ladder games, robots, activities, the welcome mail, the starting purse
+        static readonly JsonElement data = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json"))).RootElement;
+
         static Server()
         {
+            PvpGames = data.GetProperty("pvpGames").EnumerateArray().Select(g => (Dictionary<string, object>)Plain(g)).ToList();
             if (!File.Exists(StoreFile))
+            {
+                // a new store: the activities run from today
+                uint day = Now() / 86400 * 86400;
+                foreach (JsonElement x in data.GetProperty("activities").EnumerateArray())
+                    activities.Add(Dict("id", nextActivity++, "type", x.GetProperty("type").GetInt32(), "name", x.GetProperty("name").GetString(), "title", x.GetProperty("title").GetString(),
+                        "text", x.GetProperty("text").GetString(), "time", day, "timeout", day + 86400 * x.GetProperty("days").GetUInt32(),
+                        "prmData", x.GetProperty("prmData").GetRawText(), "userData", x.GetProperty("userData").GetRawText(), "state", 0));
                 return;
+            }
             var s = JsonSerializer.Deserialize<(List<ServerAccount>, List<Dictionary<string, object>>, long[])>(File.ReadAllText(StoreFile), json);
             accounts = s.Item1.ToDictionary(a => a.accountName);
             activities = s.Item2;
             nextDbid = s.Item3[0];
             nextMail = s.Item3[1];
             nextActivity = s.Item3[2];
+        }
+
+        // a new account's starting purse and welcome mail
+        static void Welcome(ServerAccount a)
+        {
+            a.props["gold"] = data.GetProperty("gold").GetInt32();
+            a.props["diamond"] = data.GetProperty("diamond").GetInt32();
+            JsonElement m = data.GetProperty("mail");
+            a.mails.Add(Mail(nextMail++, new[] { "title", "name", "text", "from_name", "attachment" }.Select(k => m.GetProperty(k).GetString()).ToArray()));
+        }
+
+        // a game or robot of the file as the client's MiniJSON gives it: Dictionary<string, object> of int and string
+        static object Plain(JsonElement e)
+        {
+            if (e.ValueKind == JsonValueKind.Object)
+                return e.EnumerateObject().ToDictionary(p => p.Name, p => Plain(p.Value));
+            return e.ValueKind == JsonValueKind.String ? e.GetString() : (object)e.GetInt32();
         }
 
         static void Save()

@@ -24,16 +24,26 @@ namespace UnityEngine
 
     public enum TouchScreenKeyboardType { Default }
 
-    // no on-screen keyboard here: the text and done stay as opened until something sets them
+    // the on-screen keyboard: the text and done stay as opened until the start's `type` line sets them (Type)
     public class TouchScreenKeyboard
     {
         public static bool hideInput;
         public string text;
         public bool active, done;
+        static TouchScreenKeyboard opened;
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert)
         {
-            return new TouchScreenKeyboard { text = text, active = true };
+            return opened = new TouchScreenKeyboard { text = text, active = true };
+        }
+
+        /// <summary>The player types TEXT on the keyboard last opened and presses its done key; false if none is open.</summary>
+        public static bool Type(string text)
+        {
+            if (opened == null || !opened.active || opened.done) return false;
+            opened.text = text;
+            opened.done = true;
+            return true;
         }
     }
 }

@@ -172,10 +172,7 @@ public class AccountJobTests
     static void AwayFromTheGame()
     {
         Player.Boot();
-        GameRun.Typed("click Btn_other", "wait 3");
-        UnityEngine.Engine.Pause(true);
-        UnityEngine.Engine.Pause(false);
-        Assert.Equal("UIScene", LastScene(GameRun.Typed("wait 1", "show")));
+        Assert.Equal("UIScene", LastScene(GameRun.Typed("click Btn_other", "wait 3", "pause 2", "wait 1", "show")));
         UnityEngine.Engine.Pause(true);
         // five minutes in the background: the pause time the game stored, set back by the test
         UnityEngine.PlayerPrefs.SetInt("applicationPauseTime", UnityEngine.PlayerPrefs.GetInt("applicationPauseTime") - 300);

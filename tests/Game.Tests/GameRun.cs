@@ -134,19 +134,6 @@ public class GameRun : IDisposable
         }
     }
 
-    /// <summary>
-    /// In this process: what Unity's physics sends when the player's collider enters a trigger tagged `tag` (the finish
-    /// line "Finish", a prop box "propBox", a star "star"), OnTriggerEnter to every script on the player. The engine
-    /// stand-in simulates no physics, so no racer gets there by running; the test plays that part of the engine.
-    /// </summary>
-    public static void Touch(string tag)
-    {
-        UnityEngine.GameObject thing = new UnityEngine.GameObject(tag);
-        thing.tag = tag;
-        thing.AddComponent<tk2dSprite>();
-        CharacterAttributeOfMainPlayer.instance.mainPlayer.gameObject.SendMessage("OnTriggerEnter", thing.AddComponent<UnityEngine.BoxCollider>());
-    }
-
     /// <summary>In this process: what the game printed (its log and `show`) for these typed lines.</summary>
     public static string Typed(params string[] lines)
     {

@@ -5,8 +5,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 // PVE levels, the race and the tutorial (issue 16), run from the start. No racer reaches the finish by running on the
-// engine stand-in (no physics: no ground contact, no trigger callbacks), so the tests of a race's end deliver the finish
-// line's trigger themselves, in the game's process (GameRun.Touch).
+// engine stand-in (no physics: no ground contact, no trigger callbacks), so a race ends on the host's typed `touch Finish`.
 public class LevelJobTests
 {
     static string LastScene(string output)
@@ -128,10 +127,13 @@ public class LevelJobTests
     {
         using (GameRun game = Lobby())
         {
-            game.InProcess<LevelJobTests>(nameof(FinishTheForestLevel));
+            string end = game.Play("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart",
+                "wait 5", "touch Finish", "wait 8", "click resultBtn_0", "wait 3", "show");
+            Assert.Equal("UIScene", LastScene(end));
+            Assert.Contains("UIScene/UpBar/CoinText: 2380", end); // the starting 2000
             JsonNode me = game.Accounts[0];
-            Assert.Equal("380", (string)me["props"]["gold"][1]);
-            Assert.Equal("40", (string)me["props"]["diamond"][1]);
+            Assert.Equal("2380", (string)me["props"]["gold"][1]);
+            Assert.Equal("140", (string)me["props"]["diamond"][1]);
             Assert.Equal("10150", (string)me["hasProps"]["4"]);
             // first of four, inside 120 s: two of the level's three tasks, so two stars for level index 1 (not yet unlocked)
             Assert.Equal("0,2", (string)me["missions"]["1"]);
@@ -140,34 +142,19 @@ public class LevelJobTests
         }
     }
 
-    static void FinishTheForestLevel()
-    {
-        Player.Boot();
-        GameRun.Typed("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart", "wait 5");
-        GameRun.Touch("Finish");
-        string end = GameRun.Typed("wait 8", "click resultBtn_0", "wait 3", "show");
-        Assert.Equal("UIScene", LastScene(end));
-        Assert.Contains("UIScene/UpBar/CoinText: 380", end);
-    }
-
+    // a new player, from the start: the tutorial race, its finish line, its back button
     [Fact]
     public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
     {
         using (GameRun game = new GameRun())
         {
-            game.InProcess<LevelJobTests>(nameof(FinishTheTutorial));
+            string output = game.Play("click Btn_other", "wait 5", "show", "touch Finish", "wait 8", "click backMenuBtn", "wait 3", "show");
+            Assert.Contains("scene: GameScene", output);
+            Assert.Equal("UIScene", LastScene(output));
+            Assert.DoesNotContain("Exception", output);
             Assert.StartsWith("0,1,", (string)game.Accounts[0]["specialData"]);
             Assert.Equal("UIScene", LastScene(game.Play("click Btn_other", "wait 3", "show")));
         }
-    }
-
-    static void FinishTheTutorial()
-    {
-        Player.Boot();
-        Assert.Contains("scene: GameScene", GameRun.Typed("click Btn_other", "wait 5", "show"));
-        GameRun.Touch("Finish");
-        string end = GameRun.Typed("wait 8", "click backMenuBtn", "wait 3", "show");
-        Assert.Equal("UIScene", LastScene(end));
     }
 
     [Fact]
@@ -184,15 +171,13 @@ public class LevelJobTests
         }
     }
 
-    // The guide buys the cheapest egg (1000 gold), hatches it at once (diamonds) and upgrades the pet (150 gold): the
-    // starting purse is the real server's, so the test gives the account one.
+    // The guide buys the cheapest egg (1000 gold), hatches it at once (diamonds) and upgrades the pet (150 gold), on the
+    // starting purse.
     [Fact]
     public void J29_TheLobbyGuideRunsOnItsTargetButtonToTheMatchAndStoresItsEnd()
     {
         using (GameRun game = Lobby(guideDone: false))
         {
-            game.SetProp("gold", 2000);
-            game.SetProp("diamond", 100);
             string output = game.Play("click Btn_other", "wait 3", "show", "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show",
                 "click TargetBtn", "wait 2.5", "show", "click TargetBtn", "wait 10", "show", "click DialogBtn", "wait 1", "show",
                 "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show", "click TargetBtn", "wait 1", "show");

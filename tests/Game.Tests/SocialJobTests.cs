@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using KBEServer;
 using UnityEngine;
 using Xunit;
@@ -42,14 +41,6 @@ public class SocialJobTests
         return bob;
     }
 
-    // the player types on the phone keyboard that tapping the input opened
-    static void Type(UITextInput_zh input, string text)
-    {
-        TouchScreenKeyboard keyboard = (TouchScreenKeyboard)typeof(UITextInput_zh).GetField("keyboard", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(input);
-        keyboard.text = text;
-        keyboard.done = true;
-    }
-
     static List<object[]> Received(RecordingSession s, string method)
     {
         return s.Calls.Where(c => c.Key == method).Select(c => c.Value).ToList();
@@ -75,23 +66,23 @@ public class SocialJobTests
         Assert.Contains("no active button chatBtn", output);
     }
 
+    // a second account (login button btns_1) finds the guest's name and asks to be friends
     [Fact]
     public void J38_SearchingANameAndAddingSendsThatPlayerARequest()
     {
-        GameRun.InLobby<SocialJobTests>(nameof(SearchAndAdd));
-    }
-
-    static void SearchAndAdd()
-    {
-        RecordingSession bob = Login("Bob");
-        Lobby();
-        GameRun.Typed("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
-        Type(FriendAddManager.instance.searchInput, "Bob");
-        string output = GameRun.Typed("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn", "wait 0.5", "show");
-        Assert.Contains("UIScene/Friend/Add/resultText: Bob  Lv.1", output);
-        Assert.Contains("UIScene/Hint/hintPrefab(Clone): 好友申请已发送！", output);
-        Assert.Equal(new[] { Me.dbid }, bob.account.friendRequests);
-        Assert.Single(Received(bob, "onFriendRecvBeAddResp"));
+        using (GameRun game = new GameRun())
+        {
+            game.Play("click Btn_other", "wait 2");
+            game.Play("click btns_1", "wait 2");
+            game.FinishTutorial(true);
+            game.Play("click Btn_other", "wait 3"); // the lobby names the guest
+            string guest = (string)game.Accounts[0]["props"]["name"];
+            string output = game.Play("click btns_1", "wait 3", "click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn",
+                "type " + guest, "wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn", "wait 0.5", "show");
+            Assert.Contains("UIScene/Friend/Add/resultText: " + guest + "  Lv.1", output);
+            Assert.Contains("UIScene/Hint/hintPrefab(Clone): 好友申请已发送！", output);
+            Assert.Equal((long)game.Accounts[1]["dbid"], (long)game.Accounts[0]["friendRequests"][0]);
+        }
     }
 
     [Fact]
@@ -104,9 +95,7 @@ public class SocialJobTests
     {
         Login("Bob");
         Lobby();
-        GameRun.Typed("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn");
-        Type(FriendAddManager.instance.searchInput, "Nobody");
-        string output = GameRun.Typed("wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn");
+        string output = GameRun.Typed("click FriendBtn", "wait 1", "click panelSwitchBtns_2", "click Add/searchInput/selectionBtn", "type Nobody", "wait 0.1", "click searchBtn", "wait 0.5", "show", "click addBtn");
         Assert.Contains("UIScene/Friend/Add/resultText: 未找到该玩家", output);
         Assert.Contains("no active button addBtn", output);
     }
@@ -170,13 +159,9 @@ public class SocialJobTests
     {
         RecordingSession bob = Friend();
         Lobby();
-        GameRun.Typed("click showShowPanelBtn", "wait 1", "click msgInput/selectionBtn");
-        Type(ChatControl.instance.msgInput, "大家好");
-        GameRun.Typed("wait 0.1", "click sendBtn", "wait 0.5");
+        GameRun.Typed("click showShowPanelBtn", "wait 1", "click msgInput/selectionBtn", "type 大家好", "wait 0.1", "click sendBtn", "wait 0.5");
         bob.Call("reqSendMessage", 2, 0, "你好");
-        GameRun.Typed("click FriendBtn", "wait 1", "click chatBtn", "wait 1", "click msgInput/selectionBtn");
-        Type(ChatControl.instance.msgInput, "一起玩吧");
-        GameRun.Typed("wait 0.1", "click sendBtn", "wait 0.5");
+        GameRun.Typed("click FriendBtn", "wait 1", "click chatBtn", "wait 1", "click msgInput/selectionBtn", "type 一起玩吧", "wait 0.1", "click sendBtn", "wait 0.5");
         bob.Call("reqFriendSendNote", Me.dbid, "好的");
         string output = GameRun.Typed("wait 1", "show");
         string me = Me.name;
@@ -194,18 +179,20 @@ public class SocialJobTests
     static void Mail()
     {
         RecordingSession bob = Login("Bob");
-        bob.Call("sendMailAll", "欢迎", "系统", "新手礼包", "管理员", "{\"1\":100}");
         Lobby();
         bob.Call("sendMailAll", "奖励", "系统", "送你钻石", "管理员", "{\"2\":50}");
-        string output = GameRun.Typed("wait 1", "click MailBtn", "wait 1", "click MailBar_1", "show", "click getBtn", "wait 1", "show");
+        string output = GameRun.Typed("wait 1", "click MailBtn", "wait 1", "click MailBar_1", "show", "click getBtn", "wait 1", "show",
+            "click MailBar_0", "click getBtn", "wait 1", "show");
+        // the welcome mail every new account gets (ServerData.json), then the one sent while online
         Assert.Contains("UIScene/Mail/Content/MailBar_0/Title: 欢迎", output);
         Assert.Contains("UIScene/Mail/Content/MailBar_1/Title: 奖励", output);
         Assert.Contains("UIScene/Mail/contentText: 送你钻石\n", output);
         Assert.Contains("钻石 x50", output);
         Assert.Contains("UIScene/Mail/Content/MailBar_1/Title: [已读] 奖励", output);
-        Assert.Contains("UIScene/UpBar/DiamondText: 50", output);
-        Assert.Equal(50, Me.props["diamond"]);
-        Assert.Equal(new object[] { 0, 1 }, Me.mails.Select(m => m["state"]));
+        Assert.Contains("UIScene/UpBar/DiamondText: 150", output);
+        Assert.Contains("UIScene/UpBar/CoinText: 2500", output);
+        Assert.Equal(150, Me.props["diamond"]);
+        Assert.Equal(new object[] { 1, 1 }, Me.mails.Select(m => m["state"]));
     }
 
     [Fact]
