@@ -22,7 +22,7 @@ public class AccountJobTests
         return JsonDocument.Parse(json).RootElement.GetProperty("Item1").EnumerateArray().ToArray();
     }
 
-    // A guest whose tutorial and guide are done (the race cannot end on the stand-in), then these lines in the lobby.
+    // A guest whose tutorial and guide are done (stored as the tutorial's end leaves it, shorter than racing it), then these lines in the lobby.
     static string InLobby(GameRun game, params string[] lines)
     {
         game.Play("click Btn_other", "wait 2");

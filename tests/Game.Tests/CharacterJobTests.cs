@@ -6,7 +6,7 @@ using Xunit;
 // Lobby, character and costume jobs (J9-J15, screen navigation), run from the start.
 public class CharacterJobTests
 {
-    // A guest whose tutorial and guide are done (the race cannot end on the stand-in), with this much gold.
+    // A guest whose tutorial and guide are done (stored as the tutorial's end leaves it, shorter than racing it), with this much gold.
     static GameRun Lobby(int gold)
     {
         GameRun game = new GameRun();

@@ -59,7 +59,7 @@ public class GameRun : IDisposable
 
     /// <summary>
     /// Marks the stored accounts' tutorial run (and, if asked, the lobby guide) as done, as AccountInformation.SomeDataDeal
-    /// stores it: the tutorial race cannot reach its end on the engine stand-in, which simulates no physics.
+    /// stores it: shorter than racing the tutorial to its finish line (`touch Finish`), which its own job test does.
     /// </summary>
     public void FinishTutorial(bool guideToo)
     {
