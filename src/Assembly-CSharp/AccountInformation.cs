@@ -334,6 +334,7 @@ public class AccountInformation : BaseModel
 			valueUpdateEventArgs.key = "AccountExp";
 			valueUpdateEventArgs.oldValue = exp;
 			exp = GetExp(value);
+			MonoSingleton<KBEMgr>.Instance.reqAddExp((int)value, (int)exp);
 			valueUpdateEventArgs.newValue = exp;
 			DispatchValueUpdateEvent(valueUpdateEventArgs);
 		}

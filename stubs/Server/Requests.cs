@@ -33,6 +33,16 @@ namespace KBEServer
             Save();
         }
 
+        // the client sends the exp added and what is left of it; the level rises as the level table counts, up to its last level
+        static void RaiseLevel(ServerAccount me, int added)
+        {
+            int exp = Convert.ToInt32(me.props["exp"]) + added, level = me.level;
+            while (levelExp.ContainsKey(level + 1) && exp >= levelExp[level])
+                exp -= levelExp[level++];
+            if (level != me.level)
+                SetProp(me, "level", level);
+        }
+
         static void handle(ServerAccount me, string method, object[] a)
         {
             Session s = me.session;
@@ -41,6 +51,8 @@ namespace KBEServer
             Func<int, string> S = i => (string)a[i] ?? "";
             ServerAccount o = method.StartsWith("reqFriend") ? Find(L(0)) : null;
             string prop;
+            if (method == "reqAddExp")
+                RaiseLevel(me, I(0));
             if (finals.TryGetValue(method, out prop))
             {
                 SetProp(me, prop, I(1));

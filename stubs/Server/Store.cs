@@ -21,6 +21,10 @@ namespace KBEServer
         // the operator's data beside the build (ServerData.json): ladder games, robots, activities, the welcome mail, the starting purse
         static readonly JsonElement data = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json"))).RootElement;
 
+        // the exp each account level needs, from the client's own level table (Resources/Data/AccountLevel: level,exp,…)
+        static readonly Dictionary<int, int> levelExp = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "AccountLevel.txt")).Skip(1)
+            .Select(l => l.Split(',')).ToDictionary(f => int.Parse(f[0]), f => (int)float.Parse(f[1], CultureInfo.InvariantCulture));
+
         static Server()
         {
             PvpGames = data.GetProperty("pvpGames").EnumerateArray().Select(g => (Dictionary<string, object>)Plain(g)).ToList();

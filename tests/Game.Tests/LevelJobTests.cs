@@ -142,6 +142,30 @@ public class LevelJobTests
         }
     }
 
+    // 50 stored exp and a level's 80 cross level 1's 100: the server stand-in keeps level 2 and the 30 left, and the next start reads them
+    [Fact]
+    public void AFinishedLevelsExperienceRaisesTheAccountLevelKeptForTheNextStart()
+    {
+        using (GameRun game = Lobby())
+        {
+            game.SetProp("exp", 50);
+            game.Play("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart",
+                "wait 5", "touch Finish", "wait 8");
+            JsonNode props = game.Accounts[0]["props"];
+            Assert.Equal("2", (string)props["level"][1]);
+            Assert.Equal("30", (string)props["exp"][1]);
+            game.InProcess<LevelJobTests>(nameof(NextStart));
+        }
+    }
+
+    static void NextStart()
+    {
+        Player.Boot();
+        GameRun.Typed("click Btn_other", "wait 3");
+        Assert.Equal(2, AccountInformation.GetInstance().Level);
+        Assert.Equal(30f, AccountInformation.GetInstance().Exp);
+    }
+
     // a new player, from the start: the tutorial race, its finish line, its back button
     [Fact]
     public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()

@@ -110,7 +110,7 @@ public class PVPEndStat : MonoBehaviour {
     {
         /////////////PVP结算处理
         int oldLevel = AccountInformation.GetInstance().Level;
-        AccountInformation.GetInstance().Exp += barOfme.EXPValue;
+        AccountInformation.GetInstance().Exp = barOfme.EXPValue;
         midUpInfo.FindChild("Level").GetComponent<TextMesh>().text = AccountInformation.GetInstance().Level.ToString();
         for (int i = 0; i < barOfme.awardList.Count; i++)
         {
