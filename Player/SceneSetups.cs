@@ -19,6 +19,7 @@ public static partial class SceneSetups
         B.Script<AppMgr>(null, "AppMgr");
         B.Script<LoginSystem>(null, "LoginSystem");
         B.Script<GameSystem>(null, "GameSystem");
+        B.Add<NoticeSystem>(null, "NoticeSystem");
         UILogin login = B.Add<UILogin>(null, "UILogin");
         login.btnContent = B.Child(login.transform, "btnContent");
         login.Btn_other = B.Add<tk2dUIItem>(login.btnContent.transform, "Btn_other");

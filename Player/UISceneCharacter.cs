@@ -117,6 +117,9 @@ public static partial class SceneSetups
         MainSenceManager main = B.Script<MainSenceManager>(ui.Sences[0], "Main");
         Figure(main.CharacterPre);
         B.Kids(main.LevelHintPanel, "MaskBG:tk2dSprite", "Panel");
+        tk2dUIItem notice = B.Add<tk2dUIItem>(main.transform, "NoticeBtn");
+        notice.sendMessageTarget = main.gameObject; // the inspector's "on click" message
+        notice.SendMessageOnClickMethodName = "NoticeBtnClick";
         // the buy windows: 1 confirm (btn_1 buy, btn_2 cancel), 2 "too little" (btn_3 to the shop), 3 bought (btn_4 close); hidden until used
         ConfirmManager_ZalviLio confirm = B.Script<ConfirmManager_ZalviLio>(ui.transform, "Confirm");
         B.Kids(confirm.windows_2.transform, "InfoText:TextMesh");

@@ -122,7 +122,9 @@ public static partial class SceneSetups
         B.Array(quick, "quickImgBtns", 6);
         B.Fill(quick, 0);
 
-        NoticeManager notice = B.Script<NoticeManager>(t, "Notice");
+        NoticeManager notice = B.Add<NoticeManager>(t, "Notice");
+        notice.noticePres = B.Script<NoticeObj>(prm.prmBtnPre.transform.parent, "noticePres"); // the panel of a notice
+        B.Fill(notice, 0);
         notice.noticeBtnPre.gameObject.AddComponent<tk2dSprite>();
         B.Kids(notice.noticeBtnPre, "Name:tk2dSprite", "Sprite:tk2dSprite");
         AnnouncementManager anno = B.Add<AnnouncementManager>(t, "Announcement");

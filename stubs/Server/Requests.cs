@@ -201,7 +201,10 @@ namespace KBEServer
                     break;
                 case "reqFriendBless":
                     if (me.friends.Contains(L(0)))
+                    {
                         me.giftTimes[L(0)] = Now();
+                        me.activityCounts["giveGiftValue"] = me.activityCounts.GetValueOrDefault("giveGiftValue") + 1;
+                    }
                     break;
                 case "reqUpdateRank":
                     me.rankScores[I(0)] = I(1);

@@ -198,6 +198,8 @@ namespace KBEServer
                 ServerAccount w = Find(d);
                 if (w != null && rank == 1)
                     w.pvpWins++;
+                if (w != null && rank == 1 && r.gameID != 0)
+                    w.activityCounts["getFirstValue"] = w.activityCounts.GetValueOrDefault("getFirstValue") + 1;
                 param += "," + rank + "," + (w != null ? w.pvpWins : 0);
             }
             Relay(r, me, flag, "onTriggerRoomEvent", eventID, botID, param, onlyID);

@@ -4,6 +4,7 @@ namespace KBEServer
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using System.Text.Json.Nodes;
     using KBEngine;
 
     // one client connection; the server talks to the client only through Send
@@ -133,6 +134,7 @@ namespace KBEServer
                 Call(a, "onFriendRecvNoteResp", note);
             Call(a, "onMailInfoReq", Values(a.mails));
             Call(a, "onActivityInfoReq", Values(activities.Select(x => Activity(a, x))));
+            Call(a, "onNoticeInfoReq", Values(data.GetProperty("notices").EnumerateArray().Select(Plain)));
             Call(a, "onPvpAllGameParam", Values(PvpGames));
             Call(a, "onUpdatePayState", a.payState);
             foreach (long d in a.friends)
@@ -210,6 +212,14 @@ namespace KBEServer
                 d["state"] = u[0];
                 d["userData"] = u[1];
             }
+            // the keys the server counts itself, over what the client stored
+            JsonObject user = JsonNode.Parse((string)d["userData"]).AsObject();
+            foreach (KeyValuePair<string, int> c in a.activityCounts)
+                if (user.ContainsKey(c.Key))
+                {
+                    user[c.Key] = c.Value;
+                    d["userData"] = user.ToJsonString();
+                }
             return d;
         }
     }

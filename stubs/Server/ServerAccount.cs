@@ -33,6 +33,8 @@ namespace KBEServer
         public List<Dictionary<string, object>> notes = new List<Dictionary<string, object>>();
         // activity id -> [state, userdata]
         public Dictionary<long, object[]> activityData = new Dictionary<long, object[]>();
+        // the activities' user-data keys the server counts itself: giveGiftValue (gifts to friends), getFirstValue (ladder first places)
+        public Dictionary<string, int> activityCounts = new Dictionary<string, int>();
         public List<Dictionary<string, object>> mails = new List<Dictionary<string, object>>();
 
         [System.Text.Json.Serialization.JsonIgnore]

@@ -18,7 +18,7 @@ namespace KBEServer
             get { return Path.Combine(UnityEngine.Application.persistentDataPath, "KBEServer.json"); }
         }
 
-        // the operator's data beside the build (ServerData.json): ladder games, robots, activities, the welcome mail, the starting purse
+        // the operator's data beside the build (ServerData.json): ladder games, robots, activities, notices, the welcome mail, the starting purse
         static readonly JsonElement data = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ServerData.json"))).RootElement;
 
         // the exp each account level needs, from the client's own level table (Resources/Data/AccountLevel: level,exp,…)

@@ -65,6 +65,7 @@ public class NoticeManager : MonoBehaviour {
 	}
 	
 	void Start () {
+		GetNoticeList();
 	}
 
 	void OnDestroy(){

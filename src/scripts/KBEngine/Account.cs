@@ -153,6 +153,12 @@ namespace KBEngine
             KBEngine.Event.fireOut("onUpdateActivityData", new object[] { System.Convert.ToInt64(activityID), errorcode });
         }
 
+        //公告
+        public void onNoticeInfoReq(Dictionary<string, object> notices)
+        {
+            KBEngine.Event.fireOut("onNoticeInfoReq", new object[] { notices["values"] as List<object> });
+        }
+
         //已购买角色
 
         public void reqUpdateCharacterInfo(int id, string info)

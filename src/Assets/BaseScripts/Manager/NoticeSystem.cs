@@ -14,6 +14,7 @@ public class NoticeSystem : MonoBehaviour
     }
 	void Start () 
     {
+        InstallEvents();
     }
 
     private void InstallEvents()
@@ -28,6 +29,7 @@ public class NoticeSystem : MonoBehaviour
 
     public void onNoticeInfoReq(List<object> noticeData)
     {
+        noticeList.Clear();
         for (int i = 0; i < noticeData.Count; i++)
         {
             Dictionary<string, object> notice = noticeData[i] as Dictionary<string, object>;

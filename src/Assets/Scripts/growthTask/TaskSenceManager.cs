@@ -133,6 +133,7 @@ public class TaskSenceManager : MonoBehaviour
             }
             GetAwardManager.instance.ShowAward(data.awardList, false);
             saveData.dailyTaskData[key][saveData.dailyTask[key]] = -1;
+            saveData.completeTaskNumber++;
             saveData.UploadData();
         }
         else
