@@ -149,6 +149,31 @@ public class SocialJobTests
         Assert.Single(Received(bob, "onFriendListRemoveResp"));
     }
 
+    // The server counts a gift to a friend and a ladder game's first place (the player alone finishes, robots fill the game);
+    // the promotions 赠送礼包 and 竞技第一 show the counts at the next start, and the reached award is taken.
+    [Fact]
+    public void GiftsAndLadderFirstPlacesCountedByTheServerShowInThePromotionsAtTheNextStart()
+    {
+        using (GameRun game = new GameRun())
+        {
+            game.Play("click Btn_other", "wait 2");
+            game.FinishTutorial(true);
+            game.InProcess<SocialJobTests>(nameof(GiftAndLadderWin));
+            string output = game.Play("click Btn_other", "wait 3", "click PromotionBtn", "wait 0.5", "show",
+                "click FirstInPVP/barContent/getFirstBarPre(Clone)/getAwardBtn", "wait 0.5", "show");
+            Assert.Contains("GiveGiftToFrd/barContent/giveGiftBarPre(Clone)/progressText: 1/5", output);
+            Assert.Contains("FirstInPVP/barContent/getFirstBarPre(Clone)/progressText: 1/1", output);
+            Assert.Contains("UIScene/GetAward/valueTexts_0: 300", output);
+        }
+    }
+
+    static void GiftAndLadderWin()
+    {
+        Friend();
+        Lobby();
+        GameRun.Typed("click FriendBtn", "wait 1", "click giftBtn", "wait 0.5", "click LadderModeBtn", "wait 1", "click enterBtn", "wait 12", "touch Finish", "wait 12");
+    }
+
     [Fact]
     public void J41_WorldAndFriendMessagesReachTheOtherAccountAndShowInTheChatPanel()
     {
