@@ -35,7 +35,7 @@ public class Lasers : SkillManager
 		characterSpriteAnimationHelperLWF = conjure.GetComponent<CharacterSpriteAnimationHelperLWF>();
 		isover = false;
 		isAnim = false;
-		StartCoroutine("DartsMuch",number);
+		StartCoroutine("DartsMuch",(int)number);
 
 		Invoke("Play",0.5f);
 		character.DestoryEvent += DestroyEvent;
