@@ -53,6 +53,8 @@ namespace UnityEngine
                     for (int i = s.Length > 1 ? 1 : 0; i < s.Length; i++)
                     {
                         if (s[i].Trim().Length == 0) continue;
+                        if (s[i].Trim() == "inactive") { o.self = false; continue; }
+                        if (s[i].Contains("=")) { SetField(o, s[i].Substring(0, s[i].IndexOf('=')).Trim(), s[i].Substring(s[i].IndexOf('=') + 1)); continue; }
                         Type t = FindType(s[i].Trim());
                         if (t == null) Debug.LogError("Prefab " + file + ": no type " + s[i]);
                         else o.AddComponent(t);
@@ -68,6 +70,29 @@ namespace UnityEngine
                         else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(c, k.GetComponent(f.FieldType));
                     }
             return g;
+        }
+
+        // A serialized value from the description (name=value): a number or string, a Vector3 as "x y z", a list as items split by ';'.
+        static void SetField(GameObject o, string name, string value)
+        {
+            foreach (Component c in o.comps)
+            {
+                System.Reflection.FieldInfo f = c.GetType().GetField(name);
+                if (f != null) f.SetValue(c, Parse(f.FieldType, value));
+            }
+        }
+
+        static object Parse(Type t, string v)
+        {
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (string item in v.Split(';')) list.Add(Parse(t.GetGenericArguments()[0], item));
+                return list;
+            }
+            string[] x = v.Trim().Split(' ');
+            if (t == typeof(Vector3)) return new Vector3((float)Parse(typeof(float), x[0]), (float)Parse(typeof(float), x[1]), (float)Parse(typeof(float), x[2]));
+            return Convert.ChangeType(v.Trim(), t, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         static Type FindType(string name)
