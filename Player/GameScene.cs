@@ -73,6 +73,7 @@ public static partial class SceneSetups
         B.Fill(level, 0);
         level.resultBtn[0].transform.parent = level.btnPanel;
         level.resultBtn[1].transform.parent = level.FailedBtnPanel;
+        level.btnPanel.parent = level.FailedBtnPanel.parent = level.transform.Find("Panel"); // shown at the race's end
         level.transform.Find("Panel").gameObject.SetActive(false);
         PVPEndStat end = B.Script<PVPEndStat>(ui, "PVPEnd");
         B.Kids(end, "Panel/MainInfo", "Panel/Title/AddGrade:TextMesh");

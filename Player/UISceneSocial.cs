@@ -142,6 +142,7 @@ public static partial class SceneSetups
         guide.GuidePanel = B.Child(guide.transform, "Guide");
         B.Kids(guide, "Guide/Mask", "persion:tk2dSprite", "DialogPanel:tk2dSprite", "DialogPanel/word:TextMesh", "DialogPanel/Arrow:tk2dSprite", "Hand:tk2dSprite", "DialogBtn:BoxCollider");
         B.Fill(guide, 0);
+        guide.TargetBtn.transform.parent = guide.GuidePanel.transform;
         guide.GuidePanel.SetActive(false);
 
         GetAwardManager award = B.Script<GetAwardManager>(t, "GetAward");

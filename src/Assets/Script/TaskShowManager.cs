@@ -544,6 +544,10 @@ public class TaskShowManager : MonoBehaviour {
 
     public void CheckData(int taskID, float value)
     {
+        if (gameType != GameModeType.Level)
+        {
+            return;
+        }
         for (int i = 1; i < minorCompetitionType.Count; i++)
         {
             if (!isGet[i] && taskID == (int)minorCompetitionType[i])

@@ -220,6 +220,7 @@ public class LevelEndStat : MonoBehaviour
             if (GlobalData.levelIndex < 5)
             {
                 LoadingSaveData.GetInstance().checkPointDynamicData[GlobalData.levelDifficulty][GlobalData.levelIndex + 1].isUnlock = true;
+                LoadingSaveData.GetInstance().ChectLevelDeal(GlobalData.levelDifficulty, GlobalData.levelIndex + 1);
             }
         }
 

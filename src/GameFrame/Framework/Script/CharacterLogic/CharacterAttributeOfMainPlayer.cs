@@ -31,6 +31,7 @@ public class CharacterAttributeOfMainPlayer : MonoBehaviour
         set
         {
             _getStar = value;
+            TaskShowManager.instance.getStarNum = value;
         }
     }
     private int _getStar;
@@ -48,6 +49,7 @@ public class CharacterAttributeOfMainPlayer : MonoBehaviour
         if (type == 0)
         {
             skillCount++;
+            TaskShowManager.instance.skillNum = skillCount;
             if (skillID < 5)
             {
                 LoadingSaveData.GetInstance().dailyTaskSaveData.normalSkill_Game++;       
@@ -60,6 +62,7 @@ public class CharacterAttributeOfMainPlayer : MonoBehaviour
         if (type == 1)
         {
             mountCount++;
+            TaskShowManager.instance.mountNum = mountCount;
             LoadingSaveData.GetInstance().dailyTaskSaveData.mountSkill_Game++;
         }
     }
@@ -103,6 +106,7 @@ public class CharacterAttributeOfMainPlayer : MonoBehaviour
             if (killer == mainPlayer)
             {
                 killTime++;
+                TaskShowManager.instance.killNum = killTime;
             }
             else if (deather == mainPlayer)
             {
@@ -111,6 +115,7 @@ public class CharacterAttributeOfMainPlayer : MonoBehaviour
                     killedTime++;
                 }
                 deathTime++;
+                TaskShowManager.instance.deathNum = deathTime;
             }
         }
     }
@@ -208,6 +213,7 @@ public class CharacterAttributeOfMainPlayer : MonoBehaviour
         if (mRunFinish == false && isRunEvent)
         {
             spendTime += Time.deltaTime;
+            TaskShowManager.instance.gameTime = spendTime;
         }
     }
 
