@@ -76,16 +76,20 @@ public class LevelJobTests
         }
     }
 
+    // level 2 stored open (level 1's first play waits in its lesson); its win opens level 3 at the next start
     [Fact]
-    public void StartingALevelChargesEnergyAndLoadsTheRace()
+    public void J24_J26_StartingALevelChargesEnergyAndLoadsTheRace_ItsWinOpensTheNextLevelAtTheNextStart()
     {
         using (GameRun game = Lobby())
         {
-            string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_0/levelButton", "wait 0.5",
-                "click StartBtn", "wait 2", "show");
-            Assert.Equal("GameScene", LastScene(output));
+            game.EditAccounts(a => a["missions"]["1"] = "1,0");
+            string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_1/levelButton", "wait 0.5",
+                "click StartBtn", "wait 3", "show", "click AnyClickToStart", "wait 5", "touch Finish", "wait 8", "click resultBtn_0", "wait 3");
+            Assert.Contains("scene: GameScene", output);
             Assert.Equal(57, Energy(game));
-            Assert.Contains("UI/Task/TaskProgress_2/TaskProgressTexts_2: 单局使用技能 1 次", output);
+            Assert.Contains("UI/Task/TaskProgress_2/TaskProgressTexts_2: 单局获得 5 颗星星", output);
+            string next = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_2/levelButton", "wait 0.5", "show");
+            Assert.Contains("UIScene/Sences_6/LevelReady/LevelNameText: 3. 巴赛部落", next);
         }
     }
 

@@ -55,6 +55,24 @@ public class RuleTests
         Assert.NotEmpty(t.growthTaskKindsData);
     }
 
+    // The quick level (Easy index 1) asks first place, inside 120 s and 5 stars: the racer's stars complete the star task in the
+    // race, and the result shows all three stars.
+    [Fact]
+    public void CollectedStarsCompleteTheStarTaskAndAddItsStarToTheResult()
+    {
+        GameRun.InLobby<RuleTests>(nameof(StarRace));
+    }
+
+    static void StarRace()
+    {
+        Player.Boot();
+        GameRun.Typed("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart", "wait 2",
+            "touch star", "touch star", "touch star", "touch star", "touch star");
+        Assert.True(TaskShowManager.instance.TaskProgressTexts[2].transform.parent.Find("True").gameObject.activeSelf);
+        GameRun.Typed("touch Finish", "wait 8");
+        Assert.True(LevelEndStat.instance.StarSprite[2].renderer.enabled);
+    }
+
     class Recorder : State<System.Collections.Generic.List<string>>
     {
         readonly string name;
