@@ -544,10 +544,6 @@ public class TaskShowManager : MonoBehaviour {
 
     public void CheckData(int taskID, float value)
     {
-        if (gameType != GameModeType.Level)
-        {
-            return;
-        }
         for (int i = 1; i < minorCompetitionType.Count; i++)
         {
             if (!isGet[i] && taskID == (int)minorCompetitionType[i])
