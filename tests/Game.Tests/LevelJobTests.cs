@@ -82,14 +82,16 @@ public class LevelJobTests
     {
         using (GameRun game = Lobby())
         {
-            game.EditAccounts(a => a["missions"]["1"] = "1,0");
-            string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_1/levelButton", "wait 0.5",
-                "click StartBtn", "wait 3", "show", "click AnyClickToStart", "wait 5", "touch Finish", "wait 8", "click resultBtn_0", "wait 3");
+            // level 3 open: its first play opens with a lesson and its result ends with another (taps), which opens level 4
+            game.EditAccounts(a => a["missions"]["2"] = "1,0");
+            string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_2/levelButton", "wait 0.5",
+                "click StartBtn", "wait 3", "show", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "click AnyClickToStart",
+                "wait 5", "touch Finish", "wait 8", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "click resultBtn_0", "wait 3");
             Assert.Contains("scene: GameScene", output);
             Assert.Equal(57, Energy(game));
-            Assert.Contains("UI/Task/TaskProgress_2/TaskProgressTexts_2: 单局获得 5 颗星星", output);
-            string next = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_2/levelButton", "wait 0.5", "show");
-            Assert.Contains("UIScene/Sences_6/LevelReady/LevelNameText: 3. 巴赛部落", next);
+            Assert.Contains("SetTeachingState:    38", output);
+            string next = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_3/levelButton", "wait 0.5", "show");
+            Assert.Contains("UIScene/Sences_6/LevelReady/LevelNameText: 4. 磨练", next);
         }
     }
 

@@ -197,6 +197,10 @@ public class LevelEndStat : MonoBehaviour
             {
                 OpenButton();
             }
+            else
+            {
+                NovicePractise.intance.WaitToGoNextState(0, 35);
+            }
         }
         else
         {
