@@ -1,5 +1,5 @@
 // The start: does the Unity player's part (see README.md): loads LoginScene, starts the KBEngine client,
-// runs frames and reads the player's typed lines (click NAME, key CODE, wait SECONDS, show, quit) and the host's
+// runs frames and reads the player's typed lines (click NAME [N], key CODE, wait SECONDS, show, quit) and the host's
 // (touch TAG [NAME], type TEXT, drag NAME VALUE, pause SECONDS).
 using System;
 using System.Collections.Generic;
@@ -42,7 +42,8 @@ public static class Player
         switch (p[0])
         {
             case "click":
-                tk2dUIItem item = Find(arg);
+                string[] c = arg.Split(' ');
+                tk2dUIItem item = Find(c[0], c.Length > 1 ? int.Parse(c[1]) : 1);
                 try
                 {
                     if (item == null || !item.SimulateClick())
@@ -138,12 +139,12 @@ public static class Player
         return sb.ToString();
     }
 
-    /// <summary>The active tk2dUIItem named NAME, or at the path a/b/c.</summary>
-    public static tk2dUIItem Find(string name)
+    /// <summary>The Nth (from 1) active tk2dUIItem named NAME, or at the path a/b/c, in the order the scene holds them.</summary>
+    public static tk2dUIItem Find(string name, int n)
     {
         foreach (tk2dUIItem item in UnityEngine.Object.FindObjectsOfType(typeof(tk2dUIItem)))
         {
-            if (item.name == name || ("/" + PathOf(item.transform)).EndsWith("/" + name))
+            if ((item.name == name || ("/" + PathOf(item.transform)).EndsWith("/" + name)) && --n == 0)
             {
                 return item;
             }

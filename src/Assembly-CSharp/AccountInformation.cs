@@ -69,6 +69,11 @@ public class AccountInformation : BaseModel
 		return mInstance;
 	}
 
+	public static void Clear()
+	{
+		mInstance = null;
+	}
+
 	public int isNewPlayer_practise
 	{
 		get

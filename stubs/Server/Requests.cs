@@ -232,6 +232,7 @@ namespace KBEServer
             n.notes = me.notes;
             n.mails = me.mails;
             n.payState = me.payState;
+            Welcome(n);
             LeaveRoom(me);
             accounts[me.accountName] = n;
             n.session.account = n;

@@ -74,6 +74,9 @@ public class LoginSystem : MonoBehaviour
             return;
         }
 
+        // 每次登录由服务器发来的数据重建账号数据
+        LoadingSaveData.Clear();
+        AccountInformation.Clear();
 
         MyDebug.Log("login is successfully!(登陆成功!)");
         UILogin.instance.SetLoggedState(UILogin.UILoginState.LoginSuccess);

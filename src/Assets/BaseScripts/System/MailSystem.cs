@@ -90,6 +90,8 @@ public class MailSystem
    /// </summary>
    public static void onMailInfoReq(List<object> mails)
    {
+       sysMailList.Clear();
+       frdMailList.Clear();
        string jsonStr = string.Empty;
        for (int i = 0; i < mails.Count; i++)
        {

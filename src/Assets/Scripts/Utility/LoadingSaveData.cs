@@ -66,6 +66,11 @@ public class LoadingSaveData : ISerializable
         return current;
     }
 
+    public static void Clear()
+    {
+        current = null;
+    }
+
     public void LoadingData()
     {
     }
