@@ -97,16 +97,34 @@ public class AccountJobTests
 
     // The server closes the logged-out session: the client's onDisableConnect drops KBEMgr's player, so the next
     // login in the same run talks to the server as the new entity (the lobby's rank list is the server's answer).
+    // Each login builds the account's data afresh: the guest (1234 gold, its second level open), a new account, the guest again.
     [Fact]
     public void LogOutReturnsToTheLoginScreenAndTheNextLoginIsANewSession()
     {
         using (GameRun game = new GameRun())
         {
-            string output = InLobby(game, "click SettingBtn", "wait 1", "click LogOutBtn", "wait 1", "show", "click Btn_other", "wait 3", "show");
-            Assert.Equal(new[] { "LoginScene", "UIScene" }, Regex.Matches(output, "scene: (.*)").Select(m => m.Groups[1].Value));
-            Assert.Contains("UILogin/btnContent/btns_0/Text: January", output);
+            game.Play("click Btn_other", "wait 2");
+            game.FinishTutorial(true);
+            game.SetProp("gold", 1234);
+            game.EditAccounts(a => a["missions"]["1"] = "1,0");
+            string[] levelThenLogOut = { "key A", "wait 0.5", "click Difficult_0_Level_1/levelButton", "show", "click SettingBtn", "wait 1", "click LogOutBtn", "wait 1", "show" };
+            string output = game.Play(new[] { "click Btn_other", "wait 3" }.Concat(levelThenLogOut)
+                .Concat(new[] { "click btns_1", "wait 5", "touch Finish", "wait 8", "click backMenuBtn", "wait 3" }).Concat(levelThenLogOut)
+                .Concat(new[] { "click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_1/levelButton", "show" }).ToArray());
+            string[] shows = output.Split("scene: ");
+            Assert.Equal(new[] { "UIScene", "LoginScene", "UIScene", "LoginScene", "UIScene" }, Regex.Matches(output, "scene: (.*)").Select(m => m.Groups[1].Value));
+            Assert.Contains("UILogin/btnContent/btns_0/Text: January", shows[2]);
+            foreach (int i in new[] { 1, 5 })
+            {
+                Assert.Contains("UIScene/UpBar/CoinText: 1234", shows[i]);
+                Assert.Contains("UIScene/Sences_5/Chapter/SelectInfo: 简单模式第 2 关", shows[i]);
+            }
+            Assert.Contains("UIScene/UpBar/CoinText: 2000", shows[3]);
+            Assert.Contains("no active button Difficult_0_Level_1/levelButton", shows[2]);
             Assert.DoesNotContain("server: refused", output);
-            Assert.Matches("RankBar_0/nameText: 游客", output);
+            Assert.DoesNotContain("Exception", output);
+            Assert.Matches("RankBar_0/nameText: 游客", shows[5]);
+            Assert.Equal(new[] { "1,0", "0,0" }, game.Accounts.Select(a => (string)a["missions"]["1"]));
         }
     }
 
@@ -120,6 +138,10 @@ public class AccountJobTests
             JsonNode account = Assert.Single(game.Accounts);
             Assert.Empty(account["characters"].AsObject());
             Assert.Equal("", (string)account["props"]["name"]);
+            Assert.Equal("2000", (string)account["props"]["gold"][1]);
+            Assert.Equal("100", (string)account["props"]["diamond"][1]);
+            Assert.Equal("欢迎", (string)account["mails"].AsArray().Last()["title"]); // a second welcome mail beside the first
+            Assert.Equal(2, account["mails"].AsArray().Count);
 
             string again = game.Play("click Btn_other", "wait 3", "show");
             Assert.Contains("OnCharacterInfo", again);

@@ -45,6 +45,8 @@ public class KBEPlayer : KBEBase {
             LoadingSaveData.GetInstance().LoadingMount();
             LoadingSaveData.GetInstance().LoadingroleDynamicData(0);
             LoadingSaveData.GetInstance().LoadingEgg();
+            GlobalData.CharacterTypeNum = 1;
+            GlobalData.PetNum = 0;
 
             AccountInformation.GetInstance().Inti();
             AccountInformation.GetInstance().SomeDataInit();
