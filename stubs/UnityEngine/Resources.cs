@@ -38,6 +38,7 @@ namespace UnityEngine
         static GameObject Prefab(string name, string file)
         {
             GameObject g = new GameObject(name, true);
+            List<KeyValuePair<Component, string>> values = new List<KeyValuePair<Component, string>>();
             if (File.Exists(file))
                 foreach (string line in File.ReadAllLines(file))
                 {
@@ -52,12 +53,21 @@ namespace UnityEngine
                         }
                     for (int i = s.Length > 1 ? 1 : 0; i < s.Length; i++)
                     {
-                        if (s[i].Trim().Length == 0) continue;
-                        Type t = FindType(s[i].Trim());
+                        string[] w = s[i].Trim().Split(' ');
+                        if (w[0].Length == 0) continue;
+                        Type t = FindType(w[0]);
                         if (t == null) Debug.LogError("Prefab " + file + ": no type " + s[i]);
-                        else o.AddComponent(t);
+                        else for (Component c = o.AddComponent(t); w.Length > 1; w = w[1..]) values.Add(new KeyValuePair<Component, string>(c, w[1]));
                     }
                 }
+            // "Comp field=value": a serialized value; a reference's value is the path of a child
+            foreach (KeyValuePair<Component, string> v in values)
+            {
+                string[] kv = v.Value.Split('=');
+                System.Reflection.FieldInfo f = v.Key.GetType().GetField(kv[0]);
+                f.SetValue(v.Key, typeof(Component).IsAssignableFrom(f.FieldType) ? v.Key.transform.Find(kv[1]).GetComponent(f.FieldType)
+                    : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+            }
             foreach (Component c in g.GetComponentsInChildren<Component>(true))
                 for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
