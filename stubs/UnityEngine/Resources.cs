@@ -60,12 +60,12 @@ namespace UnityEngine
                         else for (Component c = o.AddComponent(t); w.Length > 1; w = w[1..]) values.Add(new KeyValuePair<Component, string>(c, w[1]));
                     }
                 }
-            // "Comp field=value": a serialized value; a reference's value is the path of a child
+            // "Comp field=value": a serialized value; a reference's value is the path of a child (empty: the object itself)
             foreach (KeyValuePair<Component, string> v in values)
             {
                 string[] kv = v.Value.Split('=');
                 System.Reflection.FieldInfo f = v.Key.GetType().GetField(kv[0]);
-                f.SetValue(v.Key, typeof(Component).IsAssignableFrom(f.FieldType) ? v.Key.transform.Find(kv[1]).GetComponent(f.FieldType)
+                f.SetValue(v.Key, typeof(Component).IsAssignableFrom(f.FieldType) ? (kv[1].Length > 0 ? v.Key.transform.Find(kv[1]) : v.Key.transform).GetComponent(f.FieldType)
                     : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
             }
             foreach (Component c in g.GetComponentsInChildren<Component>(true))
