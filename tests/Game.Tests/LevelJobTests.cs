@@ -166,13 +166,17 @@ public class LevelJobTests
         Assert.Equal(30f, AccountInformation.GetInstance().Exp);
     }
 
-    // a new player, from the start: the tutorial race, its finish line, its back button
+    // a new player, from the start: the tutorial race and its steps up to the mine, its finish line, its back button
     [Fact]
     public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
     {
         using (GameRun game = new GameRun())
         {
-            string output = game.Play("click Btn_other", "wait 5", "show", "touch Finish", "wait 8", "click backMenuBtn", "wait 3", "show");
+            string output = game.Play("click Btn_other", "wait 5", "show", "touch earth", "wait 2", "key Mouse0", "touch AIJump_0 Jump", "key Mouse0", "wait 0.5", "key Mouse0",
+                "touch AIJump_0 Prop", "wait 0.5", "key Mouse0", "touch propBox prop_guide", "wait 1", "key Mouse0", "click skillBtn", "touch AIJump_0 Mine", "wait 0.5", "key Mouse0",
+                "touch Finish", "wait 8", "click backMenuBtn", "wait 3", "show");
+            Assert.Contains("SetTeachingState:    15", output); // the skill released
+            Assert.Contains("SetTeachingState:    17", output); // past the mine
             Assert.Contains("scene: GameScene", output);
             Assert.Equal("UIScene", LastScene(output));
             Assert.DoesNotContain("Exception", output);
