@@ -57,7 +57,11 @@ namespace UnityEngine
                         if (w[0].Length == 0) continue;
                         Type t = FindType(w[0]);
                         if (t == null) Debug.LogError("Prefab " + file + ": no type " + s[i]);
-                        else for (Component c = o.AddComponent(t); w.Length > 1; w = w[1..]) values.Add(new KeyValuePair<Component, string>(c, w[1]));
+                        else
+                        {
+                            Component c = o.AddComponent(t);
+                            for (int j = 1; j < w.Length; j++) values.Add(new KeyValuePair<Component, string>(c, w[j]));
+                        }
                     }
                 }
             // "Comp field=value": a serialized value; a reference's value is the path of a child (empty: the object itself)
