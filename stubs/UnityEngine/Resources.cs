@@ -38,6 +38,7 @@ namespace UnityEngine
         static GameObject Prefab(string name, string file)
         {
             GameObject g = new GameObject(name, true);
+            List<KeyValuePair<GameObject, string>> values = new List<KeyValuePair<GameObject, string>>();
             if (File.Exists(file))
                 foreach (string line in File.ReadAllLines(file))
                 {
@@ -54,12 +55,14 @@ namespace UnityEngine
                     {
                         if (s[i].Trim().Length == 0) continue;
                         if (s[i].Trim() == "inactive") { o.self = false; continue; }
-                        if (s[i].Contains("=")) { SetField(o, s[i].Substring(0, s[i].IndexOf('=')).Trim(), s[i].Substring(s[i].IndexOf('=') + 1)); continue; }
+                        if (s[i].Contains("=")) { values.Add(new KeyValuePair<GameObject, string>(o, s[i])); continue; }
                         Type t = FindType(s[i].Trim());
                         if (t == null) Debug.LogError("Prefab " + file + ": no type " + s[i]);
                         else o.AddComponent(t);
                     }
                 }
+            foreach (KeyValuePair<GameObject, string> v in values)
+                SetField(v.Key, v.Value.Substring(0, v.Value.IndexOf('=')).Trim(), v.Value.Substring(v.Value.IndexOf('=') + 1));
             foreach (Component c in g.GetComponentsInChildren<Component>(true))
                 for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
@@ -72,26 +75,29 @@ namespace UnityEngine
             return g;
         }
 
-        // A serialized value from the description (name=value): a number or string, a Vector3 as "x y z", a list as items split by ';'.
+        // A serialized value from the description (name=value), set once the hierarchy is made: a number, enum or string, a Vector3
+        // as "x y z", a list as items split by ';', a reference to a component as the path of a child (empty: the object itself).
         static void SetField(GameObject o, string name, string value)
         {
             foreach (Component c in o.comps)
             {
                 System.Reflection.FieldInfo f = c.GetType().GetField(name);
-                if (f != null) f.SetValue(c, Parse(f.FieldType, value));
+                if (f != null) f.SetValue(c, Parse(o, f.FieldType, value));
             }
         }
 
-        static object Parse(Type t, string v)
+        static object Parse(GameObject o, Type t, string v)
         {
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(t);
-                foreach (string item in v.Split(';')) list.Add(Parse(t.GetGenericArguments()[0], item));
+                foreach (string item in v.Split(';')) list.Add(Parse(o, t.GetGenericArguments()[0], item));
                 return list;
             }
             string[] x = v.Trim().Split(' ');
-            if (t == typeof(Vector3)) return new Vector3((float)Parse(typeof(float), x[0]), (float)Parse(typeof(float), x[1]), (float)Parse(typeof(float), x[2]));
+            if (t == typeof(Vector3)) return new Vector3((float)Parse(o, typeof(float), x[0]), (float)Parse(o, typeof(float), x[1]), (float)Parse(o, typeof(float), x[2]));
+            if (typeof(Component).IsAssignableFrom(t)) return (v.Trim().Length > 0 ? o.transform.Find(v.Trim()) : o.transform).GetComponent(t);
+            if (t.IsEnum) return Enum.Parse(t, v.Trim());
             return Convert.ChangeType(v.Trim(), t, System.Globalization.CultureInfo.InvariantCulture);
         }
 
