@@ -53,6 +53,14 @@ namespace UnityEngine
                     for (int i = s.Length > 1 ? 1 : 0; i < s.Length; i++)
                     {
                         if (s[i].Trim().Length == 0) continue;
+                        string[] v = s[i].Split('=');
+                        if (v.Length == 2)
+                        {
+                            // field=value: a serialized string field of the object's components, as the prefab holds it
+                            foreach (Component c in o.GetComponents<Component>())
+                                if (c.GetType().GetField(v[0].Trim()) is System.Reflection.FieldInfo f && f.FieldType == typeof(string)) f.SetValue(c, v[1].Trim());
+                            continue;
+                        }
                         Type t = FindType(s[i].Trim());
                         if (t == null) Debug.LogError("Prefab " + file + ": no type " + s[i]);
                         else o.AddComponent(t);
