@@ -76,13 +76,12 @@ public class LevelJobTests
         }
     }
 
-    // level 2 stored open (level 1's first play waits in its lesson); its win opens level 3 at the next start
+    // level 3 stored open (level 1's first play waits in its lesson): its first play and its result each end a lesson (taps)
     [Fact]
     public void J24_J26_StartingALevelChargesEnergyAndLoadsTheRace_ItsWinOpensTheNextLevelAtTheNextStart()
     {
         using (GameRun game = Lobby())
         {
-            // level 3 open: its first play opens with a lesson and its result ends with another (taps), which opens level 4
             game.EditAccounts(a => a["missions"]["2"] = "1,0");
             string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_2/levelButton", "wait 0.5",
                 "click StartBtn", "wait 3", "show", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "click AnyClickToStart",
