@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics (colliders, character controller, rigidbody, joints, ray casts): keeps state, simulates nothing.
+// Stand-in for Unity's physics (colliders, character controller, rigidbody, joints, ray casts): keeps state; the character controller lands on a floor, nothing else is simulated.
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Acceleration = 5 }
@@ -56,10 +56,15 @@ namespace UnityEngine
         public bool isGrounded;
         public Vector3 velocity { get; private set; }
 
+        // The plainest ground: a floor at y = 0, the height the racers start the race on. As Unity's, isGrounded
+        // tells whether the last Move was stopped by the ground below.
         public void Move(Vector3 motion)
         {
-            transform.position += motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+            Vector3 to = transform.position + motion;
+            isGrounded = motion.y < 0f && to.y <= 0f;
+            if (isGrounded) to.y = 0f;
+            velocity = Time.deltaTime > 0f ? (to - transform.position) / Time.deltaTime : Vector3.zero;
+            transform.position = to;
         }
     }
 

@@ -1,11 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
 // PVE levels, the race and the tutorial (issue 16), run from the start. No racer reaches the finish by running on the
-// engine stand-in (no physics: no ground contact, no trigger callbacks), so a race ends on the host's typed `touch Finish`.
+// engine stand-in (no trigger callbacks: the only physics is a floor), so a race ends on the host's typed `touch Finish`.
 public class LevelJobTests
 {
     static string LastScene(string output)
@@ -171,17 +172,21 @@ public class LevelJobTests
         Assert.Equal(30f, AccountInformation.GetInstance().Exp);
     }
 
-    // a new player, from the start: the tutorial race and its steps up to the mine, its finish line, its back button
+    // a new player, from the start: the tutorial race and its steps (the mine, the second skill, the pet), its finish line, its back button
     [Fact]
     public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
     {
         using (GameRun game = new GameRun())
         {
-            string output = game.Play("click Btn_other", "wait 5", "show", "touch earth", "wait 2", "key Mouse0", "touch AIJump_0 Jump", "key Mouse0", "wait 0.5", "key Mouse0",
+            string output = game.Play(new[] { "click Btn_other", "wait 5", "show", "touch earth", "wait 2", "key Mouse0", "touch AIJump_0 Jump", "key Mouse0", "wait 0.5", "key Mouse0",
                 "touch AIJump_0 Prop", "wait 0.5", "key Mouse0", "touch propBox prop_guide", "wait 1", "key Mouse0", "click skillBtn", "touch AIJump_0 Mine", "wait 0.5", "key Mouse0",
-                "touch Finish", "wait 8", "click backMenuBtn", "wait 3", "show");
+                "wait 2", "touch propBox prop_guide_1", "wait 1", "click skillBtn", "touch AIJump_0 Say", "wait 1", "key Mouse0" }
+                .Concat(Enumerable.Repeat("touch star", 45)).Concat(new[] { "wait 1", "click petBtn", "wait 2",
+                "touch Finish", "wait 8", "click backMenuBtn", "wait 3", "show" }).ToArray());
             Assert.Contains("SetTeachingState:    15", output); // the skill released
             Assert.Contains("SetTeachingState:    17", output); // past the mine
+            Assert.Contains("SetTeachingState:    21", output); // the second skill released, once landed
+            Assert.Contains("SetTeachingState:    25", output); // the pet mounted
             Assert.Contains("scene: GameScene", output);
             Assert.Equal("UIScene", LastScene(output));
             Assert.DoesNotContain("Exception", output);
