@@ -95,6 +95,45 @@ public class LevelJobTests
         }
     }
 
+    // level 6 stored open: its first play's lesson (taps) ends in the race's start, and its win is stored
+    [Fact]
+    public void Level6sFirstPlayStartsItsRaceAfterTheLessonAndStoresItsWin()
+    {
+        using (GameRun game = Lobby())
+        {
+            game.EditAccounts(a => a["missions"]["5"] = "1,0");
+            string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_5/levelButton", "wait 0.5",
+                "click StartBtn", "wait 3", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "key Mouse0", "wait 1", "click AnyClickToStart",
+                "wait 5", "touch Finish", "wait 8", "click resultBtn_0", "wait 3", "show");
+            Assert.Contains("SetTeachingState:    34", output);
+            Assert.DoesNotContain("no active button", output);
+            Assert.DoesNotContain("Exception", output);
+            Assert.Equal("UIScene", LastScene(output));
+            // first, inside 150 s, no kills: two of its three tasks
+            Assert.Equal("1,2", (string)game.Accounts[0]["missions"]["5"]);
+        }
+    }
+
+    // level 1 replayed (its lesson is the first play's): three stars and a prop box's skill released meet its three tasks
+    [Fact]
+    public void AReleasedSkillMeetsTheLevelsSkillTaskAndMovesTheDailySkillTask()
+    {
+        using (GameRun game = Lobby())
+        {
+            game.EditAccounts(a => a["missions"]["0"] = "1,1");
+            string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_0/levelButton", "wait 0.5",
+                "click StartBtn", "wait 3", "click AnyClickToStart", "wait 3", "touch star", "touch star", "touch star", "touch propBox", "wait 0.5",
+                "click skillBtn", "wait 1", "touch Finish", "wait 8", "click resultBtn_0", "wait 3");
+            Assert.DoesNotContain("no active button", output);
+            Assert.DoesNotContain("Exception", output);
+            JsonNode me = game.Accounts[0];
+            Assert.Equal("1,3", (string)me["missions"]["0"]);
+            // the day's skill counters (type 2): normal skills, ultimates
+            int[] skills = ((string)me["dailyTask"]).Split('/')[1].Split('.')[2].Split(',').Select(int.Parse).ToArray();
+            Assert.Equal(1, skills[0] + skills[1]);
+        }
+    }
+
     [Fact]
     public void StartingALevelWithoutEnoughEnergyIsRefused()
     {

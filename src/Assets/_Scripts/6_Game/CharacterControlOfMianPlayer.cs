@@ -532,6 +532,7 @@ public class CharacterControlOfMianPlayer : MonoBehaviour
                     {
                         if (character.ReleaseSkill(skillID, id))
                         {
+                            CharacterAttributeOfMainPlayer.instance.GamePropEvent(0, skillID);
                             isHaveSkill = false;
                             CharacterMainPlayrtInputAndOutput.intance.skillSprite.gameObject.SetActive(false);
                             CharacterMainPlayrtInputAndOutput.intance.skillReleaseEnable = false;
@@ -560,6 +561,7 @@ public class CharacterControlOfMianPlayer : MonoBehaviour
                     {
                         if (character.ReleaseSkill(_SkillID, id))
                         {
+                            CharacterAttributeOfMainPlayer.instance.GamePropEvent(0, _SkillID);
                             _IsHaveSkill = false;
                             CharacterMainPlayrtInputAndOutput.intance._SkillSprite.gameObject.SetActive(false);
                             CharacterMainPlayrtInputAndOutput.intance._SkillReleaseEnable = false;
@@ -585,6 +587,7 @@ public class CharacterControlOfMianPlayer : MonoBehaviour
             if (character.ReleaseSkill(skillID, 1))
             {
                 Debug.Log("SkillRelease6");
+                CharacterAttributeOfMainPlayer.instance.GamePropEvent(0, skillID);
 
                 isHaveSkill = false;
 
@@ -605,6 +608,7 @@ public class CharacterControlOfMianPlayer : MonoBehaviour
         {
             if (character.ReleaseSkill(_SkillID, btnID))
             {
+                CharacterAttributeOfMainPlayer.instance.GamePropEvent(0, _SkillID);
                 _IsHaveSkill = false;
 
                 CharacterMainPlayrtInputAndOutput.intance._SkillSprite.gameObject.SetActive(false);

@@ -799,7 +799,7 @@ public class NovicePractise : MonoBehaviour
         sprite_guider.SetSprite("31");
         word_player.SetActive(false);
         word_guider.SetActive(true);
-        TimeKeep(20, State_27);
+        TimeKeep(20, State_34);
     }
     private void StateThirtyFour()
     {
