@@ -27,6 +27,7 @@ public static partial class SceneSetups
         }
         // the racer prefab (a template beside the others): the lookups of CharacterAttribute, Character and the LWF helper
         CharacterAttribute racer = B.Add<CharacterAttribute>(stat.countDownPre.transform.parent, "gamePlayer");
+        racer.gameObject.tag = "character"; // the hitting skills, pets and traps test it
         CharacterSpriteAnimationHelperLWF lwf = racer.gameObject.AddComponent<CharacterSpriteAnimationHelperLWF>();
         racer.gameObject.AddComponent<CharacterAnimation>();
         racer.gameObject.AddComponent<Character>().enabled = false;

@@ -1,6 +1,6 @@
 // The start: does the Unity player's part (see README.md): loads LoginScene, starts the KBEngine client,
 // runs frames and reads the player's typed lines (click NAME [N], key CODE, wait SECONDS, show, quit) and the host's
-// (touch TAG [NAME], type TEXT, drag NAME VALUE, pause SECONDS).
+// (touch TAG [NAME [RACER]], type TEXT, drag NAME VALUE, pause SECONDS).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -63,8 +63,8 @@ public static class Player
                 Engine.RunFrame();
                 return "";
             case "touch":
-                string[] t = arg.Split(new[] { ' ' }, 2);
-                return Touch(t[0], t[t.Length - 1]);
+                string[] t = arg.Split(' ');
+                return Touch(t[0], t[Math.Min(1, t.Length - 1)], t.Length > 2 ? t[2] : null);
             case "type":
                 if (!TouchScreenKeyboard.Type(arg))
                 {
@@ -102,26 +102,47 @@ public static class Player
     }
 
     /// <summary>
-    /// What Unity's physics reports when the player's racer enters a trigger collider tagged TAG and named NAME:
-    /// OnTriggerEnter to the scripts on the racer and on its children.
+    /// What Unity's physics reports when a racer (the one the race names RACER, else the player's) enters a trigger collider
+    /// tagged TAG and named NAME, or TAG: an enabled one so tagged and named in the scene, else a new bare one. OnTriggerEnter
+    /// to the scripts on the racer and on its children with the object's collider, and to those on the object and its children
+    /// with the racer's.
     /// </summary>
-    static string Touch(string tag, string name)
+    static string Touch(string tag, string name, string racerName)
     {
         CharacterAttributeOfMainPlayer race = CharacterAttributeOfMainPlayer.instance;
-        if (race == null || race.mainPlayer == null)
+        Transform racer = race == null ? null : racerName == null ? race.mainPlayer
+            : CharacterMessage.intance.character.Find(r => r.GetComponent<CharacterAttribute>().playerName == racerName);
+        if (racer == null)
         {
-            return "no racer\n";
+            return "no racer " + racerName + "\n";
         }
-        GameObject thing = new GameObject(name);
-        thing.tag = tag;
-        thing.AddComponent<tk2dSprite>();
-        Collider collider = thing.AddComponent<BoxCollider>();
-        foreach (Transform t in race.mainPlayer.GetComponentsInChildren<Transform>())
+        Collider collider = null;
+        foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
         {
-            t.gameObject.SendMessage("OnTriggerEnter", collider, SendMessageOptions.DontRequireReceiver);
+            if (collider == null && c.enabled && c.name == name && c.CompareTag(tag))
+            {
+                collider = c;
+            }
         }
+        if (collider == null)
+        {
+            GameObject thing = new GameObject(name);
+            thing.tag = tag;
+            thing.AddComponent<tk2dSprite>();
+            collider = thing.AddComponent<BoxCollider>();
+        }
+        Enter(racer, collider);
+        Enter(collider.transform, racer.GetComponent<Collider>());
         Engine.RunFrame();
         return "";
+    }
+
+    static void Enter(Transform into, Collider other)
+    {
+        foreach (Transform t in into.GetComponentsInChildren<Transform>())
+        {
+            t.gameObject.SendMessage("OnTriggerEnter", other, SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     /// <summary>The scene name and every active text as "path: text".</summary>

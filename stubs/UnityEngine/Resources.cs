@@ -76,9 +76,11 @@ namespace UnityEngine
         }
 
         // A serialized value from the description (name=value), set once the hierarchy is made: a number, enum or string, a Vector3
-        // as "x y z", a list as items split by ';', a reference to a component as the path of a child (empty: the object itself).
+        // as "x y z", a list as items split by ';', a reference to a component as the path of a child (empty: the object itself);
+        // tag=TAG is the object's tag.
         static void SetField(GameObject o, string name, string value)
         {
+            if (name == "tag") o.tag = value.Trim();
             foreach (Component c in o.comps)
             {
                 System.Reflection.FieldInfo f = c.GetType().GetField(name);

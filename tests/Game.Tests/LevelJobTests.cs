@@ -172,6 +172,46 @@ public class LevelJobTests
         Assert.Equal(30f, AccountInformation.GetInstance().Exp);
     }
 
+    // The map's nail (in each theme's start chunk): the player's racer dies on it and is reborn at the revive point it names.
+    [Fact]
+    public void ThePlayersRacerDiesOnTheMapsNailAndIsRebornAtItsRevivePoint()
+    {
+        GameRun.InLobby<LevelJobTests>(nameof(Nail));
+    }
+
+    static void Nail()
+    {
+        Player.Boot();
+        string output = GameRun.Typed("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart", "wait 5");
+        Character racer = CharacterAttributeOfMainPlayer.instance.mainPlayer.GetComponent<Character>();
+        float revive = UnityEngine.GameObject.Find("Nail").GetComponent<GetRevivePosition>().getPosition.transform.position.x;
+        Assert.True(racer.transform.position.x > revive + 3); // it ran on
+        output += GameRun.Typed("touch nail Nail");
+        Assert.Equal(StateName.DeathState, racer.currentState);
+        output += GameRun.Typed("wait 2");
+        Assert.NotEqual(StateName.DeathState, racer.currentState);
+        Assert.InRange(racer.transform.position.x, revive - 1, revive + 1);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    // Level 4 (stored open) has a kill task. The player's Ninja knows his first skill only (stored), so the prop box gives
+    // Shuriken: a star it throws reaches the computer racer (the host's touch, by the racer's name) and kills it.
+    [Fact]
+    public void APlayersSkillKillingAComputerRacerCountsForTheLevelsKillTask()
+    {
+        using (GameRun game = Lobby())
+        {
+            game.EditAccounts(a => { a["missions"]["3"] = "1,0"; a["characters"]["1"] = "2,1,0,3,2,2,0,0,1,1,1,0,0,0,0,0"; a["selectedCharacter"] = 2; });
+            string output = game.Play("click Btn_other", "wait 3", "key A", "wait 0.5", "click Difficult_0_Level_3/levelButton", "wait 0.5", "click StartBtn",
+                "wait 3", "click AnyClickToStart", "wait 6", "touch propBox", "click skillBtn", "wait 0.5", "touch Untagged Shuriken(Clone) 土著1号", "wait 1",
+                "touch Finish", "wait 8");
+            Assert.DoesNotContain("Exception", output);
+            // first, with no death and one kill: two of the level's three tasks (not its two skills)
+            Assert.Equal("1,2", (string)game.Accounts[0]["missions"]["3"]);
+            Assert.Contains("击杀数量：1", File.ReadAllText(Path.Combine(game.Dir, "PersistentData", "LDKP_Result.txt")));
+        }
+    }
+
     // a new player, from the start: the tutorial race and its steps (the mine, the second skill, the pet), its finish line, its back button
     [Fact]
     public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
