@@ -28,6 +28,8 @@ public static partial class SceneSetups
         // the racer prefab (a template beside the others): the lookups of CharacterAttribute, Character and the LWF helper
         CharacterAttribute racer = B.Add<CharacterAttribute>(stat.countDownPre.transform.parent, "gamePlayer");
         racer.gameObject.tag = "character"; // the hitting skills, pets and traps test it
+        racer.addAccelerateVelocity = 4f; // the prefab's speed-up and slow-down (per second), which Character reads at the start
+        racer.decAccelerateVelocity = 8f;
         CharacterSpriteAnimationHelperLWF lwf = racer.gameObject.AddComponent<CharacterSpriteAnimationHelperLWF>();
         racer.gameObject.AddComponent<CharacterAnimation>();
         racer.gameObject.AddComponent<Character>().enabled = false;

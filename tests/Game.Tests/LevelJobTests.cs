@@ -245,8 +245,8 @@ public class LevelJobTests
                 "wait 3", "click AnyClickToStart", "wait 6", "touch propBox", "click skillBtn", "wait 0.5", "touch Untagged Shuriken(Clone) 土著1号", "wait 1",
                 "touch Finish", "wait 8");
             Assert.DoesNotContain("Exception", output);
-            // first, with no death and one kill: two of the level's three tasks (not its two skills)
-            Assert.Equal("1,2", (string)game.Accounts[0]["missions"]["3"]);
+            // first, with no death and one kill: the level's three tasks
+            Assert.Equal("1,3", (string)game.Accounts[0]["missions"]["3"]);
             Assert.Contains("击杀数量：1", File.ReadAllText(Path.Combine(game.Dir, "PersistentData", "LDKP_Result.txt")));
         }
     }
