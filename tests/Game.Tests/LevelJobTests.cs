@@ -211,9 +211,10 @@ public class LevelJobTests
         Assert.Equal(30f, AccountInformation.GetInstance().Exp);
     }
 
-    // The map's nail (in each theme's start chunk): the player's racer dies on it and is reborn at the revive point it names.
+    // The map's nail (in each theme's start chunk): the player's racer dies on it and is reborn at the revive point it names;
+    // then a computer racer's skill kills it.
     [Fact]
-    public void ThePlayersRacerDiesOnTheMapsNailAndIsRebornAtItsRevivePoint()
+    public void ThePlayersRacerDiesOnTheMapsNailAndIsRebornAtItsRevivePoint_ThenOnAComputerRacersSkill()
     {
         GameRun.InLobby<LevelJobTests>(nameof(Nail));
     }
@@ -230,6 +231,15 @@ public class LevelJobTests
         output += GameRun.Typed("wait 2");
         Assert.NotEqual(StateName.DeathState, racer.currentState);
         Assert.InRange(racer.transform.position.x, revive - 1, revive + 1);
+        // it runs on; a computer racer takes a prop box, and the skill it releases reaches the player's racer
+        output += GameRun.Typed("touch propBox box 土著1号", "wait 1");
+        Assert.True(racer.transform.position.x > revive + 3);
+        for (int i = 0; i < 10 && UnityEngine.GameObject.Find("Resident_1_1(Clone)") == null; i++)
+        {
+            output += GameRun.Typed("wait 0.5"); // it releases a few seconds later
+        }
+        output += GameRun.Typed("touch Untagged Resident_1_1(Clone)");
+        Assert.Equal(StateName.DeathState, racer.currentState);
         Assert.DoesNotContain("Exception", output);
     }
 

@@ -1,7 +1,8 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// NPC电脑角色（新手教学、关卡）：按平均速度跑，落后或领先主角太多时加减速，遇障碍跳跃，到终点报名次
+/// NPC电脑角色（新手教学、关卡）：按平均速度跑，落后或领先主角太多时加减速，遇障碍跳跃，拾取道具箱后释放技能，到终点报名次
 /// </summary>
 public class NPCControl : MonoBehaviour
 {
@@ -18,6 +19,7 @@ public class NPCControl : MonoBehaviour
     private Transform jumpTarget;
     private bool isStartRun;
     private bool isFinish;
+    private bool isHaveSkill;
 
     /// <summary>
     /// 平均速度、速度浮动、落后主角多远加速、领先主角多远减速
@@ -99,5 +101,23 @@ public class NPCControl : MonoBehaviour
             isFinish = true;
             character.GetRank(CharacterMessage.intance.GetRank(transform));
         }
+        if (collision.CompareTag("propBox") && !isHaveSkill)
+        {
+            isHaveSkill = true;
+            StartCoroutine("SkillRelease", Random.Range(2f, 5f));
+        }
+    }
+
+    /// <summary>
+    /// 拾取道具箱后延时释放技能（NPC 的第 1 个技能），释放不成功则稍后再试
+    /// </summary>
+    IEnumerator SkillRelease(float t)
+    {
+        yield return new WaitForSeconds(t);
+        while (!isFinish && !character.ReleaseSkill(1))
+        {
+            yield return new WaitForSeconds(0.1f);
+        }
+        isHaveSkill = false;
     }
 }
