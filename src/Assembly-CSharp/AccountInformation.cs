@@ -537,11 +537,11 @@ public class AccountInformation : BaseModel
 			exp = float.Parse(array[1]);
 			gold = int.Parse(array[2]);
 			diamonds = int.Parse(array[3]);
-			mountGoldenPieces = int.Parse(array[6]);
+			mountGoldenPieces = int.Parse(array[4]);
 			if (array.Length > 10)
 			{
-				isNewPlayer_practise = int.Parse(array[9]);
-				isNewPlayer_ui = int.Parse(array[10]);
+				isNewPlayer_practise = int.Parse(array[5]);
+				isNewPlayer_ui = int.Parse(array[6]);
 			}
 			else
 			{
@@ -550,13 +550,13 @@ public class AccountInformation : BaseModel
 			}
 			if (array.Length > 11)
 			{
-				physical = int.Parse(array[11]);
-				date_Y = int.Parse(array[12]);
-				date_M = int.Parse(array[13]);
-				date_D = int.Parse(array[14]);
-				date_H = int.Parse(array[15]);
-				date_m = int.Parse(array[16]);
-				date_S = int.Parse(array[17]);
+				physical = int.Parse(array[7]);
+				date_Y = int.Parse(array[8]);
+				date_M = int.Parse(array[9]);
+				date_D = int.Parse(array[10]);
+				date_H = int.Parse(array[11]);
+				date_m = int.Parse(array[12]);
+				date_S = int.Parse(array[13]);
 			}
 			else
 			{
@@ -568,11 +568,11 @@ public class AccountInformation : BaseModel
 				date_m = DateTime.Now.Minute;
 				date_S = DateTime.Now.Second;
 			}
-			if (array.Length > 18)
+			if (array.Length > 16)
 			{
-				diamonds_used = int.Parse(array[18]);
-				gold_used = int.Parse(array[19]);
-				diamonds_buy = int.Parse(array[20]);
+				diamonds_used = int.Parse(array[14]);
+				gold_used = int.Parse(array[15]);
+				diamonds_buy = int.Parse(array[16]);
 			}
 		}
 	}
