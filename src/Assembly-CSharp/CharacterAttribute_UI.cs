@@ -244,7 +244,6 @@ public class CharacterAttribute_UI : MonoBehaviour
 				PlayUnLockEffect(6);
 				Skill_LevelUp.GetInstance().OnLevelUp((BaseCharacterID)(CurShowEleNum + 1), 5);
 			}
-			LoadingSaveData.GetInstance().dailyTaskSaveData.roleUpgrade++;
 			if (CurShowEleNum == CharacterShow.instance.SelectCharacterNum)
 			{
 				GlobalData.CharacterLevel = RoleAttributes.level;
