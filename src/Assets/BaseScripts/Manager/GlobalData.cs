@@ -117,7 +117,7 @@ public class GlobalData
     public static void SaveData()
     {
         Dictionary<BaseCharacterID, RoleAttribute> tempRoleAttributeDic = LoadingSaveData.GetInstance().roleDynamicData;
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < 2; i++)
         {
             tempRoleAttributeDic[(BaseCharacterID)(i + 1)].currentMount = (int)PetNum;
             tempRoleAttributeDic[(BaseCharacterID)(i + 1)].currentCloth = (ClothID)ClothIDs[i];
