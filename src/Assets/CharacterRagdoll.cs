@@ -34,6 +34,7 @@ public class CharacterRagdoll : MonoBehaviour
 	protected Vector3 rightArmLocalPosition = Vector3.zero;
 	protected Vector3 rightFootLocalPosition = Vector3.zero;
 	protected Vector3 tailLocalPosition = Vector3.zero;
+	private bool localPositionsStored = false;
 
 	private Vector3 headAnchor = new Vector3(0.09f, -0.96f, 0);
 	private Vector3 leftArmAnchor = new Vector3(-0.05f, 0.22f, 0);
@@ -81,7 +82,8 @@ public class CharacterRagdoll : MonoBehaviour
     {
 		autoDestroyTimer = autoDestroyTime;
         
-        ResetBodyPartPositions();
+        if (localPositionsStored)
+            ResetBodyPartPositions();
     }
 
 	void  Start ()
@@ -106,6 +108,7 @@ public class CharacterRagdoll : MonoBehaviour
 		{
 			tailLocalPosition = tail.transform.localPosition;
 		}
+		localPositionsStored = true;
     }
 
 	void  Update ()
