@@ -178,6 +178,7 @@ public class LWFPlayerAnimatedSprite : LWFPlayer
         {
             yield return new WaitForSeconds(0.2f);
         }
+        this.frameNo = frameNo;
     }
 
     public override void Play()
