@@ -198,7 +198,7 @@ public class CharacterStateOPS : MonoBehaviour
 	/// <param name="info">Info.</param>
     public void DoJump(Vector2 pos, NetworkMessageInfo info)
     {
-        if (canDoubleJump)
+        if (canDoubleJump || characterController.isGrounded)
         {
             if (characterController.isGrounded ) {
                 velocity.y = jumpImpulseVelocity;
