@@ -194,7 +194,7 @@ public class MainSenceManager : MonoBehaviour
 		curPetAni.transform.SetParent(PetTrans);
 		curPetAni.transform.localPosition = new Vector3(-0.9F, 0.7F, 1F);
 		curPetAni.GetComponent<MountScriptLWF>().lwfSpriteOffset = Vector3.zero;
-		StartCoroutine("checkPetTrans",index);
+		StartCoroutine("checkPetTrans");
 	}
 	
 	IEnumerator checkPetTrans()
