@@ -34,6 +34,9 @@ public class StarCtrl : MonoBehaviour
         GetComponent<TrailRenderer>().startWidth = Random.Range(0.2f, 0.3f);
 
         angle = Random.Range(0f, 360f);
+        lifetime = 0;
+        AddAngle = 0;
+        ChangeAngleSpeed = 0;
         SpeedDirection.z = 0;
         TargetPos = UIAddStarEffect.instance.TargetPos;
         bo_stop = false;
