@@ -267,13 +267,7 @@ public class PetManager : MonoBehaviour {
     {
         MountSystemManager.instance.SellOneMount(index);
         tempPetItem = petItemList[index];
-        if (CurUsePet == tempPetItem)
-        {
-            CurUsePet = petItemList[0];
-        }
-        curSelectPet = petItemList[0];
         petItemList.RemoveAt(index);
-        Destroy(tempPetItem.gameObject);
 
         for (int i = 0; i < petItemList.Count; i++)
         {
@@ -281,6 +275,13 @@ public class PetManager : MonoBehaviour {
             petItemList[i].petNum = i;
             petItemList[i].name = "Pet_" + i;
         }
+        PetToltalNum--;
+        if (petItemList.Count > 0)
+        {
+            CurUsePet = CurUsePet == tempPetItem ? petItemList[0] : CurUsePet;
+            curSelectPet = petItemList[0];
+        }
+        Destroy(tempPetItem.gameObject);
     }
 
     public void PetBtnClick(int index)
