@@ -35,6 +35,7 @@ public class Brick : SkillManager
 
 		state = STATE_3;
 		gameObject.layer = 14;
+		gameObject.collider.enabled = true;
 
 		SetDartState (STATE_1);
 
@@ -57,8 +58,6 @@ public class Brick : SkillManager
 
 	void Over()
 	{
-		Destroy (sound);
-
 		Destroy (gameObject.rigidbody);
 
 		//修改Z轴角度
