@@ -243,6 +243,35 @@ public class LevelJobTests
         Assert.DoesNotContain("Exception", output);
     }
 
+    // A Dino (stored as the player's pet) mounted from the stars attacks at the second press; when the ride is over, the racer
+    // runs at its own speed again.
+    [Fact]
+    public void ADinosRideAndAttackEndWithTheRacersOwnSpeed()
+    {
+        using (GameRun game = Lobby())
+        {
+            game.EditAccounts(a => a["mounts"]["0"] = "0,5,1,1");
+            game.InProcess<LevelJobTests>(nameof(DinoRide));
+        }
+    }
+
+    static void DinoRide()
+    {
+        Player.Boot();
+        string output = GameRun.Typed("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart", "wait 5");
+        Character racer = CharacterAttributeOfMainPlayer.instance.mainPlayer.GetComponent<Character>();
+        for (int i = 0; i < CharacterAttributeOfMainPlayer.instance.starMountNeed; i++)
+        {
+            GameRun.Typed("touch star");
+        }
+        output += GameRun.Typed("click petBtn", "wait 0.5");
+        Assert.NotNull(racer.GetComponentInChildren<DinoCrol>());
+        output += GameRun.Typed("click petBtn", "wait 8");
+        Assert.Contains("ReleaseAttack", output);
+        Assert.InRange(racer.GetVelocityCurrentFrame(), racer.characterConstantVelocity - 0.5f, racer.characterConstantVelocity + 0.5f);
+        Assert.DoesNotContain("Exception", output);
+    }
+
     // Level 4 (stored open) has a kill task. The player's Ninja knows his first skill only (stored), so the prop box gives
     // Shuriken: a star it throws reaches the computer racer (the host's touch, by the racer's name) and kills it.
     [Fact]

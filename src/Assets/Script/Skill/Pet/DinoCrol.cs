@@ -100,10 +100,11 @@ public class DinoCrol :MountBaseBehavior
 	{
 		StopCoroutine ("Chronography");
 		StopCoroutine ("WaitAttack");
-		if (!isAccerateFinish || !isAttackAccerateFinish) {
+		if (!isAccerateFinish) {
 			character.EndAccelerate (mountAddVelocity);
 		}
 		if (isAttack) {
+			character.EndAccelerate (mountAddVelocity);
 			attack.SetActive (false);
 			isAttack = false;
 		}
@@ -131,7 +132,6 @@ public class DinoCrol :MountBaseBehavior
 	{
 		Debug.Log ("ReleaseAttack");
 		if (openEnable) {
-			character.StartAccelerate (mountAddVelocity);
 			StartCoroutine ("WaitAttack");
 		}
 	}
