@@ -100,11 +100,12 @@ public class DragonCrol :MountBaseBehavior
 	{
 		StopCoroutine ("Chronography");
 		StopCoroutine ("WaitAttack");
-		if (!isAccerateFinish || !isAttackAccerateFinish) {
+		if (!isAccerateFinish) {
 			character.EndAccelerate (mountAddVelocity);
 		}
 
 		if (isAttack) {
+			character.EndAccelerate (mountAddVelocity);
 			attack.GetComponent<DragonFire> ().OnEnd ();
 			attack.SetActive (false);
 			mountScriptLWF.StopAttack ();
