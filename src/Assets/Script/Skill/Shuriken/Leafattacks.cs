@@ -91,6 +91,7 @@ public class Leafattacks : SkillManager
             SM.Fire();
         }
 #endif
+        yield break;
     }
 
     #endregion
