@@ -364,7 +364,8 @@ public class AIDifficultType : MonoBehaviour
                 aiState = AIState.Silent;
                 JumpTwiceChance(hit.collider.transform);
             }
-            else if (hit.collider.CompareTag("AIJump_11"))
+            else if (hit.collider.CompareTag("AIJump_11")
+                && hit.collider.transform != downTarget)
             {//碰到梯子
 
                 downTarget = hit.collider.transform;
