@@ -313,7 +313,7 @@ public class AINatureType : MonoBehaviour
             aiState = AIState.Silent;
             JumpTwiceChance(hitInfo.collider.transform);
         }
-        else if (hitInfo.collider.CompareTag("AIJump_11"))
+        else if (hitInfo.collider.CompareTag("AIJump_11") && hitInfo.collider.transform != downTarget)
         {
             downTarget = hitInfo.collider.transform;
             aiState = AIState.Silent;
