@@ -19,6 +19,7 @@ public class Bubble : SkillManager
 	{
 		isAction = true;
 		istrigger = false;
+		collider.enabled = true;
 		anim.Play();
 
 		OnlyID = CharacterMessage.intance.skillLibrary.Count + 1;
@@ -48,7 +49,7 @@ public class Bubble : SkillManager
 	{
 		if (collision.gameObject.CompareTag("character") && collision.transform != conjure && collision.gameObject.GetComponent<Character>().GetIsNormalNoProtected() && !istrigger)//是角色打伤角色
 		{
-			istrigger = false;
+			istrigger = true;
 			target = collision.transform;
 			collision.GetComponent<Character>().Heart_NetWorkDone(HeartStyle.Bubble,attribute_1,0,OnlyID,target.GetComponent<CharacterAttribute>().dbid);		
 			
