@@ -91,9 +91,11 @@ public class Kaqiu : SkillManager
 			transform.Translate(moveDirection*12*Time.deltaTime);
 		}
 
-		if (transform.position.x >= distance + initialX)
+		if (!isTrackFlag && transform.position.x >= distance + initialX)
 		{
-			Over();
+			isTrackFlag = true;
+			isTrack = false;
+			StartCoroutine("Over");
 		}
 
 		if (isTrack)
@@ -134,6 +136,7 @@ public class Kaqiu : SkillManager
 		target = CharacterMessage.intance.GetRankTarget();
 		if (target == null || target == conjure)
 		{
+			isTrack = false;
 			StartCoroutine("Over");
 		}
 		else
