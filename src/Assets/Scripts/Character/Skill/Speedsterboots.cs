@@ -80,6 +80,7 @@ public class Jindowin : SkillManager
 			BlowParticle.Stop();
 		}
 		Tuoweiarticle.Stop();
+		StopCoroutine("TurnOn");
 		StopCoroutine("SkillTime");
 		rigidbody.useGravity = true;
 		character.EndAccelerate(speed);
