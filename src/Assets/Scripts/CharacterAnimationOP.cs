@@ -258,6 +258,7 @@ public class CharacterAnimationOP : MonoBehaviour {
 	private void DestroyLauncherGO () {
 		if(launcherGO != null) {
 			launcherGO.transform.parent = null;
+			Destroy(launcherGO);
 			launcherGO = null;
 		}
 		isHoldingItem = false;
