@@ -66,6 +66,8 @@ public class Debugger
             //循环属性变量中的内容
             foreach (PropertyInfo tempinfo in pArray)
             {
+                if (tempinfo.GetIndexParameters().Length > 0)
+                    continue;
                 object myValue = tempinfo.GetValue(o, null);
                 if (myValue is System.Collections.IList ||
                     myValue is System.Collections.Hashtable ||
