@@ -25,6 +25,10 @@ public class RoleAttribute
         currentHead = role.currentHead;
         isBattle = role.isBattle;
         isUnlock = role.isUnlock;
+        baseCharacterID = role.baseCharacterID;
+        currentExhaust = role.currentExhaust;
+        buyEnable = role.buyEnable;
+        level_skill = role.level_skill != null ? new List<int>(role.level_skill) : new List<int>();
     }
 
     public RoleAttribute(){
