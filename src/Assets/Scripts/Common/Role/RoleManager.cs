@@ -44,7 +44,14 @@ public class RoleManager : MonoBehaviour
         roleData = Singleton<LoadingResources>.Instance.roleSaveData[newValue].roleData;
 
         UIShowManager.OnTriggerRoleEvent(roleAttribute);
-        roleDataModelMgr.Level = roleAttribute.level;
+        if (roleDataModelMgr.Level == roleAttribute.level)
+        {
+            LevelChange(roleAttribute.level, roleAttribute.level);
+        }
+        else
+        {
+            roleDataModelMgr.Level = roleAttribute.level;
+        }
     }
 
     void LevelChange(int oldValue, int newValue)
