@@ -81,7 +81,7 @@ public class PVPLoading_zh : MonoBehaviour {
                     displayProgress++;
                     yield return new WaitForEndOfFrame();
                 }
-
+                yield return null;
             }
             progress = 100;
             while (displayProgress < progress)
