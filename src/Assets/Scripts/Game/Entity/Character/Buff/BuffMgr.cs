@@ -114,7 +114,7 @@ public class BuffMgr
         if (mCharacter == null) return;
         if (mBuff.Count > 0)
         {
-            foreach (var kvb in mBuff.Values)
+            foreach (var kvb in new List<Buff>(mBuff.Values))
             {
                 if (!kvb.mFinished)
                 {
