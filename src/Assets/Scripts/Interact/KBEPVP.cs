@@ -468,6 +468,10 @@ public class KBEPVP : KBEBase {
                 }
             }
         }
+        if (!mGameFlag && mReadyFinishDbids.Count > 0 && mReadyFinishDbids.Count == mPlayers.Count) {
+            mGameFlag = true;
+            GameManager.intance.OnReadyRun();
+        }
     }
 
     private bool CheckFinishPlayer(int dbid) {
