@@ -113,6 +113,11 @@ public class ManualManager : MonoBehaviour {
 	//加减体力秒刷新
 	void FreshTime(){
 		DateOffset =  TargetTime - curNetTime;
+		if (DateOffset <= 0) {
+			ManualValue = ManualUpperLimit;
+			StopCountTime();
+			return;
+		}
 
 		Minute =  (DateOffset/60)%MinutesPerManual;
 		Second =   DateOffset%60;
@@ -152,7 +157,8 @@ public class ManualManager : MonoBehaviour {
 				int manualTimeOffset = value * MinutesPerManual * 60;
 				if (ManualValue >= ManualUpperLimit) {
 					TargetTime = curNetTime + manualTimeOffset;
-					InvokeRepeating ("FreshTime", 0f, 1f);					
+					InvokeRepeating ("FreshTime", 0f, 1f);
+					TimerMove(true);
 				} else {
 					TargetTime += manualTimeOffset;
 				}
