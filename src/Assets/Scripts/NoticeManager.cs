@@ -12,6 +12,7 @@ public class NoticeManager : MonoBehaviour {
 	public tk2dUIItem noticeBtnPre;
 	private List<Notice> noticeObjList;
 	private List<tk2dUIItem> noticeBtnList;
+	private List<int> noticeTypeList;
 	public GameObject panel;
 	public GameObject MaskBG;
 	public tk2dUIItem closeBtn;
@@ -101,6 +102,7 @@ public class NoticeManager : MonoBehaviour {
 		Notice noticeObj;
 		noticeObjList = new List<Notice>();
 		noticeBtnList = new List<tk2dUIItem>();
+		noticeTypeList = typeList;
 		if(dicList.Count == 0)return;
 		for(int i = 0; i < dicList.Count; i++){
 			//生成按钮
@@ -144,10 +146,10 @@ public class NoticeManager : MonoBehaviour {
 		if(noticeBtnList[newValue] != null){
 			if(oldValue >= 0 && noticeBtnList[oldValue] != null){
 				noticeBtnList[oldValue].GetComponent<tk2dSprite>().SetSprite("PrmBtnBG_0");
-				noticeBtnList[oldValue].transform.FindChild("Name").GetComponent<tk2dSprite>().SetSprite("PrmBtnText_" + noticeNameArr[oldValue] + "_0");
+				noticeBtnList[oldValue].transform.FindChild("Name").GetComponent<tk2dSprite>().SetSprite("PrmBtnText_" + noticeNameArr[noticeTypeList[oldValue]] + "_0");
 			}
 			noticeBtnList[newValue].GetComponent<tk2dSprite>().SetSprite("PrmBtnBG_1");
-			noticeBtnList[newValue].transform.FindChild("Name").GetComponent<tk2dSprite>().SetSprite("PrmBtnText_" + noticeNameArr[newValue] + "_1");
+			noticeBtnList[newValue].transform.FindChild("Name").GetComponent<tk2dSprite>().SetSprite("PrmBtnText_" + noticeNameArr[noticeTypeList[newValue]] + "_1");
 		}
 	}
 		
