@@ -422,6 +422,10 @@ public class DailyTaskSaveData {
     {
         get
         {
+            if (!dailyTaskData[4].ContainsKey(2))
+            {
+                dailyTaskData[4].Add(2, 0);
+            }
             if (!dailyTaskData[4].ContainsKey(3))
             {
                 dailyTaskData[4].Add(3, 0);
