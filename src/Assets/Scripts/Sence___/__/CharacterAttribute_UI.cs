@@ -12,10 +12,17 @@ public class CharacterAttribute_UI : MonoBehaviour
     public TextMesh OwnTitle;
     public tk2dUIItem PitchOnCharacter;
 
+    private int[] defaultStarIds;
+
     // Use this for initialization
     private void Awake()
     {
         instance = this;
+        defaultStarIds = new int[attributeStarSprite.Length];
+        for (int k = 0; k < attributeStarSprite.Length; k++)
+        {
+            defaultStarIds[k] = attributeStarSprite[k].spriteId;
+        }
     }
 
     public void Fresh(RoleDataManager[] roleDatas, RoleAttribute roleAttributes)
@@ -43,6 +50,11 @@ public class CharacterAttribute_UI : MonoBehaviour
             if (i < 3)
             {
                 attributeTexts[i].transform.FindChild("StarSprite_2").GetComponent<tk2dSprite>().SetSprite((3 - roleAttributes.AttrStars[i].ToString().Length).ToString());
+            }
+
+            for (int j = roleAttributes.AttrStars[i]; j < 3 && i * 3 + j < attributeStarSprite.Length; j++)
+            {
+                attributeStarSprite[i * 3 + j].SetSprite(defaultStarIds[i * 3 + j]);
             }
 
             for (int j = 0; j < roleAttributes.AttrStars[i]; j++)
