@@ -71,6 +71,7 @@ public class Skateboard : SkillManager
 
     void DestoryEvent()
     {
+        isOver = true;
         StopAllCoroutines();
 
         StopParticle();
