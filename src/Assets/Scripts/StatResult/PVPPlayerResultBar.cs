@@ -85,7 +85,7 @@ public class PVPPlayerResultBar : MonoBehaviour
 
         int key = 0;
         int value = 0;
-        string[] index = reward.Split(',');
+        string[] index = reward.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int i = 0; i < index.Length; i++)
         {
             string[] temp = index[i].Split(':');
