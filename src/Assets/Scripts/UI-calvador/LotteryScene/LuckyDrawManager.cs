@@ -83,6 +83,7 @@ public class LuckyDrawManager : MonoBehaviour {
 	}
 
 	IEnumerator JudgeHigherTime(){
+		yield return StartCoroutine("getTime");
 		yield return StartCoroutine("CountHigherTime");
 		FreshState(12, HigherTargetTime - Util_zh.GetTimer(KBEMgr.Instance.NetTime));
 	}
