@@ -519,7 +519,7 @@ public class LoadingSaveData : ISerializable
                 tmpList.Add(attribute);
 
                 string mission = attribute.ConvertToSavedDictionary();
-                MonoSingleton<KBEMgr>.Instance.reqUpdateMissionInfo(j * 30 + i, mission);
+                MonoSingleton<KBEMgr>.Instance.reqUpdateMissionInfo(j * 6 + i % 6 + i / 6 * 18, mission);
             }
             checkPointDynamicData.Add((LevelModeDifficultyType)j, tmpList);
         }
