@@ -41,6 +41,7 @@ public class ModelMgr
     {
         Clear();
         dictionary = null;
+        mInstance = null;
     }
 
     public void Clear()
