@@ -40,7 +40,7 @@ public class SaveLoad
         string pathBack = string.Empty;
         if (Application.platform == RuntimePlatform.Android)
         {
-            return Application.persistentDataPath.Replace(".apk", "/Documents/").Replace("app", string.Empty);
+            return Application.persistentDataPath.Replace(".apk", "/Documents/");
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -96,16 +96,18 @@ public class SaveLoad
         string pathFile = GetDocumentPath();
         string file = pathFile + filename;
 
-        Stream output = new FileStream(file, FileMode.Create);
+        MemoryStream output = new MemoryStream();
 
         BinaryFormatter bFormatter = new BinaryFormatter();
 
         try
         {
             bFormatter.Serialize(output, obj);
+            File.WriteAllBytes(file, output.ToArray());
         }
-        catch (SerializationException)
+        catch (SerializationException x)
         {
+            MyDebug.Log("QR:Failed to serialize. Reason: " + x.Message);
         }
         finally
         {
