@@ -22,8 +22,9 @@ public static class Util_zh
 	/// <param name="dateTime">Date time.</param>
 	public static int GetTimestamp(DateTime dateTime)
 	{
-		DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, dateTime.Kind);
-    	return Convert.ToInt32((dateTime - startTime).TotalSeconds);
+		DateTime startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		DateTime utcTime = dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime;
+    	return Convert.ToInt32((utcTime - startTime).TotalSeconds);
 	}
 	
 	//根据字符串取对象
