@@ -8,6 +8,11 @@ public class AlpacaAttack : MonoBehaviour
     public Transform conjure;
 	public float mountAttackTime;
 
+	void OnEnable ()
+	{
+        time = mountAttackTime + 0.1f;
+	}
+
 	// Use this for initialization
 	void Start () 
 	{
