@@ -358,6 +358,7 @@ public class CharacterMainPlayrtInputAndOutput : MonoBehaviour
 
     public void SkillChenMoStop()
     {
+        JumpBtn.enabled = true;
         skillBtn.enabled = true;
         _SkillBtn.enabled = true;
         skillBtn.transform.FindChild("ChenMo").renderer.enabled = false;
