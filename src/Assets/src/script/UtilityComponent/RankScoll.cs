@@ -27,6 +27,7 @@ public class RankScollBase : MonoBehaviour
     List<RankBar> RankBarList = new List<RankBar>();
 
     protected int baseBarNum = 7;
+    int maxBarNum = -1;
 
     public Transform upTrigger;
     public Transform downTrigger;
@@ -58,10 +59,11 @@ public class RankScollBase : MonoBehaviour
             scoll.ContentLength = (dataBase.Count - singlePanelLine) * -offset.y + initScollLength;
         }
         scoll.Value = 0f;
-        if (dataBase.Count < baseBarNum)
+        if (maxBarNum < 0)
         {
-            baseBarNum = dataBase.Count;
+            maxBarNum = baseBarNum;
         }
+        baseBarNum = Mathf.Min(maxBarNum, dataBase.Count);
 
 
 
