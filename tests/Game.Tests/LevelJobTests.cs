@@ -231,6 +231,8 @@ public class LevelJobTests
         output += GameRun.Typed("wait 2");
         Assert.NotEqual(StateName.DeathState, racer.currentState);
         Assert.InRange(racer.transform.position.x, revive - 1, revive + 1);
+        output += GameRun.Typed("touch nail Nail", "touch nail Nail"); // still protected a moment after its rebirth
+        Assert.NotEqual(StateName.DeathState, racer.currentState);
         // it runs on; a computer racer takes a prop box, and the skill it releases reaches the player's racer
         output += GameRun.Typed("touch propBox box 土著1号", "wait 1");
         Assert.True(racer.transform.position.x > revive + 3);

@@ -893,7 +893,7 @@ public class Character : BaseGameEntity
                 /// 基础防御
                 else
                 {
-                    if (collision.CompareTag("nut") || collision.CompareTag("nail") || collision.CompareTag("badEgg"))
+                    if ((collision.CompareTag("nut") || collision.CompareTag("nail") || collision.CompareTag("badEgg")) && shieldNum > 0)
                     {
                         ShieldNum--;
                     }
@@ -1796,7 +1796,10 @@ public class Character : BaseGameEntity
             ///基础防御
             else
             {
-                ShieldNum--;
+                if (shieldNum > 0)
+                {
+                    ShieldNum--;
+                }
                 if (onlyID != 0)
                 {
                     if (CharacterMessage.intance.skillLibrary.ContainsKey(onlyID))
