@@ -326,7 +326,7 @@ public class AIInteractiveType : MonoBehaviour
 			{
 				JumpTwiceChance(hitInfo.collider.transform);
 			}
-			else if (hitInfo.collider.CompareTag("AIJump_11"))
+			else if (hitInfo.collider.CompareTag("AIJump_11") && hitInfo.collider.transform != downTarget)
 			{
 				downTarget = hitInfo.collider.transform;
 				StartCoroutine("WaitforTwiceJump", downTarget.tag);
