@@ -10,8 +10,16 @@ public class GetAwardManager : MonoBehaviour
 	public tk2dSprite[]			awardSprites;
 	public TextMesh[]			valueTexts;
 	public static GetAwardManager 	instance;
+	private tk2dSpriteCollectionData[]	baseCollections;
+	private Vector3[]			baseScales;
 	void Awake() {
 		instance = this;
+		baseCollections = new tk2dSpriteCollectionData[awardSprites.Length];
+		baseScales = new Vector3[awardSprites.Length];
+		for (int i = 0; i < awardSprites.Length; i++) {
+			baseCollections[i] = awardSprites[i].Collection;
+			baseScales[i] = awardSprites[i].scale;
+		}
 	}
 	void OnEnable () {
 		confirmBtn.OnClick += ClosePanel;
@@ -29,6 +37,8 @@ public class GetAwardManager : MonoBehaviour
 			awardSprites[i].gameObject.SetActive(i < awardList.Count);
 		}
 		for (int i = 0; i < awardList.Count; i++) {
+			awardSprites[i].Collection = baseCollections[i];
+			awardSprites[i].scale = baseScales[i];
 			awardSprites[i].SetSprite(awardList[i].currency.ToString());
 			valueTexts[i].text = awardList[i].num.ToString();
 			awardSprites[i].transform.localPosition = Vector3.right * (i - (awardList.Count - 1) * 0.5f);
@@ -51,6 +61,8 @@ public class GetAwardManager : MonoBehaviour
 			awardSprites[i].gameObject.SetActive(i < awardList.Count);
 		}
 		for (int i = 0; i < awardList.Count; i++) {
+			awardSprites[i].Collection = baseCollections[i];
+			awardSprites[i].scale = baseScales[i];
 			if(awardList[i].awardType == AwardType.coin) {
 				awardSprites[i].SetSprite("coin");
 				valueTexts[i].text = awardList[i].awardNum.ToString();
