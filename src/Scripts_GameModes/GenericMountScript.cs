@@ -85,7 +85,7 @@ public class GenericMountScript : MonoBehaviour
 
     public virtual void DestroyThisWeapon()
     {
-        Destroy(this);
+        Destroy(gameObject);
     }
 
     public virtual void DestroyThisWeapon(float delayTime)
