@@ -140,6 +140,7 @@ public class NovicePractise : MonoBehaviour
         }
         else if (GlobalData.gameModeType == GameModeType.Level)
         {
+            mainCharacter = CharacterControlOfMianPlayer.instance.GetComponent<Character>();
             blackboard.GetComponent<BoxCollider>().enabled = false;
             if (LoadingSaveData.GetInstance().checkPointDynamicData[GlobalData.levelDifficulty][GlobalData.levelIndex].star == 0)
             {
@@ -683,6 +684,7 @@ public class NovicePractise : MonoBehaviour
         {
             yield return 1;
         }
+        state = 0;
         SetTeachingState(stage);
     }
     private void StateTwentyThree()
