@@ -59,7 +59,7 @@ public class CostumeHeadData
 
         for (int i = 0; i < k.Length; i++)
         {
-            attribute.Add(float.Parse(k[i]));
+            attribute.Add(float.Parse(k[i], System.Globalization.CultureInfo.InvariantCulture));
         }
         introduce = p[8];
         attributeTypeStr = p[9];
