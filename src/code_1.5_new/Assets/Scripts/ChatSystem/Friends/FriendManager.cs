@@ -373,6 +373,7 @@ public class FriendManager : MonoBehaviour
         }
         else if (btn == inviteAllBtn)
         {
+            List<long> previousInvites = new List<long>(inviteList);
             IsInviteAll = !IsInviteAll;
 
             if (IsInviteAll)
@@ -389,11 +390,11 @@ public class FriendManager : MonoBehaviour
             }
             else
             {
-                for (int j = 0; j < inviteList.Count; j++)
+                for (int j = 0; j < previousInvites.Count; j++)
                 {
                     for (int i = 0; i < friendBarList.Count; i++)
                     {
-                        if (friendBarList[i].dbID == inviteList[j])
+                        if (friendBarList[i].dbID == previousInvites[j])
                         {
                             friendBarList[i].JudgeInvite(true, false);
                         }
