@@ -103,8 +103,8 @@ public class MountScriptLWF : MountScript
 		string[] rows = dataAsString.Split('\n');
 		string[] sizeRow = GHTool.ParseRow(rows[0]);
 		string[] pivotRow = GHTool.ParseRow(rows[1]);
-		float width = (float)System.Convert.ToDouble(sizeRow[1]);
-		float height = (float)System.Convert.ToDouble(pivotRow[1]);
+		float width = (float)System.Convert.ToDouble(sizeRow[1], System.Globalization.CultureInfo.InvariantCulture);
+		float height = (float)System.Convert.ToDouble(pivotRow[1], System.Globalization.CultureInfo.InvariantCulture);
 		width *= -0.5f;
 		float scale = (0.1f / 3.2f);
 		Vector3 offset = new Vector3(width, height, 0) * scale;
@@ -152,8 +152,8 @@ public class MountScriptLWF : MountScript
 			if(row.Trim() == string.Empty) continue;
 			string[] items = GHTool.ParseRow(row);
 			int frame = System.Convert.ToInt32(items[0]);
-			float xPos = (float)System.Convert.ToDouble(items[1]);
-			float yPos = (float)System.Convert.ToDouble(items[2]);
+			float xPos = (float)System.Convert.ToDouble(items[1], System.Globalization.CultureInfo.InvariantCulture);
+			float yPos = (float)System.Convert.ToDouble(items[2], System.Globalization.CultureInfo.InvariantCulture);
 			Vector2 ridePosition = new Vector2(xPos, yPos);
 			ridePosition *= scale;
 			if(i == 0) {
