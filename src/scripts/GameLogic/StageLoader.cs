@@ -224,7 +224,7 @@ public class StageLoader : MonoBehaviour {
 	}
 	
 	public void CreateEndlessChunk(){
-		List<string> level_Maps = Read(StageID.ToString(), MapDifficulty, 50);
+		List<string> level_Maps = Read(StageID.ToString(), MapDifficulty, GlobalData.stageID == MapTheme.Snow ? 100 : 50);
 		ChunkObjList = new List<GameObject>();
 		for (int i = 0; i < level_Maps.Count; i++) {
 			CreatePos = tempChunkObj.transform.FindChild("CameraZoom/EndFlag").position;
