@@ -639,6 +639,8 @@ public class KBEMgr : MonoSingleton<KBEMgr>
 			//将要打开的场景为 LoginScene 强制退出游戏
 			Destroy (offlineGO, 1);
 			NetEnable = true;
+			tick = 0;
+			IsTest = false;
 			Application.LoadLevel("LoginScene");
 		}
 	}
