@@ -58,7 +58,7 @@ public class GreenManCrol : MountBaseBehavior {
 		mountData = mountTools.mountData;
 		
 		isAccerateFinish = false;
-		isAttackAccerateFinish = false;
+		isAttackAccerateFinish = true;
 		mountDuration = mountData.lastTime;		//持续时间
 		mountAcceleratTime = mountData.accelerateTime;	//加速时间
 		mountAttackDistance = float.Parse(Singleton<LoadingResources>.Instance.skillData[SkillName.Fracture].skilldata[mountTools.skillLevel].skillAttribute[0]);
@@ -101,7 +101,10 @@ public class GreenManCrol : MountBaseBehavior {
 		StopCoroutine("Chronography");
 		StopCoroutine("WaitAttack");
 
-		if(!isAccerateFinish || !isAttackAccerateFinish) {
+		if(!isAccerateFinish) {
+			character.EndAccelerate(mountAddVelocity);
+		}
+		if(!isAttackAccerateFinish) {
 			character.EndAccelerate(mountAddVelocity);
 		}
 		
@@ -126,6 +129,7 @@ public class GreenManCrol : MountBaseBehavior {
 	protected override void ReleaseAttack() {
 		Debug.Log ("ReleaseAttack");
 		if(openEnable) {
+			isAttackAccerateFinish = false;
 			character.StartAccelerate(mountAddVelocity);
 			StartCoroutine("WaitAttack");
 		}
