@@ -85,6 +85,8 @@ public class MountBaseBehavior : MonoBehaviour {
 	}
 	
 	void OnDisable() {
+		mountTools.MountStart -= new MountTools.MountEvent (Initial);
+		mountTools.MountAttack -= new MountTools.MountEvent (ReleaseAttack);
 		
 	}
 	
