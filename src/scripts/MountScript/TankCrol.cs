@@ -58,7 +58,7 @@ public class TankCrol : MountBaseBehavior {
 		mountData = mountTools.mountData;
 		
 		isAccerateFinish = false;
-		isAttackAccerateFinish = false;
+		isAttackAccerateFinish = true;
 		mountDuration = mountData.lastTime;		//持续时间
 		mountAcceleratTime = mountData.accelerateTime;	//加速时间
 		mountAttack =  float.Parse(Singleton<LoadingResources>.Instance.skillData[SkillName.Shelling].skilldata[mountTools.skillLevel].skillAttribute[0]);
@@ -96,8 +96,12 @@ public class TankCrol : MountBaseBehavior {
 	
 	protected override void OnFinish() {
 		StopCoroutine("Chronography");
+		StopCoroutine("Attack");
 		
-		if(!isAccerateFinish || !isAttackAccerateFinish) {
+		if(!isAccerateFinish) {
+			character.EndAccelerate(mountAddVelocity);
+		}
+		if(!isAttackAccerateFinish) {
 			character.EndAccelerate(mountAddVelocity);
 		}
 		
@@ -124,6 +128,7 @@ public class TankCrol : MountBaseBehavior {
 		
 		if(openEnable) {
 			character.StartAccelerate(mountAddVelocity);
+			isAttackAccerateFinish = false;
 			StartCoroutine("Attack");
 		}
 	}
