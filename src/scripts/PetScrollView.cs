@@ -81,6 +81,7 @@ public class PetScrollView : MonoBehaviour {
                 {
                     PetMove(1);
                 }
+                ButtonInitWorldPos = ButtonSlideWorldPos;
             }
         }
     }
