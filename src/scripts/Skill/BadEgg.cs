@@ -15,10 +15,12 @@ public class BadEgg : SkillManager
 	Vector3 AddGravity = new Vector3(0f, -1.0f, 0);
 	
 	bool isRetry;
+	Vector3 EggScale;
 
 	void Awake()
 	{
 		EggSprite.transform.eulerAngles = new Vector3(0, 0, Random.Range(0,360));
+		EggScale = EggSprite.scale;
 	}
 
 	void OnEnable()
@@ -26,6 +28,8 @@ public class BadEgg : SkillManager
 		IsGround = false;
 		isRetry = false;
 		rigidbody.velocity = Vector3.zero;
+		collider.enabled = true;
+		EggSprite.scale = EggScale;
 		EggSprite.SetSprite("bannana");
 		EggTrigger.SetActive(true);
 		Trail.SetActive(true);
