@@ -401,7 +401,7 @@ public class CharacterConTrolOfAI : MonoBehaviour
                 aiState = AIState.Silent;
                 JumpTwiceChance(hitInfo.collider.transform);
             }
-            else if (hitInfo.collider.CompareTag("AIJump_11"))
+            else if (hitInfo.collider.CompareTag("AIJump_11") && hitInfo.collider.transform != downTarget)
             {
                 downTarget = hitInfo.collider.transform;
                 aiState = AIState.Silent;
