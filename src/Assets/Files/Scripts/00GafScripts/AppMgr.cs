@@ -10,6 +10,7 @@ public class AppMgr : MonoSingleton<AppMgr>
     public void Awake()
     {
         base.Awake();
+        System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
         MonoSingleton<TJSDK>.Instance.Setup();
         MonoSingleton<KBEMgr>.Instance.Setup();
         Singleton<LoadingResources>.Instance.Setup();
