@@ -60,7 +60,7 @@ public class BearCrol : MountBaseBehavior
 		mountData = mountTools.mountData;
 
 		isAccerateFinish = false;
-		isAttackAccerateFinish = false;
+		isAttackAccerateFinish = true;
 
 		mountDuration = mountData.lastTime;
 		mountAcceleratTime = mountData.accelerateTime;
@@ -114,7 +114,10 @@ public class BearCrol : MountBaseBehavior
 	{
 		StopCoroutine ("Chronography");
 		StopCoroutine ("WaitAttack");
-		if (!isAccerateFinish || !isAttackAccerateFinish) {
+		if (!isAccerateFinish) {
+			character.EndAccelerate (mountAddVelocity);
+		}
+		if (!isAttackAccerateFinish) {
 			character.EndAccelerate (mountAddVelocity);
 		}
 
@@ -147,6 +150,7 @@ public class BearCrol : MountBaseBehavior
 	{
 		Debug.Log ("ReleaseAttack");
 		if (openEnable) {
+			isAttackAccerateFinish = false;
 			character.StartAccelerate (mountAddVelocity);
 			var mountSource = SoundManager.intance.Play3DAudioClip (ResourceLoading.GetInstance().audioClip["BearRoar"], transform.position, 1.0f, false, 0.0f);
 			mountSource.transform.parent = transform;
