@@ -52,7 +52,7 @@ public class CarCrol :MountBaseBehavior
 		mountData = mountTools.mountData;
 
 		isAccerateFinish = false;
-		isAttackAccerateFinish = false;
+		isAttackAccerateFinish = true;
 
 		mountDuration = mountData.lastTime;
 		mountAcceleratTime = mountData.accelerateTime;
@@ -99,9 +99,12 @@ public class CarCrol :MountBaseBehavior
 	{
 		StopCoroutine ("Chronography");
 		StopCoroutine ("WaitAttack");
-		if (!isAccerateFinish || !isAttackAccerateFinish) {
+		if (!isAccerateFinish) {
 			character.EndAccelerate (mountAddVelocity);
 			isAccerateFinish = true;
+		}
+		if (!isAttackAccerateFinish) {
+			character.EndAccelerate (mountAddVelocity);
 		}
 		character.JumpEvent -= Jump;
 		character.RunEvent -= Run;
@@ -129,6 +132,7 @@ public class CarCrol :MountBaseBehavior
 	{
 		Debug.Log ("ReleaseAttack");
 		if (openEnable) {
+			isAttackAccerateFinish = false;
 			character.StartAccelerate (mountAddVelocity);
 
 			StartCoroutine ("WaitAttack");
