@@ -60,7 +60,7 @@ public class CaterpillarCrol : MountBaseBehavior
 		mountData = mountTools.mountData;
 
 		isAccerateFinish = false;
-		isAttackAccerateFinish = false;
+		isAttackAccerateFinish = true;
 
 		mountDuration = mountData.lastTime;
 		mountAcceleratTime = mountData.accelerateTime;
@@ -110,7 +110,10 @@ public class CaterpillarCrol : MountBaseBehavior
 		base.OnFinish ();
 
 		StopCoroutine ("Chronography");
-		if (!isAccerateFinish || !isAttackAccerateFinish) {
+		if (!isAccerateFinish) {
+			character.EndAccelerate (mountAddVelocity);
+		}
+		if (!isAttackAccerateFinish) {
 			character.EndAccelerate (mountAddVelocity);
 		}
 		character.JumpEvent -= Jump;
@@ -137,6 +140,7 @@ public class CaterpillarCrol : MountBaseBehavior
 	{	base.ReleaseAttack ();
 		if (openEnable) {
 			Debug.Log ("ReleaseAttack");
+			isAttackAccerateFinish = false;
 			character.StartAccelerate (mountAddVelocity);
 			mountScriptLWF.PlayAttackOnce ();
 			StartCoroutine ("Attack");
