@@ -60,7 +60,7 @@ public class LadyBugCrol : MountBaseBehavior {
 		mountData = mountTools.mountData;
 		
 		isAccerateFinish = false;
-		isAttackAccerateFinish = false;
+		isAttackAccerateFinish = true;
 		mountDuration = mountData.lastTime;		//持续时间
 		mountAcceleratTime = mountData.accelerateTime;	//加速时间
 		mountAttack = float.Parse(Singleton<LoadingResources>.Instance.skillData[SkillName.ENail].skilldata[mountTools.skillLevel].skillAttribute[0]);
@@ -100,8 +100,12 @@ public class LadyBugCrol : MountBaseBehavior {
 	
 	protected override void OnFinish() {
 		StopCoroutine("Chronography");
+		StopCoroutine("Attack");
 
-		if(!isAccerateFinish || !isAttackAccerateFinish) {
+		if(!isAccerateFinish) {
+			character.EndAccelerate(mountAddVelocity);
+		}
+		if(!isAttackAccerateFinish) {
 			character.EndAccelerate(mountAddVelocity);
 		}
 		
@@ -127,6 +131,7 @@ public class LadyBugCrol : MountBaseBehavior {
 		Debug.Log ("ReleaseAttack");
 
 		if(openEnable) {
+			isAttackAccerateFinish = false;
 			character.StartAccelerate(mountAddVelocity);
 			mountScriptLWF.PlayAttackOnce ();
 			StartCoroutine("Attack");
