@@ -130,7 +130,11 @@ public class AlpacaCrol : MountBaseBehavior {
         StopCoroutine("Chronography");
         StopCoroutine("WaitAttack");
 
-		if(isAccerateFinish != true || isAttackAccerateFinish != true)
+		if(isAccerateFinish != true)
+		{
+        	character.EndAccelerate(mountAddVelocity);
+		}
+		if(isAttack == true)
 		{
         	character.EndAccelerate(mountAddVelocity);
 		}
@@ -159,8 +163,6 @@ public class AlpacaCrol : MountBaseBehavior {
 
         if(openEnable == true)
 		{	
-			character.StartAccelerate(mountAddVelocity);
-
             //播放声音
             SoundManager.intance.Play3DAudioClip(ResourceLoading.GetInstance().audioClip["AlpacaRoar"], this.transform.position, 1).transform.parent = this.transform;
 
