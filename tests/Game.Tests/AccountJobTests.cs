@@ -186,7 +186,7 @@ public class AccountJobTests
     }
 
     [Fact]
-    public void J7_ComingBackFromTheBackgroundAfterFiveMinutesLogsOut()
+    public void ComingBackFromTheBackgroundAfterFiveMinutesLogsOut()
     {
         GameRun.InLobby<AccountJobTests>(nameof(AwayFromTheGame));
     }

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Lobby, character and costume jobs (J9-J15, screen navigation), run from the start.
+// Lobby, character and costume jobs (screen navigation), run from the start.
 public class CharacterJobTests
 {
     // A guest whose tutorial and guide are done (stored as the tutorial's end leaves it, shorter than racing it), with this much gold.

@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// PVE levels, the race and the tutorial (issue 16), run from the start. No racer reaches the finish by running on the
+// PVE levels, the race and the tutorial, run from the start. No racer reaches the finish by running on the
 // engine stand-in (no trigger callbacks: the only physics is a floor), so a race ends on the host's typed `touch Finish`.
 public class LevelJobTests
 {
@@ -79,7 +79,7 @@ public class LevelJobTests
 
     // level 3 stored open (level 1's first play waits in its lesson): its first play and its result each end a lesson (taps)
     [Fact]
-    public void J24_J26_StartingALevelChargesEnergyAndLoadsTheRace_ItsWinOpensTheNextLevelAtTheNextStart()
+    public void StartingALevelChargesEnergyAndLoadsTheRace_ItsWinOpensTheNextLevelAtTheNextStart()
     {
         using (GameRun game = Lobby())
         {
@@ -168,7 +168,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void J26_J27_AFinishedLevelPaysRecordsItsStarsAndLogsTheRace_ItsButtonReturnsToTheLobby()
+    public void AFinishedLevelPaysRecordsItsStarsAndLogsTheRace_ItsButtonReturnsToTheLobby()
     {
         using (GameRun game = Lobby())
         {
@@ -294,7 +294,7 @@ public class LevelJobTests
 
     // a new player, from the start: the tutorial race and its steps (the mine, the second skill, the pet), its finish line, its back button
     [Fact]
-    public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
+    public void TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
     {
         using (GameRun game = new GameRun())
         {
@@ -332,7 +332,7 @@ public class LevelJobTests
     // The guide buys the cheapest egg (1000 gold), hatches it at once (diamonds) and upgrades the pet (150 gold), on the
     // starting purse.
     [Fact]
-    public void J29_TheLobbyGuideRunsOnItsTargetButtonToTheMatchAndStoresItsEnd()
+    public void TheLobbyGuideRunsOnItsTargetButtonToTheMatchAndStoresItsEnd()
     {
         using (GameRun game = Lobby(guideDone: false))
         {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Skills in a level race (issue 29), run from the start: Character.Update releases the player's skill 1…6 on the keys 1…6.
+// Skills in a level race, run from the start: Character.Update releases the player's skill 1…6 on the keys 1…6.
 public class SkillJobTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using KBEServer;
 using UnityEngine;
 using Xunit;
 
-// Friends, chat, mail and rank jobs (issue 18), run from the start. The other side of an exchange is a second account
+// Friends, chat, mail and rank jobs, run from the start. The other side of an exchange is a second account
 // logged in by the test's own call to the server stand-in, which reaches the game only inside its process: such a test
 // plays the run after the account's first one in this process (GameRun.InProcess).
 public class SocialJobTests
@@ -47,7 +47,7 @@ public class SocialJobTests
     }
 
     [Fact]
-    public void J37_FriendListShowsTheServersFriendsAndTheirOnlineState()
+    public void FriendListShowsTheServersFriendsAndTheirOnlineState()
     {
         GameRun.InLobby<SocialJobTests>(nameof(FriendList));
     }
@@ -68,7 +68,7 @@ public class SocialJobTests
 
     // a second account (login button btns_1) finds the guest's name and asks to be friends
     [Fact]
-    public void J38_SearchingANameAndAddingSendsThatPlayerARequest()
+    public void SearchingANameAndAddingSendsThatPlayerARequest()
     {
         using (GameRun game = new GameRun())
         {
@@ -86,7 +86,7 @@ public class SocialJobTests
     }
 
     [Fact]
-    public void J38_SearchingANameNobodyHasShowsNoResult()
+    public void SearchingANameNobodyHasShowsNoResult()
     {
         GameRun.InLobby<SocialJobTests>(nameof(SearchNobody));
     }
@@ -101,7 +101,7 @@ public class SocialJobTests
     }
 
     [Fact]
-    public void J39_AcceptingARequestMakesBothFriendsRejectingDoesNot()
+    public void AcceptingARequestMakesBothFriendsRejectingDoesNot()
     {
         GameRun.InLobby<SocialJobTests>(nameof(AcceptAndReject));
     }
@@ -128,7 +128,7 @@ public class SocialJobTests
     }
 
     [Fact]
-    public void J40_GiftThenDeleteAFriend()
+    public void GiftThenDeleteAFriend()
     {
         GameRun.InLobby<SocialJobTests>(nameof(GiftAndDelete));
     }
@@ -175,7 +175,7 @@ public class SocialJobTests
     }
 
     [Fact]
-    public void J41_WorldAndFriendMessagesReachTheOtherAccountAndShowInTheChatPanel()
+    public void WorldAndFriendMessagesReachTheOtherAccountAndShowInTheChatPanel()
     {
         GameRun.InLobby<SocialJobTests>(nameof(Chat));
     }
@@ -196,7 +196,7 @@ public class SocialJobTests
     }
 
     [Fact]
-    public void J42_MailListANewMailAndReadingItGrantsItsAttachment()
+    public void MailListANewMailAndReadingItGrantsItsAttachment()
     {
         GameRun.InLobby<SocialJobTests>(nameof(Mail));
     }
@@ -221,7 +221,7 @@ public class SocialJobTests
     }
 
     [Fact]
-    public void J43_RankListsShowTheServersAccountsAndThePlayersOwnRank()
+    public void RankListsShowTheServersAccountsAndThePlayersOwnRank()
     {
         using (GameRun game = new GameRun())
         {
