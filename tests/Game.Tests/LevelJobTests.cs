@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// PVE levels, the race and the tutorial (issue 16), run from the start. No racer reaches the finish by running on the
+// PVE levels, the race and the tutorial, run from the start. No racer reaches the finish by running on the
 // engine stand-in (no trigger callbacks: the only physics is a floor), so a race ends on the host's typed `touch Finish`.
 public class LevelJobTests
 {
@@ -79,7 +79,7 @@ public class LevelJobTests
 
     // level 3 stored open (level 1's first play waits in its lesson): its first play and its result each end a lesson (taps)
     [Fact]
-    public void J24_J26_StartingALevelChargesEnergyAndLoadsTheRace_ItsWinOpensTheNextLevelAtTheNextStart()
+    public void StartingALevelChargesEnergyAndLoadsTheRace_ItsWinOpensTheNextLevelAtTheNextStart()
     {
         using (GameRun game = Lobby())
         {
@@ -168,7 +168,7 @@ public class LevelJobTests
     }
 
     [Fact]
-    public void J26_J27_AFinishedLevelPaysRecordsItsStarsAndLogsTheRace_ItsButtonReturnsToTheLobby()
+    public void AFinishedLevelPaysRecordsItsStarsAndLogsTheRace_ItsButtonReturnsToTheLobby()
     {
         using (GameRun game = Lobby())
         {
@@ -231,6 +231,8 @@ public class LevelJobTests
         output += GameRun.Typed("wait 2");
         Assert.NotEqual(StateName.DeathState, racer.currentState);
         Assert.InRange(racer.transform.position.x, revive - 1, revive + 1);
+        output += GameRun.Typed("touch nail Nail", "touch nail Nail"); // still protected a moment after its rebirth
+        Assert.NotEqual(StateName.DeathState, racer.currentState);
         // it runs on; a computer racer takes a prop box, and the skill it releases reaches the player's racer
         output += GameRun.Typed("touch propBox box 土著1号", "wait 1");
         Assert.True(racer.transform.position.x > revive + 3);
@@ -240,6 +242,35 @@ public class LevelJobTests
         }
         output += GameRun.Typed("touch Untagged Resident_1_1(Clone)");
         Assert.Equal(StateName.DeathState, racer.currentState);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    // A Dino (stored as the player's pet) mounted from the stars attacks at the second press; when the ride is over, the racer
+    // runs at its own speed again.
+    [Fact]
+    public void ADinosRideAndAttackEndWithTheRacersOwnSpeed()
+    {
+        using (GameRun game = Lobby())
+        {
+            game.EditAccounts(a => a["mounts"]["0"] = "0,5,1,1");
+            game.InProcess<LevelJobTests>(nameof(DinoRide));
+        }
+    }
+
+    static void DinoRide()
+    {
+        Player.Boot();
+        string output = GameRun.Typed("click Btn_other", "wait 3", "click LevelModeBtn", "wait 0.5", "click LevelHintConfirmBtn", "wait 2", "click AnyClickToStart", "wait 5");
+        Character racer = CharacterAttributeOfMainPlayer.instance.mainPlayer.GetComponent<Character>();
+        for (int i = 0; i < CharacterAttributeOfMainPlayer.instance.starMountNeed; i++)
+        {
+            GameRun.Typed("touch star");
+        }
+        output += GameRun.Typed("click petBtn", "wait 0.5");
+        Assert.NotNull(racer.GetComponentInChildren<DinoCrol>());
+        output += GameRun.Typed("click petBtn", "wait 8");
+        Assert.Contains("ReleaseAttack", output);
+        Assert.InRange(racer.GetVelocityCurrentFrame(), racer.characterConstantVelocity - 0.5f, racer.characterConstantVelocity + 0.5f);
         Assert.DoesNotContain("Exception", output);
     }
 
@@ -263,7 +294,7 @@ public class LevelJobTests
 
     // a new player, from the start: the tutorial race and its steps (the mine, the second skill, the pet), its finish line, its back button
     [Fact]
-    public void J28_J27_TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
+    public void TheTutorialsEndMarksThePracticeDone_ItsBackButtonAndTheNextLoginGoToTheLobby()
     {
         using (GameRun game = new GameRun())
         {
@@ -301,7 +332,7 @@ public class LevelJobTests
     // The guide buys the cheapest egg (1000 gold), hatches it at once (diamonds) and upgrades the pet (150 gold), on the
     // starting purse.
     [Fact]
-    public void J29_TheLobbyGuideRunsOnItsTargetButtonToTheMatchAndStoresItsEnd()
+    public void TheLobbyGuideRunsOnItsTargetButtonToTheMatchAndStoresItsEnd()
     {
         using (GameRun game = Lobby(guideDone: false))
         {
