@@ -162,11 +162,11 @@ public class RoomPlayerManager : MonoBehaviour
                 }
             }
 
+            roomPlayerObjs[plot] = tempStorages[plot];
+
             data.ParseData(playerInfo["character"] as string);
             mountData.ParseData(playerInfo["mount"] as string);
             yield return new WaitForSeconds(0.1f);
-
-            roomPlayerObjs[plot] = tempStorages[plot];
 
             roomPlayerObjs[plot].transform.parent = roomPlayerPos[plot];
             roomPlayerObjs[plot].transform.localPosition = Vector3.zero;
