@@ -30,6 +30,9 @@ public class SkillJobTests
             Assert.NotNull(UnityEngine.Object.FindObjectOfType(skills[i]));
             output += GameRun.Typed("wait 3");
         }
+        // Kaqiu lessens the debuffs it finds; a slow (key 8) that comes after it outlasts its buff
+        output += GameRun.Typed("key Alpha6", "wait 0.5", "key Alpha8", "wait 2.5");
+        Assert.Equal(0.9f, CharacterAttributeOfMainPlayer.instance.mainPlayer.GetComponent<Character>().SubBuffSpeed, 3);
         Assert.DoesNotContain("Exception", output);
         Assert.DoesNotContain("Error", output);
     }

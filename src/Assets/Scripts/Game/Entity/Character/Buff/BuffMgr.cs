@@ -7,7 +7,7 @@ public class BuffMgr
 
     private Dictionary<BuffID, Buff> mBuff = new Dictionary<BuffID, Buff>();
 
-	private float mSubDebuffRate = 0;
+	private float mSubDebuffRate = 1;
 	public float SubDebuffRate
     {
         get 
