@@ -29,14 +29,14 @@ public class UIPetEnergyProgress : MonoBehaviour {
 	public int ProgressNum{
 		get{return progressNum;}
 		set{
+			if(value < 0){
+				value = 0;
+			}else if(value > TotalProgressNum){
+				value = TotalProgressNum;
+			}
 			if(value != progressNum){
 				if(value > progressNum){
 					Change1();
-				}
-				if(value < 0){
-					value = 0;
-				}else if(value > TotalProgressNum){
-					value = TotalProgressNum;
 				}
 				progressNum = value;
 				if(progressNum == TotalProgressNum){

@@ -80,7 +80,7 @@ public class CharacterAttribute_UI : MonoBehaviour
             }
         }
 
-        if (!IsCharacterBuy())
+        if (!roleAttributes.isUnlock)
         {
             ElementSprite.SetSprite("elementIcon_0");
             OwnTitle.text = "未获得";
